@@ -1,0 +1,7 @@
+namespace GarteTia
+{
+    internal class InstantReport
+    {
+        public string Url { get; internal set; }
+    }
+}

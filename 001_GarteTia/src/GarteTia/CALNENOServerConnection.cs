@@ -1,0 +1,955 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+
+namespace GarteTia
+{
+    public class CALNENOServerConnection
+    {
+        #region private members
+        public CALNENOPushFeedOnlineStatusTypes OnlineStatus = CALNENOPushFeedOnlineStatusTypes.Offline;
+
+        private int _sessionId;
+        private int _loginResult;
+
+        private CALNENOUserInfo _userInfo = null;
+
+        private string _sLoginResult = "";
+        private DateTime _serverDate = DateTime.Now;
+
+        internal IPEndPoint _servEndPoint = new IPEndPoint(0, 0);
+
+        private string LoginName { get; set; }
+        private string LoginPassword { get; set; }
+        private string DeveloperID { get; set; }
+        public CALNENOClientLanguages ClientLanguage { get; set; }
+
+        private CALNENOPushFeed _PushFeedLoader { get; set; }
+        #endregion
+
+        #region public functions
+        /// <summary>
+        /// GarteTia initialisieren
+        /// </summary>
+        /// <remarks>
+        /// Um auf die CALNENO Datenbanken zugreifen zu können, muss zuvor API-Klasse initialisiert werden.
+        /// </remarks>
+        /// <param name="developerID">Entwickler-ID</param>
+        public CALNENOServerConnection(string developerID)
+        {
+            ClientLanguage = CALNENOClientLanguages.German;
+            DeveloperID = developerID;
+        }
+
+        public bool GetConnectionClientInfo(ref CALNENOConnectionClientInfo connectionClientInfo)
+        {
+            var bRet = false;
+            try
+            {
+                var result = CALNENOConnectionHelper.TestConnectionAndSetServEndPoint(ref _servEndPoint);
+
+                switch (result)
+                {
+                    case CALNENOConnectionHelper.ServerEndPointResult.OK:
+                        {
+                            var userRequest = new CALNENOUserRequest(_servEndPoint, DeveloperID);
+                            userRequest.LanguageId = (int)ClientLanguage;
+
+                            bRet = userRequest.GetConnectionClientInfo(ref connectionClientInfo);
+                        }
+                        break;
+                    case CALNENOConnectionHelper.ServerEndPointResult.IPListEmpty:
+                    case CALNENOConnectionHelper.ServerEndPointResult.ConnectTestFail:
+                        break;
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            return bRet;
+        }
+
+        internal Int32 SessionId
+        {
+            get { return _sessionId; }
+        }
+
+        /// <summary>
+        /// Login
+        /// </summary>
+        /// <remarks>
+        /// Zu den CALNENO Datenbanken muss zunächst eine Benutzeranmeldung erfolgen. 
+        /// Hierzu muss in der Funktion Login der Benutzername (Kennung) und das 
+        /// Kennwort angegeben werden. Die Funktion liefert als Rückgabewert TRUE
+        /// wenn die Anmeldung erfolgreich war, andernfalls FALSE.
+        /// </remarks>
+        /// <param name="kennung">Benutzername</param>
+        /// <param name="kennwort">Kennwort</param>
+        /// <returns>Erfolg war wahr/falsch</returns>
+        public bool Login(string kennung, string kennwort)
+        {
+            _loginResult = 0;
+            _sLoginResult = "";
+            try
+            {
+                CALNENOConnectionHelper.BuildCALNENOServerIPList();
+                var result = CALNENOConnectionHelper.TestConnectionAndSetServEndPoint(ref _servEndPoint);
+
+                switch (result)
+                {
+                    case CALNENOConnectionHelper.ServerEndPointResult.OK:
+                        {
+                            var usrReq = new CALNENOUserRequest(_servEndPoint, DeveloperID);
+                            usrReq.LanguageId = (int)ClientLanguage;
+                            _loginResult = usrReq.Login(kennung, kennwort, ref _serverDate);
+                            _sLoginResult = usrReq.Status;
+                            _sessionId = usrReq.SessionId;
+                        }
+                        break;
+                    case CALNENOConnectionHelper.ServerEndPointResult.IPListEmpty:
+                        {
+                            _loginResult = -20;
+                            _sLoginResult = "IP-List fail";
+                        }
+                        break;
+                    case CALNENOConnectionHelper.ServerEndPointResult.ConnectTestFail:
+                        {
+                            _loginResult = -20;
+                            _sLoginResult = "Keine Verbindung zum Server möglich";
+                        }
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(string.Format("Login fehlgeschlagen. Der Server meldete einen Fehler ({0}).", LoginResult), ex);
+            }
+
+            LoginName = kennung;
+            LoginPassword = kennwort;
+
+            OnlineStatus = _sessionId <= 0 ? CALNENOPushFeedOnlineStatusTypes.Offline : 
+                CALNENOConnectionHelper.IsServEndPointOnBackup(_servEndPoint) ? 
+                    CALNENOPushFeedOnlineStatusTypes.Backup : CALNENOPushFeedOnlineStatusTypes.LoggedIn;
+
+            if (_sessionId > 0)
+            {
+                var usrReq = new CALNENOUserRequest(_sessionId, _servEndPoint);
+                _userInfo = usrReq.GetUserInfo();
+
+                _userInfo.SessionID = _sessionId;
+                _userInfo.Username = LoginName;
+                _userInfo.Password = LoginPassword;
+                _userInfo._connection = new WeakReference(this);
+                _userInfo.WatchLists._connection = new WeakReference(this);
+
+                foreach (var item in _userInfo.WatchLists)
+                {
+                    item.Value._connection = new WeakReference(this);
+                }
+            }
+
+            return _sessionId > 0;
+        }
+
+        /// <summary>
+        /// Logout
+        /// </summary>
+        /// <remarks>
+        /// Nach Beendigung der Datenbankabfragen empfiehlt CALNENO sich beim Server abzumelden, um den Benutzerkonto freizugeben.
+        /// </remarks>
+        public void Logout()
+        {
+            if (_PushFeedLoader != null)
+            {
+                _PushFeedLoader.DisconnectFeed();
+                _PushFeedLoader = null;
+            }
+
+            CALNENOUserRequest usrReq = new CALNENOUserRequest(_sessionId, _servEndPoint);
+            usrReq.Logout();
+            LoginName = String.Empty;
+            LoginPassword = String.Empty;
+
+            _userInfo = null;
+            _sessionId = 0;
+        }
+
+        /// <summary>
+        /// Liefert LoginResult
+        /// </summary>
+        public int LoginResult
+        {
+            get
+            {
+                return _loginResult;
+            }
+        }
+        /// <summary>
+        /// Liefert LoginResult als Text
+        /// </summary>
+        public string LoginResultText
+        {
+            get
+            {
+                string strResult = "";
+                switch (_loginResult)
+                {
+                    case 0:
+                        strResult = "ungültiges Datum vom Server";
+                        break;
+                    case -1:
+                        strResult = "interner Fehler";
+                        break;
+                    case -2:
+                        strResult = "ungültige Angaben";
+                        break;
+                    case -16:
+                        strResult = "veraltete Programmversion";
+                        break;
+                    case -18:
+                        strResult = "Demo abgelaufen";
+                        break;
+                    case -19:
+                        strResult = "Zugang gesperrt";
+                        break;
+                    case -20:
+                        strResult = _sLoginResult;
+                        break;
+                }
+                return strResult;
+
+            }
+        }
+        /// <summary>
+        /// liefert das letzte Serverdatum
+        /// </summary>
+        /// <returns>Serverdatum</returns>
+        public System.DateTime ServerDate
+        {
+            get
+            {
+                return _serverDate;
+            }
+        }
+        public CALNENOUserInfo GetUserInfo()
+        {
+            return _userInfo;
+        }
+        /// <summary>
+        /// Search
+        /// Führt eine Stapelsuche nach Symbolen aus.
+        /// </summary>
+        /// <param name="batchSearchInfos">Suchanfragen</param>
+        public bool Search(ref List<CALNENOBatchSearchRequestInfo> batchSearchInfos)
+        {
+            CALNENOSymbolListContentLoader slcLoader = GetSymbolListContentLoader();
+            if (slcLoader != null)
+            {
+                if (slcLoader.DoBatchSymbolSearch(ref batchSearchInfos))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Diese Funktion kann dazu verwendet werden im kompletten 
+        /// Datenstamm zu suchen.
+        /// </summary>
+        /// <param name="searchText">Suchtext</param>
+        /// <param name="searchTyp">Suchtyp</param>
+        /// <param name="sectypeID"> default 0</param>
+        /// <param name="exchangeID">default 0</param>
+        public CALNENOSymbolList Search(CALNENOSearchTypes searchTyp, String searchText, long sectypeID = 0, long exchangeID = 0)
+        {
+            CALNENOSymbolListContentLoader slcLoader = GetSymbolListContentLoader();
+
+            CALNENOSymbolList symList = null;
+
+            if (slcLoader != null)
+            {
+                if (slcLoader.BeginSymbolSearch(searchTyp, searchText, sectypeID, exchangeID))
+                {
+                    symList = new CALNENOSymbolList();
+
+                    CALNENOSymbol sym;
+                    while (slcLoader.GetNextSymbol(out sym))
+                    {
+                        symList.Add(sym);
+                    }
+                }
+            }
+            return symList;
+        }
+
+        public CALNENOSymbolList GetSymbols(List<int> arrSymbolNo)
+        {
+            CALNENOSymbolListContentLoader slcLoader = GetSymbolListContentLoader();
+
+            CALNENOSymbolList symList = null;
+
+            if (slcLoader != null)
+            {
+                if (slcLoader.BeginSymbolLoad(arrSymbolNo))
+                {
+                    symList = new CALNENOSymbolList();
+
+                    CALNENOSymbol sym;
+                    while (slcLoader.GetNextSymbol(out sym))
+                    {
+                        symList.Add(sym);
+                    }
+                }
+            }
+            return symList;
+        }
+
+        public CALNENOSymbolList GetWatchListContent(int nWatchListID)
+        {
+            CALNENOSymbolListContentLoader slcLoader = GetSymbolListContentLoader();
+
+            CALNENOSymbolList symList = null;
+
+            if (slcLoader != null)
+                if (slcLoader.BeginGetSymbolListContent(nWatchListID))
+                {
+                    symList = new CALNENOSymbolList();
+                    CALNENOSymbol sym;
+                    while (slcLoader.GetNextSymbol(out sym))
+                    {
+                        symList.Add(sym);
+                    }
+                }
+            return symList;
+        }
+
+        internal bool AddToWatchListContent(int listenId, int symbolNo, out CALNENOSymbol symbol)
+        {
+            symbol = null;
+            var bRet = false;
+
+            var slcLoader = this.GetSymbolListContentLoader();
+            if (slcLoader != null)
+            {
+                bRet = slcLoader.AddSymbolToList(listenId, symbolNo, out symbol);
+            }
+
+            return bRet;
+        }
+        internal bool AddToWatchListContent(int listenId, List<int> symbolNoList, out CALNENOSymbolList addedSymbols)
+        {
+            addedSymbols = null;
+            var bRet = false;
+
+            var slcLoader = this.GetSymbolListContentLoader();
+            if (slcLoader != null)
+            {
+                bRet = slcLoader.AddSymbolToList(listenId, symbolNoList, out addedSymbols);
+            }
+
+            return bRet;
+        }
+
+        internal bool DeleteFromWatchListContent(int listenId, long entryId)
+        {
+            var bRet = false;
+            var slcLoader = GetSymbolListContentLoader();
+
+            if (slcLoader != null)
+            {
+                bRet = slcLoader.DeleteEntryFromList(listenId, entryId);
+            }
+
+            return bRet;
+        }
+        internal bool DeleteFromWatchListContent(int listenId, List<long> entryIds)
+        {
+            var bRet = false;
+            var slcLoader = GetSymbolListContentLoader();
+
+            if (slcLoader != null)
+            {
+                bRet = slcLoader.DeleteEntryFromList(listenId, entryIds);
+            }
+
+            return bRet;
+        }
+        internal bool DeleteAllWatchListContent(int listenId)
+        {
+            var bRet = false;
+            var slcLoader = GetSymbolListContentLoader();
+
+            if (slcLoader != null)
+            {
+                bRet = slcLoader.DeleteAllEntriesFromList(listenId);
+            }
+            return bRet;
+        }
+
+        /// <summary>
+        /// GetCandleChart
+        /// Ermöglicht das Laden eines EOD-Chart
+        /// </summary>
+        /// <param name="symbolList">Symbole zum Laden der Daten</param>
+        ///<param name="startDate">Start Datum der Daten</param>
+        /// <returns>liefert die Charts getrennt nach Symbol</returns>
+        public CALNENOBulkResultList GetCandleChart(CALNENOSymbolList symbolList, DateTime startDate)
+        {
+            return GetCandleChart(symbolList.GetSymboNoList(), startDate);
+        }
+
+        /// <summary>
+        /// GetCandleChart
+        /// Ermöglicht das Laden eines EOD-Chart
+        /// </summary>
+        /// <param name="symbolNoList">Die SymbolNo's zum laden der Daten</param>
+        ///<param name="startDate">Start Datum der Daten</param>
+        /// <returns>liefert die Charts getrennt nach Symbol</returns>
+        public CALNENOBulkResultList GetCandleChart(List<int> symbolNoList, DateTime startDate)
+        {
+            CALNENOChartLoader chLoader = GetChartLoader();
+
+            CALNENOBulkResultList candleChartBulkList = new CALNENOBulkResultList();
+
+            if (chLoader != null)
+            {
+                //ich baue die Liste für den BulkRequest
+                List<CALNENOEoDChartBulkRequestInfo> BulkRequestInfo = new List<CALNENOEoDChartBulkRequestInfo>();
+                foreach (int symbolNo in symbolNoList)
+                {
+                    BulkRequestInfo.Add(new CALNENOEoDChartBulkRequestInfo(symbolNo, 0, startDate));
+                }
+
+                if (chLoader.BeginEodChartLoadBulk(BulkRequestInfo))
+                {
+                    int symNo = 0;
+                    CALNENOCandleList candleChart;
+                    while (chLoader.GetCandleChartDataBulk(out symNo, out candleChart))
+                    {
+                        candleChartBulkList.Add(new CALNENOBulkResult(symNo, candleChart));
+                    }
+                }
+            }
+            return candleChartBulkList;
+        }
+        public CALNENOBulkResultList GetCandleChart(List<int> symbolNoList, int timeBaseInMinutes, DateTime startDate)
+        {
+            CALNENOChartLoader chLoader = GetChartLoader();
+
+            CALNENOBulkResultList candleChartBulkList = new CALNENOBulkResultList();
+
+            if (chLoader != null)
+            {
+                //ich baue die Liste für den BulkRequest
+                List<CALNENOCandleChartBulkRequestInfo> BulkRequestInfo = new List<CALNENOCandleChartBulkRequestInfo>();
+                foreach (int symbolNo in symbolNoList)
+                {
+                    BulkRequestInfo.Add(new CALNENOCandleChartBulkRequestInfo(symbolNo, 1, timeBaseInMinutes, startDate));
+                }
+
+                if (chLoader.BeginIntradayCandleChartLoadBulk(BulkRequestInfo))
+                {
+                    int symNo = 0;
+                    CALNENOCandleList candleChart;
+                    while (chLoader.GetCandleChartDataBulk(out symNo, out candleChart))
+                    {
+                        candleChartBulkList.Add(new CALNENOBulkResult(symNo, candleChart));
+                    }
+                }
+            }
+            return candleChartBulkList;
+        }
+        public CALNENOBulkResultList GetCandleChart(CALNENOSymbolList SymbolList, int timeBaseInMinutes, DateTime startDate)
+        {
+            return GetCandleChart(SymbolList.GetSymboNoList(), timeBaseInMinutes, startDate);
+        }
+        public CALNENOBulkResultList GetCandleChart(CALNENOSymbolList SymbolList, int timeBaseInMinutes, int amount)
+        {
+            return GetCandleChart(SymbolList.GetSymboNoList(), timeBaseInMinutes, amount);
+        }
+
+        public CALNENOBulkResultList GetCandleChart(List<int> symbolNoList, int timeBaseInMinutes, int amount)
+        {
+            CALNENOChartLoader chLoader = GetChartLoader();
+
+            CALNENOBulkResultList candleChartBulkList = new CALNENOBulkResultList();
+
+            if (chLoader != null)
+            {
+                //ich baue die Liste für den BulkRequest
+                List<CALNENOCandleChartBulkRequestInfo> BulkRequestInfo = new List<CALNENOCandleChartBulkRequestInfo>();
+                foreach (int symbolNo in symbolNoList)
+                {
+                    BulkRequestInfo.Add(new CALNENOCandleChartBulkRequestInfo(symbolNo, amount, timeBaseInMinutes, DateTime.MinValue));
+                }
+
+                if (chLoader.BeginIntradayCandleChartLoadBulk(BulkRequestInfo))
+                {
+                    int symNo = 0;
+                    CALNENOCandleList candleChart;
+                    while (chLoader.GetCandleChartDataBulk(out symNo, out candleChart))
+                    {
+                        candleChartBulkList.Add(new CALNENOBulkResult(symNo, candleChart));
+                    }
+                }
+            }
+            return candleChartBulkList;
+        }
+
+        /// <summary>
+        /// GetCandleChart
+        /// Ermöglicht das Laden eines EOD-Chart
+        /// </summary>
+        /// <param name="symbolNo">SymbolNo zum laden der Daten</param>
+        ///<param name="startDate">Start Datum der Daten</param>
+        /// <returns>liefert ein Chart als CALNENOCandleList</returns>
+        public CALNENOCandleList GetCandleChart(int symbolNo, DateTime startDate)
+        {
+            CALNENOChartLoader chLoader = GetChartLoader();
+            CALNENOCandleList candleChart = new CALNENOCandleList();
+
+            if (chLoader != null)
+            {
+                if (chLoader.BeginCandleChartLoadEoD(symbolNo, startDate))
+                {
+                    if (!chLoader.GetCandleChartData(out candleChart))
+                    {
+                        candleChart = null;
+                    }
+                }
+            }
+            return candleChart;
+        }
+        /// <summary>
+        /// GetCandleChart
+        /// Ermöglicht das Laden eines Candle-Chart
+        /// </summary>
+        /// <param name="symbolNo">SymbolNo zum laden der Daten</param>
+        ///<param name="timeBaseInMinutes">Timebase für den IntradayChart</param>
+        ///<param name="startDate">Start Datum der Daten</param>
+        /// <returns>liefert ein Chart als CALNENOCandleList</returns>
+        public CALNENOCandleList GetCandleChart(int symbolNo, int timeBaseInMinutes, DateTime startDate)
+        {
+            CALNENOChartLoader chLoader = GetChartLoader();
+            CALNENOCandleList candleChart = new CALNENOCandleList();
+
+            if (chLoader != null)
+            {
+                if (chLoader.BeginCandleChartLoad(symbolNo, timeBaseInMinutes, startDate))
+                {
+                    if (!chLoader.GetCandleChartData(out candleChart))
+                        candleChart = null;
+                }
+            }
+            return candleChart;
+        }
+        public CALNENOCandleList GetCandleChart(int symbolNo, int timeBaseInMinutes, int RequestedBars)
+        {
+            CALNENOChartLoader chLoader = GetChartLoader();
+            CALNENOCandleList candleChart = new CALNENOCandleList();
+
+            if (chLoader != null)
+            {
+                if (chLoader.BeginCandleChartLoadCandleCount(symbolNo, timeBaseInMinutes, RequestedBars, DateTime.MinValue))
+                {
+                    if (!chLoader.GetCandleChartData(out candleChart))
+                        candleChart = null;
+                }
+            }
+            return candleChart;
+        }
+        
+        public CALNENOCandleList GetCandleChart(int symbolNo, int timeBaseInMinutes, int RequestedBars, DateTime startDate)
+        {
+            CALNENOChartLoader chLoader = GetChartLoader();
+            CALNENOCandleList candleChart = new CALNENOCandleList();
+
+            if (chLoader != null)
+            {
+                if (chLoader.BeginCandleChartLoadCandleCount(symbolNo, timeBaseInMinutes, RequestedBars, startDate))
+                {
+                    if (!chLoader.GetCandleChartData(out candleChart))
+                        candleChart = null;
+                }
+            }
+            return candleChart;
+        }
+        public CALNENOQuoteTickList GetIntradayChart(int symbolNo, DateTime startDate, int RequestedDays = -1)
+        {
+            CALNENOChartLoader chLoader = GetChartLoader();
+            CALNENOQuoteTickList TickList = null;
+
+            if (chLoader != null)
+            {
+                //Falls der gesuchte Tag kein Börsentag ist, suche ich den vorhergehenden Börsentag.
+                if (!startDate.IsStockMarketDay())
+                    startDate = startDate.PrecedingStockMarketDay();
+
+                TimeSpan ts = DateTime.Now.Date - startDate.Date;
+                int daysCoverd = ts.Days;
+                if (daysCoverd <= 0)
+                    daysCoverd = 1;
+
+                //sollten Tage übergeben bekommen (Requested), dann habe ich den Wert im API per Default auf -1 gesetzt.
+                if (RequestedDays > 0 && RequestedDays < daysCoverd)
+                {
+                    daysCoverd = RequestedDays;
+                }
+
+                //Wenn der Client 30 oder mehr Tage haben will, dann als Bulk laden (bei 30 Tagen bekommt man den Timeout)
+                if(daysCoverd >= 30)
+                {
+                    if (chLoader.BeginIntradayChartLoadBulk(symbolNo, startDate.Date))
+                    {
+                        TickList = new CALNENOQuoteTickList();
+
+                        var loadStartDate = startDate.Date;
+                        while (daysCoverd > 0)
+                        {
+                            CALNENOQuoteTickList TradeTicks;
+                            chLoader.GetIntradayTickChartDataBulk(out TradeTicks, loadStartDate);
+                            if(TradeTicks != null)
+                            {
+                                TickList.AddRange(TradeTicks);
+                            }
+                            loadStartDate = loadStartDate.NextStockMarketDay();
+                            daysCoverd--;
+                        }
+                    }
+                }
+                else
+                {
+                    if (chLoader.BeginIntradayTickChartLoadDays(symbolNo, (byte)daysCoverd, false))
+                    {
+                        TickList = new CALNENOQuoteTickList();
+
+                        DateTime date = startDate.Date;
+
+                        while (daysCoverd > 0 && chLoader.GetIntradayTickChartData(out var tradeTicks, out var bidTicks, out var askTicks, date))
+                        {
+                            TickList.AddRange(tradeTicks);
+                            date = date.NextStockMarketDay();
+                            daysCoverd--;
+                        }
+                    }
+                }
+            }
+
+            return TickList;
+        }
+        public CALNENOMarketDepth GetMarketDepth(int symbolNo)
+        {
+            CALNENOChartLoader chLoader = GetChartLoader();
+            CALNENOMarketDepth result = null;
+
+            if (chLoader != null)
+            {
+                if (chLoader.BeginMarketDepthLoad(symbolNo))
+                {
+                    result = new CALNENOMarketDepth();
+
+                    result.Ask = new CALNENOQuoteTickList();
+                    result.Bid = new CALNENOQuoteTickList();
+
+                    CALNENOQuoteTick lastTrade, bid, ask;
+                    int i = 0;
+                    while (chLoader.GetMarketDepthData(out lastTrade, out bid, out ask))
+                    {
+                        if (i == 0)
+                            result.LastTrade = lastTrade;
+
+                        result.Ask.Add(ask);
+                        result.Bid.Add(bid);
+                        i++;
+                    }
+
+                    if (chLoader.GetServerResult() < 0)
+                    {
+                        result = null;
+                    }
+                }
+                else
+                    result = null;
+            }
+
+            return result;
+        }
+        public bool GetIntradayChart(int symbolNo, DateTime startDate, out CALNENOQuoteTickList TradeData, out CALNENOQuoteTickList AskData, out CALNENOQuoteTickList BidData, int RequestedDays = -1)
+        {
+            CALNENOChartLoader chLoader = GetChartLoader();
+            TradeData = null; AskData = null; BidData = null;
+            if (chLoader != null)
+            {
+                TimeSpan ts = DateTime.Now.Date - startDate.Date;
+                int daysCoverd = ts.Days;
+                if (daysCoverd <= 0)
+                    daysCoverd = 1;
+
+                //sollten Tage übergeben bekommen (Requested), dann habe ich den Wert im API per Default auf -1 gesetzt.
+                if (RequestedDays > 0 && RequestedDays < daysCoverd)
+                {
+                    daysCoverd = RequestedDays;
+                }
+
+                if (daysCoverd >= 180)
+                    return false;
+
+
+                if (chLoader.BeginIntradayTickChartLoadDays(symbolNo, (byte)daysCoverd, true))
+                {
+                    TradeData = new CALNENOQuoteTickList();
+                    AskData = new CALNENOQuoteTickList();
+                    BidData = new CALNENOQuoteTickList();
+                    DateTime date = startDate.Date;
+                    CALNENOQuoteTickList tradeTicks, askTicks, bidTicks;
+                    while (daysCoverd > 0 && chLoader.GetIntradayTickChartData(out tradeTicks, out askTicks, out bidTicks, date))
+                    {
+                        TradeData.AddRange(tradeTicks);
+                        AskData.AddRange(askTicks);
+                        BidData.AddRange(bidTicks);
+                        date = DateTimeExtensions.NextStockMarketDay(date);
+                        daysCoverd--;
+                    }
+
+                    return true;
+
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// GetPushFeed
+        /// Gibt eine Instanz von CALNENOPushFeed zurück. 
+        /// </summary>
+        /// <returns>
+        /// PushFeed-Instanz
+        /// </returns>
+        public CALNENOPushFeed GetPushFeed()
+        {
+            return _PushFeedLoader ?? (_PushFeedLoader = SessionId <= 0 ? null : new CALNENOPushFeed(SessionId, _servEndPoint, _serverDate, this));
+        }
+        /// <summary>
+        /// GetSymbol
+        /// </summary>
+        /// <param name="symbolNo">SymbolNo an der Datenbank</param>
+        /// <param name="symbol">das CALNENOSymbol Object</param>
+        /// <returns>true gesetzt auf true wenn Erfolg</returns>
+        public bool GetSymbol(int symbolNo, out CALNENOSymbol symbol)
+        {
+            symbol = this.GetSymbol(symbolNo);
+            return symbol != null;
+        }
+        /// <summary>
+        /// GetSymbol
+        /// </summary>
+        /// <param name="symbolNo">SymbolNo an der Datenbank</param>
+        /// <returns>
+        /// das CALNENOSymbol Object</returns>
+        public CALNENOSymbol GetSymbol(int symbolNo)
+        {
+            CALNENOSymbol symbol = null;
+
+            var slcLoader = this.GetSymbolListContentLoader();
+            if (slcLoader != null)
+            {
+                slcLoader.GetSymbol(symbolNo, out symbol);
+            }
+            return symbol;
+        }
+
+        public bool GetCatalogStructure(ref List<CALNENOCatalogEntry> CatStuct, ref Dictionary<Int64, CALNENOCatalogFolder> CatFolder, ref Dictionary<Int64, CALNENOCatalogItem> CatItems)
+        {
+
+            CALNENOCatalogLoader TreeLoader = this.GetCatalogLoader();
+            return TreeLoader != null && TreeLoader.GetCatalogStructure(ref CatStuct, ref CatFolder, ref CatItems);
+        }
+        /// <summary>
+        /// GetHeadlines
+        /// Gibt eine Liste der News ab dtFrom aus. Sind keine vorhanden dann wird eine leere Liste
+        /// zurückgegeben.
+        /// </summary>
+        /// <param name="dtFrom">Datum von Laden</param>
+        /// <returns>
+        /// List<CALNENONews> Liste der News</returns>
+        public List<CALNENONews> GetHeadlines(DateTime dtFrom)
+        {
+            List<CALNENONews> aNews = new List<CALNENONews>();
+
+            CALNENONewsLoader nLoader = this.GetNewsLoader();
+            if (nLoader != null)
+            {
+                nLoader.GetHeadlines(ref aNews, dtFrom);
+            }
+
+            return aNews;
+        }
+        /// <summary>
+        /// GetHeadlines
+        /// Diese Funtkion lädt alle Schlagzeilen ab der CALNENONews.Id (die News mit dieser Id ist also nicht dabei)
+        /// </summary>
+        /// <param name="lastNewsID">Alle News größer als ID wollen wir haben</param>
+        /// <returns>
+        /// List<CALNENONews></returns>
+        public List<CALNENONews> GetHeadlines(Int64 lastNewsID)
+        {
+            List<CALNENONews> aNews = new List<CALNENONews>();
+
+            CALNENONewsLoader nLoader = this.GetNewsLoader();
+            if (nLoader != null)
+            {
+                nLoader.GetHeadlines(ref aNews, lastNewsID);
+            }
+
+            return aNews;
+        }
+        /// <summary>
+        /// GetNewsBody
+        /// Lädt den News-Body für eine News.
+        /// </summary>
+        /// <param name="NewsID">
+        /// Id der News</param>
+        /// <returns>
+        /// string</returns>
+        public string GetNewsBody(Int64 NewsID)
+        {
+            string sNewsBody = "";
+            CALNENONewsLoader nLoader = this.GetNewsLoader();
+            if (nLoader != null)
+            {
+                nLoader.GetNewsBody(NewsID, ref sNewsBody);
+            }
+            return sNewsBody;
+        }
+
+        public CALNENOSymbolList GetCatalogContent(Int64 catalogueID)
+        {
+            CALNENOCatalogLoader cLoader = this.GetCatalogLoader();
+            if (cLoader != null)
+            {
+                return cLoader.GetCatalogContent(catalogueID);
+            }
+
+            return null;
+        }
+
+        public CALNENOOptionsMatrix GetOptionsMatrix(int symbolNo)
+        {
+            var slcLoader = GetSymbolListContentLoader();
+
+            if (slcLoader != null)
+            {
+                return slcLoader.GetOptionsMatrix(symbolNo, _userInfo.Exchanges);
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// AddWatchList
+        /// Erstellt eine neue Watchlist.
+        /// </summary>
+        /// <param name="name">Name der Liste</param>
+        /// <param name="CatalogID"></param>
+        public int AddWatchList(string name, int CatalogID)
+        {
+            CALNENOListenRequest listenRequest = new CALNENOListenRequest(this.SessionId, _servEndPoint);
+            return listenRequest.AddList(name, CatalogID);
+        }
+        /// <summary>
+        /// RenameWatchList
+        /// Benennt die Liste um
+        /// </summary>
+        /// <param name="ListID">ID der Liste</param>
+        /// <param name="name">Name der Liste</param>
+        public int RenameWatchList(int ListID, string name)
+        {
+            CALNENOListenRequest listenRequest = new CALNENOListenRequest(this.SessionId, _servEndPoint);
+            return listenRequest.RenameList(ListID, name);
+        }
+        /// <summary>
+        /// DeleteWatchList
+        /// Löscht die Liste vom Server
+        /// </summary>
+        /// <param name="ListID">ID der Liste</param>
+        public int DeleteWatchList(int ListID)
+        {
+            CALNENOListenRequest listenRequest = new CALNENOListenRequest(this.SessionId, _servEndPoint);
+            return listenRequest.DeleteList(ListID);
+        }
+        #endregion
+
+        #region internal functions
+        internal CALNENOSymbolListContentLoader GetSymbolListContentLoader()
+        {
+            if (SessionId <= 0) return null;
+            return new CALNENOSymbolListContentLoader(SessionId, _servEndPoint);
+        }
+
+        internal CALNENOCatalogLoader GetCatalogLoader()
+        {
+            if (SessionId <= 0) 
+                return null;
+
+            return new CALNENOCatalogLoader(SessionId, _servEndPoint);
+        }
+        internal CALNENONewsLoader GetNewsLoader()
+        {
+            if (SessionId <= 0) return null;
+            return new CALNENONewsLoader(SessionId, _servEndPoint);
+        }
+        internal CALNENOChartLoader GetChartLoader()
+        {
+            if (SessionId <= 0) 
+                return null;
+
+            return new CALNENOChartLoader(SessionId, _servEndPoint);
+        }
+        /// <summary>
+        /// GetDerivateUnderlyingAssetChartInfo
+        /// Lädt Jahresdaten ausgehend von einem WPKBasis
+        /// </summary>
+        /// <param name="WPKBasis">WPK des Basiswert</param>
+        /// <param name="chartInfo">Jahresdaten</param>
+        /// <returns>Erfolg war wahr/falsch</returns>
+        public bool GetDerivateUnderlyingAssetChartInfo(string WPKBasis, ref CALNENOUnderlyingAssetChartInfo chartInfo)
+        {
+            var chLoader = this.GetChartLoader();
+            if (chLoader != null)
+            {
+                if (chLoader.GetOSBasisJahresDaten(WPKBasis, ref chartInfo))
+                    return true;
+                else
+                    return false;
+            }
+            return false;
+        }
+        /// <summary>
+        /// GetDerivateUnderlyingAssetChartInfo
+        /// Lädt Jahresdaten ausgehend von mehreren WPKBasis
+        /// </summary>
+        /// <param name="WPKBasis">WPKs der Basiswerte</param>
+        /// <param name="chartInfos">Jahresdaten</param>
+        /// <returns>Erfolg war wahr/falsch</returns>
+        public bool GetDerivateUnderlyingAssetChartInfo(List<string>WPKBasis, ref List<CALNENOUnderlyingAssetChartInfo> chartInfos)
+        {
+            CALNENOChartLoader chLoader = this.GetChartLoader();
+            if (chLoader != null)
+            {
+                if (chLoader.GetOSBasisJahresDaten(WPKBasis, ref chartInfos))
+                    return true;
+                else
+                    return false;
+            }
+            return false;
+
+        }
+        #endregion
+
+    }
+}

@@ -1,0 +1,433 @@
+using System;
+using System.Net;
+using System.Collections.Generic;
+
+//**************************************************************************
+namespace GarteTia
+{
+  //************************************************************************
+  internal class CALNENOUserObjectsRequest : CALNENORequest
+  {
+    public CALNENOUserObjectsRequest(int sessionId, IPEndPoint servEndPoint)
+      : base(sessionId, servEndPoint)
+    {
+    }
+
+    public bool BeginObjectLoad(int objectTypeId, bool withTag = false, long tag = 0)
+    {
+      bool rc = false; 
+
+      if (SessionId == 0)
+        return rc;
+
+      if (!withTag)
+      {
+        OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.List, false);
+        WriteInt32(objectTypeId);
+        rc = true;
+      }
+      else
+      {
+        OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.ListByTag, false);
+        WriteInt32(objectTypeId);
+        WriteInt64(tag);
+        rc = true;
+      }
+      return rc;
+    }
+
+    public bool BeginFullObjectLoad(int objectTypeId, bool withTag = false, long tag = 0)
+    {
+      bool rc = false;
+      if (SessionId == 0)
+        return rc;
+      if (!withTag)
+      {
+        OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.ListFull, false);
+        WriteInt32(objectTypeId);
+        rc = true;
+      }
+      else
+      {
+        OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.GetTypedFullByTag, false);
+        WriteInt32(objectTypeId);
+        WriteInt64(tag);
+        rc = true;
+      }
+      return rc;
+    }
+
+
+    public CALNENOUserObject GetNextObjectEntry()
+    {
+      CALNENOUserObject userObject = null;
+
+      if (!DataIn.DataAvailable())
+      {
+        ReadData();
+      }
+
+      if (DataIn.DataAvailable())
+      {
+        try
+        {
+          userObject = new CALNENOUserObject();
+
+          //  The sequence of commands is important, do not modify!!!!    
+          userObject.Id = DataIn.ReadInt64();
+          userObject.Name = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+          userObject.ObjectTypeId = (CALNENOUserObjectType)DataIn.ReadInt32();
+          userObject.Tag = DataIn.ReadInt64();
+
+          //try to read data size
+
+          int nBlobSize = DataIn.ReadInt32();
+
+          if ( nBlobSize > 0 )
+          {
+            userObject.Data = new byte[nBlobSize];
+            int nBufferOffset = 0;
+
+            while ( nBufferOffset < nBlobSize && ReadData() )
+            {
+              int n = 0;
+
+              DataIn.ReadBlobData( userObject.Data, nBufferOffset, ref n );
+
+              nBufferOffset += n;
+            }
+          }
+        }
+        catch (Exception)
+        {
+          userObject = null;
+        }
+      }
+
+      return userObject;
+    }
+
+    public CALNENOUserObject GetSingleObject(long objectId)
+    {
+      if ( SessionId != 0 )
+      {
+        OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.GetById, false);
+
+        WriteInt64(objectId);
+
+        return GetNextObjectEntry();
+      }
+
+      return null;
+    }
+    
+    public bool AddUserObject(ref CALNENOUserObject userObject)
+    {
+      bool rc = false;
+
+      if (SessionId == 0)
+        return rc;
+
+      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.Add, false);
+
+      DataOut.WriteString(userObject.Name);
+      DataOut.WriteInt32((Int32)userObject.ObjectTypeId);
+      DataOut.WriteInt64(userObject.Tag);
+
+      Int32 nDataSize = 0;
+      if ( userObject.Data != null )
+      {
+        nDataSize = userObject.Data.Length;
+      }
+
+      DataOut.WriteInt32( nDataSize );
+      WriteData();
+
+      if ( nDataSize > 0 )
+      {
+        int nOffset = 0;
+
+        while ( nOffset < nDataSize )
+        {
+          int nWritten = 0;
+
+          DataOut.WriteBlobData( userObject.Data, nOffset, ref nWritten );
+          WriteData();
+
+          nOffset += nWritten;
+        }
+      }
+
+      long userObjectId = ReadInt64();
+
+      rc = userObjectId > 0;
+      if (rc)
+      {
+        userObject.Id = userObjectId;
+      }
+
+      return rc;
+    }
+
+    //  AddUserObjectAndTree is used for the easy migration of files
+    //  it creates a user object (depending on the object type id) 
+    //  and a tree entry
+    public bool AddUserObjectAndTree(ref CALNENOUserObject userObject,
+                                     ref CALNENOTreeEntry  treeEntry)
+    {
+      bool rc = false;
+
+      if (SessionId == 0)
+        return rc;
+
+      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.AddAndTree, false);
+
+      //  Add the user object
+      DataOut.WriteString(userObject.Name);
+      DataOut.WriteInt32((Int32)userObject.ObjectTypeId);
+      DataOut.WriteInt64(userObject.Tag);
+
+      Int32 nDataSize = 0;
+      if ( userObject.Data != null )
+      {
+        nDataSize = userObject.Data.Length;
+      }
+
+      DataOut.WriteInt32( nDataSize );
+      WriteData();
+
+      if ( nDataSize > 0 )
+      {
+        int nOffset = 0;
+
+        while ( nOffset < nDataSize )
+        {
+          int nWritten = 0;
+
+          DataOut.WriteBlobData( userObject.Data, nOffset, ref nWritten );
+          WriteData();
+
+          nOffset += nWritten;
+        }
+      }
+
+      //  Now add the tree entry
+      //  TreeId, ItemTyp and ParentId need to be set by the user!
+      //  The itemId will be set by the server with the object it
+      //  is neccessary to define ItemId as 0!
+      DataOut.WriteInt32((Int32)treeEntry.TreeTypeId);    //  TreeId
+      DataOut.WriteInt32((Int32)treeEntry.ItemTypeId);    //  ItemTyp
+      DataOut.WriteInt64(treeEntry.ParentId);             //  Parent
+      DataOut.WriteInt32((int) treeEntry.Position);       //  Position in folder
+      DataOut.WriteUInt32((UInt32)treeEntry.Flags);       //  Flags
+      DataOut.WriteInt64(treeEntry.Tag);                  //  Tag
+
+      WriteData();
+
+      long userObjectId = ReadInt64();
+
+      rc = userObjectId > 0;
+      if (rc)
+      {
+        userObject.Id = userObjectId;
+        treeEntry.ItemId = userObject.Id;   //  Set the node id to the user object id
+        treeEntry.Id = ReadInt64();         //  Get the node id from server
+      }
+
+      return rc;
+    }
+
+    //  BulkAdd from a list of objects, this way we need less network calls
+    public bool AddUserObjectAndTree(List<CALNENOUserObject> userObjectList,
+                                     List<CALNENOTreeEntry> treeEntryList)
+    {
+      bool rc = false;
+
+      if (SessionId == 0)
+        return rc;
+
+      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.AddAndTreeBlk, false);
+
+      //  Define the count of packets we'll send
+      WriteInt32(userObjectList.Count);
+
+      //  Add the user objects and tree entries
+      for (int i = 0; i < userObjectList.Count; i++)
+      {
+        //  This is the user object
+        CALNENOUserObject userObject = userObjectList[i];
+
+        DataOut.WriteString(userObject.Name);
+        DataOut.WriteInt32((Int32)userObject.ObjectTypeId);
+        DataOut.WriteInt64(userObject.Tag);
+
+        Int32 nDataSize = 0;
+        if (userObject.Data != null)
+        {
+          nDataSize = userObject.Data.Length;
+        }
+
+        DataOut.WriteInt32(nDataSize);
+        WriteData();
+
+        if (nDataSize > 0)
+        {
+          int nOffset = 0;
+
+          while (nOffset < nDataSize)
+          {
+            int nWritten = 0;
+
+            DataOut.WriteBlobData(userObject.Data, nOffset, ref nWritten);
+            WriteData();
+
+            nOffset += nWritten;
+          }
+        }
+
+        //  And this is the tree entry for the user object
+        CALNENOTreeEntry treeEntry = treeEntryList[i];
+
+        DataOut.WriteInt32((Int32)treeEntry.TreeTypeId);    //  TreeId
+        DataOut.WriteInt32((Int32)treeEntry.ItemTypeId);    //  ItemTyp
+        DataOut.WriteInt64(treeEntry.ParentId);             //  Parent
+        DataOut.WriteInt32((int) treeEntry.Position);       //  Position in folder
+        DataOut.WriteUInt32((UInt32)treeEntry.Flags);       //  Flags
+        DataOut.WriteInt64(treeEntry.Tag);                  //  Tag
+
+        WriteData();
+      }
+
+      //  all packets are sent, now read the results from server
+      for (int i = 0; i < userObjectList.Count; i++)
+      {
+        int idx = ReadInt32();    
+        CALNENOUserObject userObject = userObjectList[idx];
+
+        long userObjectId = ReadInt64();
+        userObject.Id = userObjectId;
+        treeEntryList[idx].Id = ReadInt64();   //  Get the node id from server
+      }
+
+      rc = true;
+
+      return rc;
+    }
+
+    public bool UpdateUserObject(CALNENOUserObject userObject)
+    {
+      bool rc = false;
+
+      if (SessionId == 0)
+        return rc;
+
+      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.Update, false );
+      DataOut.WriteInt64(userObject.Id);
+      DataOut.WriteString(userObject.Name);
+      DataOut.WriteInt32((Int32)userObject.ObjectTypeId);
+      DataOut.WriteInt64(userObject.Tag);
+
+      Int32 nDataSize = 0;
+      if ( userObject.Data != null )
+      {
+        nDataSize = userObject.Data.Length;
+      }
+
+      DataOut.WriteInt32( nDataSize );
+      WriteData();
+
+      if ( nDataSize > 0 )
+      {
+        int nOffset = 0;
+
+        while ( nOffset < nDataSize )
+        {
+          int nWritten = 0;
+
+          DataOut.WriteBlobData( userObject.Data, nOffset, ref nWritten );
+          WriteData();
+
+          nOffset += nWritten;
+        }
+      }
+
+      long result = ReadInt64();
+
+      rc = result == 0;
+
+      return rc;
+    }
+
+    public bool UpdateUserObject(long objectId, string name)
+    {
+      bool rc = false;
+
+      if (SessionId == 0)
+        return rc;
+
+      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.UpdateName, false );
+      DataOut.WriteInt64(objectId);
+      DataOut.WriteString(name);
+
+      WriteData();
+
+      long result = ReadInt64();
+
+      rc = result == 0;
+
+      return rc;
+    }
+
+    public bool UpdateUserObject(long objectId, long tag)
+    {
+      bool rc = false;
+
+      if (SessionId == 0)
+        return rc;
+
+      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.UpdateTag, false );
+      DataOut.WriteInt64(objectId);
+      DataOut.WriteInt64(tag);
+
+      WriteData();
+      long result = ReadInt64();
+
+      rc = result == 0;
+
+      return rc;
+    }
+
+    public bool DeleteUserObject(long objectId)
+    {
+      bool rc = false;
+
+      if (SessionId == 0)
+        return rc;
+
+      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.Delete, false);
+      WriteInt64(objectId);
+
+      long result = ReadInt64();
+
+      rc = result == 0;
+      return rc;
+    }
+
+    //  defines the different commands that can be performed with a UserObject request
+    private enum CALNENOUserObjectRquestCommands
+    {
+      List      = 1,     //  as of version 1.5
+      Add       = 2,
+      Update    = 3,
+      Delete    = 4,
+      ListFull  = 5,     //  as of version 1.6
+      GetById   = 6,
+      AddAndTree= 7,
+      UpdateName= 8,
+      UpdateTag = 9,
+      ListByTag = 10,
+      GetTypedFullByTag = 11,
+      AddAndTreeBlk = 12
+    }
+  }
+}

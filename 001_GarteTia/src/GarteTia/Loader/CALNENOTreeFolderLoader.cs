@@ -1,0 +1,61 @@
+using System;
+using System.Net;
+
+namespace GarteTia
+{
+    /// <summary>
+    /// Liefert die TreeFolder.
+    /// </summary>
+    internal class CALNENOTreeFolderLoader
+    {
+        private readonly CALNENOTreeFolderRequest _request;
+
+        internal CALNENOTreeFolderLoader(int sessionId, IPEndPoint servEndPoint)
+        {
+            _request = new CALNENOTreeFolderRequest(sessionId, servEndPoint);
+        }
+        #region public functions
+        /// <summary>
+        /// BeginGetTreeNodes
+        /// </summary>
+        /// <param name="objectTypeId">Objekttyp</param>
+        public bool BeginGetTreeNodes(Int32 objectTypeId)
+        {
+            return _request.BeginNodeLoad(objectTypeId);
+        }
+        /// <summary>
+        /// GetNextFolder
+        /// </summary>
+        public CALNENOTreeFolder GetNextFolder()
+        {
+            return _request.GetNextNodeEntry();
+        }
+        /// <summary>
+        /// GetNextTreeStruct
+        /// </summary>
+        /// <returns>
+        /// TRUE, wenn es noch ein Folder gibt, sonst FALSE</returns>
+        public bool GetNextTreeStruct(out CALNENOTreeFolder treeFolder)
+        {
+            treeFolder = _request.GetNextNodeEntry();
+            return treeFolder != null;
+        }
+        public bool AddTreeFolder(ref CALNENOTreeFolder treeFolder)
+        {
+            return _request.AddTreeFolder(ref treeFolder);
+        }
+        public bool UpdateTreeFolder(CALNENOTreeFolder treeFolder)
+        {
+            return _request.UpdateTreeFolder(treeFolder);
+        }
+        public bool DeleteTreeFolder(Int64 entryId)
+        {
+            return _request.DeleteTreeNode(entryId);
+        }
+        public CALNENOTreeFolder CreateTreeFolder()
+        {
+            return new CALNENOTreeFolder();
+        }
+        #endregion
+    }
+}
