@@ -1,12 +1,12 @@
 namespace GarteTia
 {
-    public class CALNENOAssetManagementCompany
+    public class TPRAssetManagementCompany
     {
         public long Id { get; internal set; }
         public string Name { get; internal set; }
     }
 
-    public class CALNENOAssetManagementField
+    public class TPRAssetManagementField
     {
         public long Id { get; internal set; }
         public string Name { get; internal set; }

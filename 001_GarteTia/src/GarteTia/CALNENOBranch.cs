@@ -1,11 +1,11 @@
 namespace GarteTia
 {
-    public class CALNENOBranch
+    public class TPRBranch
     {
         public long Id { get; internal set; }
         public string Name { get; internal set; }
 
-        public bool Equals(CALNENOBranch other)
+        public bool Equals(TPRBranch other)
         {
             return Id == other.Id;
         }

@@ -2,14 +2,14 @@ using System;
 
 namespace GarteTia
 {
-    public class CALNENOCandleChartBulkRequestInfo
+    public class TPRCandleChartBulkRequestInfo
     {
         public int SymbolNo { get; set; }
         public int Amount { get; set; }
         public int TimeBaseInMinutes { get; set; }
         public DateTime MinimumStartDate { get; set; }
 
-        public CALNENOCandleChartBulkRequestInfo(int _SymbolNo, int _Amount, int _TimeBaseInMinutes, DateTime _MinimumStartDate)
+        public TPRCandleChartBulkRequestInfo(int _SymbolNo, int _Amount, int _TimeBaseInMinutes, DateTime _MinimumStartDate)
         {
             SymbolNo = _SymbolNo;
             Amount = _Amount;
@@ -19,13 +19,13 @@ namespace GarteTia
 
     }
     
-    public class CALNENOEoDChartBulkRequestInfo
+    public class TPREoDChartBulkRequestInfo
     {
         public int SymbolNo { get; set; }
         public int Amount { get; set; }
         public DateTime StartDate { get; set; }
 
-        public CALNENOEoDChartBulkRequestInfo(int _SymbolNo, int _Amount, DateTime _StartDate)
+        public TPREoDChartBulkRequestInfo(int _SymbolNo, int _Amount, DateTime _StartDate)
         {
             SymbolNo = _SymbolNo;
             Amount = _Amount;

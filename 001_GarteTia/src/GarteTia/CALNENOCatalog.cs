@@ -1,14 +1,14 @@
 namespace GarteTia
 {
-    public class CALNENOCatalogEntry
+    public class TPRCatalogEntry
     {
         public long Id { get; internal set; }
         public long ParentId { get; internal set; }
-        public CALNENOCatalogTreeEntryTypes EntryType { get; internal set; }
+        public TPRCatalogTreeEntryTypes EntryType { get; internal set; }
         public long Position { get; internal set; }
     }
 
-    public class CALNENOCatalogFolder
+    public class TPRCatalogFolder
     {
         public long Id { get; internal set; }
         public string Name { get; internal set; }
@@ -16,7 +16,7 @@ namespace GarteTia
         public string Tag { get; internal set; }
     }
 
-    public class CALNENOCatalogItem
+    public class TPRCatalogItem
     {
         public long Id { get; internal set; }
         public string Name { get; internal set; }

@@ -1,19 +1,19 @@
 namespace GarteTia
 {
-    public class CALNENOCountry
+    public class TPRCountry
     {
-        private static readonly CALNENOCountry _all;
+        private static readonly TPRCountry _all;
 
-        public static CALNENOCountry All { get { return _all; } }
+        public static TPRCountry All { get { return _all; } }
         public long Id { get; internal set; }
         public string Name { get; internal set; }
 
-        static CALNENOCountry()
+        static TPRCountry()
         {
-            _all = new CALNENOCountry { Id = 0, Name = "Alle" };
+            _all = new TPRCountry { Id = 0, Name = "Alle" };
         }
 
-        public bool Equals(CALNENOCountry other)
+        public bool Equals(TPRCountry other)
         {
             return Id == other.Id;
         }

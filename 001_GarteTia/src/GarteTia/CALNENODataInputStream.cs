@@ -7,11 +7,11 @@ using System.IO;
 
 namespace GarteTia
 {
-    class CALNENODataInputStream : CALNENODataStream
+    class TPRDataInputStream : TPRDataStream
     {
         private byte[] TmpDataArray = null;
 
-        public CALNENODataInputStream()
+        public TPRDataInputStream()
             : base()
         {
             TmpDataArray = new byte[200];
@@ -137,7 +137,7 @@ namespace GarteTia
         /// <param name="kurse"></param>
         public void ReadChartData(ref byte[] kurse)
         {
-            for (int i = 0; i < CALNENOConstant.WatchListByteLen4MiniChart / 2; ++i)
+            for (int i = 0; i < TPRConstant.WatchListByteLen4MiniChart / 2; ++i)
             {
                 kurse[i * 2] = (byte)(buffer[index] >> 4);
                 kurse[i * 2 + 1] = (byte)(buffer[index] & 0x0F);
@@ -264,9 +264,9 @@ namespace GarteTia
         /// </summary>
         /// <param name="CurrentDate"></param>
         /// <returns></returns>
-        public CALNENOQuoteTick ReadTick(DateTime CurrentDate)
+        public TPRQuoteTick ReadTick(DateTime CurrentDate)
         {
-            CALNENOQuoteTick quoteTick = new CALNENOQuoteTick();
+            TPRQuoteTick quoteTick = new TPRQuoteTick();
             if (index > dataStreamLen - 6)
                 throw new TPRIOException("ReadTick");
 
@@ -424,9 +424,9 @@ namespace GarteTia
         /// <param name="symbolId"></param>
         /// <param name="quoteTick"></param>
         /// <returns></returns>
-        public bool _ReadRealtimeTick(out int symbolId, out CALNENOQuoteTick quoteTick)
+        public bool _ReadRealtimeTick(out int symbolId, out TPRQuoteTick quoteTick)
         {
-            quoteTick = new CALNENOQuoteTick();
+            quoteTick = new TPRQuoteTick();
             symbolId = ReadInt32Signed();         
             int iTime;
             if (symbolId <= 0)

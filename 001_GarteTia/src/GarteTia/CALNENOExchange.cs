@@ -1,28 +1,28 @@
 namespace GarteTia
 {
-    public class CALNENOExchange : ITPRExchange
+    public class TPRExchange : ITPRExchange
     {
-        private static readonly CALNENOExchange _all;
+        private static readonly TPRExchange _all;
         
         public long Id { get; internal set; }
         public string Name { get; internal set; }
         public string Contraction { get; internal set; }
         public bool Derivate { get; internal set; }
-        public CALNENOExchangeTypes ExchangeType { get; internal set; }
+        public TPRExchangeTypes ExchangeType { get; internal set; }
 
-        public bool Equals(CALNENOExchange other)
+        public bool Equals(TPRExchange other)
         {
             return Id == other.Id;
         }
 
-        public static CALNENOExchange All
+        public static TPRExchange All
         {
             get { return _all; }
         }
 
-        static CALNENOExchange()
+        static TPRExchange()
         {
-            _all = new CALNENOExchange { Id = 0, Name = "All" };
+            _all = new TPRExchange { Id = 0, Name = "All" };
         }
 
         public override string ToString()

@@ -1,6 +1,6 @@
 namespace GarteTia
 {
-    public class CALNENOFondSegment
+    public class TPRFondSegment
     {
         public long Id { get; internal set; }
         public string Name { get; internal set; }

@@ -4,15 +4,15 @@ using System.Net;
 
 namespace GarteTia
 {
-    public class CALNENOServerConnection
+    public class TPRServerConnection
     {
         #region private members
-        public CALNENOPushFeedOnlineStatusTypes OnlineStatus = CALNENOPushFeedOnlineStatusTypes.Offline;
+        public TPRPushFeedOnlineStatusTypes OnlineStatus = TPRPushFeedOnlineStatusTypes.Offline;
 
         private int _sessionId;
         private int _loginResult;
 
-        private CALNENOUserInfo _userInfo = null;
+        private TPRUserInfo _userInfo = null;
 
         private string _sLoginResult = "";
         private DateTime _serverDate = DateTime.Now;
@@ -22,9 +22,9 @@ namespace GarteTia
         private string LoginName { get; set; }
         private string LoginPassword { get; set; }
         private string DeveloperID { get; set; }
-        public CALNENOClientLanguages ClientLanguage { get; set; }
+        public TPRClientLanguages ClientLanguage { get; set; }
 
-        private CALNENOPushFeed _PushFeedLoader { get; set; }
+        private TPRPushFeed _PushFeedLoader { get; set; }
         #endregion
 
         #region public functions
@@ -32,34 +32,34 @@ namespace GarteTia
         /// GarteTia initialisieren
         /// </summary>
         /// <remarks>
-        /// Um auf die CALNENO Datenbanken zugreifen zu können, muss zuvor API-Klasse initialisiert werden.
+        /// Um auf die TPR Datenbanken zugreifen zu können, muss zuvor API-Klasse initialisiert werden.
         /// </remarks>
         /// <param name="developerID">Entwickler-ID</param>
-        public CALNENOServerConnection(string developerID)
+        public TPRServerConnection(string developerID)
         {
-            ClientLanguage = CALNENOClientLanguages.German;
+            ClientLanguage = TPRClientLanguages.German;
             DeveloperID = developerID;
         }
 
-        public bool GetConnectionClientInfo(ref CALNENOConnectionClientInfo connectionClientInfo)
+        public bool GetConnectionClientInfo(ref TPRConnectionClientInfo connectionClientInfo)
         {
             var bRet = false;
             try
             {
-                var result = CALNENOConnectionHelper.TestConnectionAndSetServEndPoint(ref _servEndPoint);
+                var result = TPRConnectionHelper.TestConnectionAndSetServEndPoint(ref _servEndPoint);
 
                 switch (result)
                 {
-                    case CALNENOConnectionHelper.ServerEndPointResult.OK:
+                    case TPRConnectionHelper.ServerEndPointResult.OK:
                         {
-                            var userRequest = new CALNENOUserRequest(_servEndPoint, DeveloperID);
+                            var userRequest = new TPRUserRequest(_servEndPoint, DeveloperID);
                             userRequest.LanguageId = (int)ClientLanguage;
 
                             bRet = userRequest.GetConnectionClientInfo(ref connectionClientInfo);
                         }
                         break;
-                    case CALNENOConnectionHelper.ServerEndPointResult.IPListEmpty:
-                    case CALNENOConnectionHelper.ServerEndPointResult.ConnectTestFail:
+                    case TPRConnectionHelper.ServerEndPointResult.IPListEmpty:
+                    case TPRConnectionHelper.ServerEndPointResult.ConnectTestFail:
                         break;
                 }
             }
@@ -79,7 +79,7 @@ namespace GarteTia
         /// Login
         /// </summary>
         /// <remarks>
-        /// Zu den CALNENO Datenbanken muss zunächst eine Benutzeranmeldung erfolgen. 
+        /// Zu den TPR Datenbanken muss zunächst eine Benutzeranmeldung erfolgen. 
         /// Hierzu muss in der Funktion Login der Benutzername (Kennung) und das 
         /// Kennwort angegeben werden. Die Funktion liefert als Rückgabewert TRUE
         /// wenn die Anmeldung erfolgreich war, andernfalls FALSE.
@@ -93,27 +93,27 @@ namespace GarteTia
             _sLoginResult = "";
             try
             {
-                CALNENOConnectionHelper.BuildCALNENOServerIPList();
-                var result = CALNENOConnectionHelper.TestConnectionAndSetServEndPoint(ref _servEndPoint);
+                TPRConnectionHelper.BuildTPRServerIPList();
+                var result = TPRConnectionHelper.TestConnectionAndSetServEndPoint(ref _servEndPoint);
 
                 switch (result)
                 {
-                    case CALNENOConnectionHelper.ServerEndPointResult.OK:
+                    case TPRConnectionHelper.ServerEndPointResult.OK:
                         {
-                            var usrReq = new CALNENOUserRequest(_servEndPoint, DeveloperID);
+                            var usrReq = new TPRUserRequest(_servEndPoint, DeveloperID);
                             usrReq.LanguageId = (int)ClientLanguage;
                             _loginResult = usrReq.Login(kennung, kennwort, ref _serverDate);
                             _sLoginResult = usrReq.Status;
                             _sessionId = usrReq.SessionId;
                         }
                         break;
-                    case CALNENOConnectionHelper.ServerEndPointResult.IPListEmpty:
+                    case TPRConnectionHelper.ServerEndPointResult.IPListEmpty:
                         {
                             _loginResult = -20;
                             _sLoginResult = "IP-List fail";
                         }
                         break;
-                    case CALNENOConnectionHelper.ServerEndPointResult.ConnectTestFail:
+                    case TPRConnectionHelper.ServerEndPointResult.ConnectTestFail:
                         {
                             _loginResult = -20;
                             _sLoginResult = "Keine Verbindung zum Server möglich";
@@ -129,13 +129,13 @@ namespace GarteTia
             LoginName = kennung;
             LoginPassword = kennwort;
 
-            OnlineStatus = _sessionId <= 0 ? CALNENOPushFeedOnlineStatusTypes.Offline : 
-                CALNENOConnectionHelper.IsServEndPointOnBackup(_servEndPoint) ? 
-                    CALNENOPushFeedOnlineStatusTypes.Backup : CALNENOPushFeedOnlineStatusTypes.LoggedIn;
+            OnlineStatus = _sessionId <= 0 ? TPRPushFeedOnlineStatusTypes.Offline : 
+                TPRConnectionHelper.IsServEndPointOnBackup(_servEndPoint) ? 
+                    TPRPushFeedOnlineStatusTypes.Backup : TPRPushFeedOnlineStatusTypes.LoggedIn;
 
             if (_sessionId > 0)
             {
-                var usrReq = new CALNENOUserRequest(_sessionId, _servEndPoint);
+                var usrReq = new TPRUserRequest(_sessionId, _servEndPoint);
                 _userInfo = usrReq.GetUserInfo();
 
                 _userInfo.SessionID = _sessionId;
@@ -157,7 +157,7 @@ namespace GarteTia
         /// Logout
         /// </summary>
         /// <remarks>
-        /// Nach Beendigung der Datenbankabfragen empfiehlt CALNENO sich beim Server abzumelden, um den Benutzerkonto freizugeben.
+        /// Nach Beendigung der Datenbankabfragen empfiehlt TPR sich beim Server abzumelden, um den Benutzerkonto freizugeben.
         /// </remarks>
         public void Logout()
         {
@@ -167,7 +167,7 @@ namespace GarteTia
                 _PushFeedLoader = null;
             }
 
-            CALNENOUserRequest usrReq = new CALNENOUserRequest(_sessionId, _servEndPoint);
+            TPRUserRequest usrReq = new TPRUserRequest(_sessionId, _servEndPoint);
             usrReq.Logout();
             LoginName = String.Empty;
             LoginPassword = String.Empty;
@@ -233,7 +233,7 @@ namespace GarteTia
                 return _serverDate;
             }
         }
-        public CALNENOUserInfo GetUserInfo()
+        public TPRUserInfo GetUserInfo()
         {
             return _userInfo;
         }
@@ -242,9 +242,9 @@ namespace GarteTia
         /// Führt eine Stapelsuche nach Symbolen aus.
         /// </summary>
         /// <param name="batchSearchInfos">Suchanfragen</param>
-        public bool Search(ref List<CALNENOBatchSearchRequestInfo> batchSearchInfos)
+        public bool Search(ref List<TPRBatchSearchRequestInfo> batchSearchInfos)
         {
-            CALNENOSymbolListContentLoader slcLoader = GetSymbolListContentLoader();
+            TPRSymbolListContentLoader slcLoader = GetSymbolListContentLoader();
             if (slcLoader != null)
             {
                 if (slcLoader.DoBatchSymbolSearch(ref batchSearchInfos))
@@ -264,19 +264,19 @@ namespace GarteTia
         /// <param name="searchTyp">Suchtyp</param>
         /// <param name="sectypeID"> default 0</param>
         /// <param name="exchangeID">default 0</param>
-        public CALNENOSymbolList Search(CALNENOSearchTypes searchTyp, String searchText, long sectypeID = 0, long exchangeID = 0)
+        public TPRSymbolList Search(TPRSearchTypes searchTyp, String searchText, long sectypeID = 0, long exchangeID = 0)
         {
-            CALNENOSymbolListContentLoader slcLoader = GetSymbolListContentLoader();
+            TPRSymbolListContentLoader slcLoader = GetSymbolListContentLoader();
 
-            CALNENOSymbolList symList = null;
+            TPRSymbolList symList = null;
 
             if (slcLoader != null)
             {
                 if (slcLoader.BeginSymbolSearch(searchTyp, searchText, sectypeID, exchangeID))
                 {
-                    symList = new CALNENOSymbolList();
+                    symList = new TPRSymbolList();
 
-                    CALNENOSymbol sym;
+                    TPRSymbol sym;
                     while (slcLoader.GetNextSymbol(out sym))
                     {
                         symList.Add(sym);
@@ -286,19 +286,19 @@ namespace GarteTia
             return symList;
         }
 
-        public CALNENOSymbolList GetSymbols(List<int> arrSymbolNo)
+        public TPRSymbolList GetSymbols(List<int> arrSymbolNo)
         {
-            CALNENOSymbolListContentLoader slcLoader = GetSymbolListContentLoader();
+            TPRSymbolListContentLoader slcLoader = GetSymbolListContentLoader();
 
-            CALNENOSymbolList symList = null;
+            TPRSymbolList symList = null;
 
             if (slcLoader != null)
             {
                 if (slcLoader.BeginSymbolLoad(arrSymbolNo))
                 {
-                    symList = new CALNENOSymbolList();
+                    symList = new TPRSymbolList();
 
-                    CALNENOSymbol sym;
+                    TPRSymbol sym;
                     while (slcLoader.GetNextSymbol(out sym))
                     {
                         symList.Add(sym);
@@ -308,17 +308,17 @@ namespace GarteTia
             return symList;
         }
 
-        public CALNENOSymbolList GetWatchListContent(int nWatchListID)
+        public TPRSymbolList GetWatchListContent(int nWatchListID)
         {
-            CALNENOSymbolListContentLoader slcLoader = GetSymbolListContentLoader();
+            TPRSymbolListContentLoader slcLoader = GetSymbolListContentLoader();
 
-            CALNENOSymbolList symList = null;
+            TPRSymbolList symList = null;
 
             if (slcLoader != null)
                 if (slcLoader.BeginGetSymbolListContent(nWatchListID))
                 {
-                    symList = new CALNENOSymbolList();
-                    CALNENOSymbol sym;
+                    symList = new TPRSymbolList();
+                    TPRSymbol sym;
                     while (slcLoader.GetNextSymbol(out sym))
                     {
                         symList.Add(sym);
@@ -327,7 +327,7 @@ namespace GarteTia
             return symList;
         }
 
-        internal bool AddToWatchListContent(int listenId, int symbolNo, out CALNENOSymbol symbol)
+        internal bool AddToWatchListContent(int listenId, int symbolNo, out TPRSymbol symbol)
         {
             symbol = null;
             var bRet = false;
@@ -340,7 +340,7 @@ namespace GarteTia
 
             return bRet;
         }
-        internal bool AddToWatchListContent(int listenId, List<int> symbolNoList, out CALNENOSymbolList addedSymbols)
+        internal bool AddToWatchListContent(int listenId, List<int> symbolNoList, out TPRSymbolList addedSymbols)
         {
             addedSymbols = null;
             var bRet = false;
@@ -397,7 +397,7 @@ namespace GarteTia
         /// <param name="symbolList">Symbole zum Laden der Daten</param>
         ///<param name="startDate">Start Datum der Daten</param>
         /// <returns>liefert die Charts getrennt nach Symbol</returns>
-        public CALNENOBulkResultList GetCandleChart(CALNENOSymbolList symbolList, DateTime startDate)
+        public TPRBulkResultList GetCandleChart(TPRSymbolList symbolList, DateTime startDate)
         {
             return GetCandleChart(symbolList.GetSymboNoList(), startDate);
         }
@@ -409,91 +409,91 @@ namespace GarteTia
         /// <param name="symbolNoList">Die SymbolNo's zum laden der Daten</param>
         ///<param name="startDate">Start Datum der Daten</param>
         /// <returns>liefert die Charts getrennt nach Symbol</returns>
-        public CALNENOBulkResultList GetCandleChart(List<int> symbolNoList, DateTime startDate)
+        public TPRBulkResultList GetCandleChart(List<int> symbolNoList, DateTime startDate)
         {
-            CALNENOChartLoader chLoader = GetChartLoader();
+            TPRChartLoader chLoader = GetChartLoader();
 
-            CALNENOBulkResultList candleChartBulkList = new CALNENOBulkResultList();
+            TPRBulkResultList candleChartBulkList = new TPRBulkResultList();
 
             if (chLoader != null)
             {
                 //ich baue die Liste für den BulkRequest
-                List<CALNENOEoDChartBulkRequestInfo> BulkRequestInfo = new List<CALNENOEoDChartBulkRequestInfo>();
+                List<TPREoDChartBulkRequestInfo> BulkRequestInfo = new List<TPREoDChartBulkRequestInfo>();
                 foreach (int symbolNo in symbolNoList)
                 {
-                    BulkRequestInfo.Add(new CALNENOEoDChartBulkRequestInfo(symbolNo, 0, startDate));
+                    BulkRequestInfo.Add(new TPREoDChartBulkRequestInfo(symbolNo, 0, startDate));
                 }
 
                 if (chLoader.BeginEodChartLoadBulk(BulkRequestInfo))
                 {
                     int symNo = 0;
-                    CALNENOCandleList candleChart;
+                    TPRCandleList candleChart;
                     while (chLoader.GetCandleChartDataBulk(out symNo, out candleChart))
                     {
-                        candleChartBulkList.Add(new CALNENOBulkResult(symNo, candleChart));
+                        candleChartBulkList.Add(new TPRBulkResult(symNo, candleChart));
                     }
                 }
             }
             return candleChartBulkList;
         }
-        public CALNENOBulkResultList GetCandleChart(List<int> symbolNoList, int timeBaseInMinutes, DateTime startDate)
+        public TPRBulkResultList GetCandleChart(List<int> symbolNoList, int timeBaseInMinutes, DateTime startDate)
         {
-            CALNENOChartLoader chLoader = GetChartLoader();
+            TPRChartLoader chLoader = GetChartLoader();
 
-            CALNENOBulkResultList candleChartBulkList = new CALNENOBulkResultList();
+            TPRBulkResultList candleChartBulkList = new TPRBulkResultList();
 
             if (chLoader != null)
             {
                 //ich baue die Liste für den BulkRequest
-                List<CALNENOCandleChartBulkRequestInfo> BulkRequestInfo = new List<CALNENOCandleChartBulkRequestInfo>();
+                List<TPRCandleChartBulkRequestInfo> BulkRequestInfo = new List<TPRCandleChartBulkRequestInfo>();
                 foreach (int symbolNo in symbolNoList)
                 {
-                    BulkRequestInfo.Add(new CALNENOCandleChartBulkRequestInfo(symbolNo, 1, timeBaseInMinutes, startDate));
+                    BulkRequestInfo.Add(new TPRCandleChartBulkRequestInfo(symbolNo, 1, timeBaseInMinutes, startDate));
                 }
 
                 if (chLoader.BeginIntradayCandleChartLoadBulk(BulkRequestInfo))
                 {
                     int symNo = 0;
-                    CALNENOCandleList candleChart;
+                    TPRCandleList candleChart;
                     while (chLoader.GetCandleChartDataBulk(out symNo, out candleChart))
                     {
-                        candleChartBulkList.Add(new CALNENOBulkResult(symNo, candleChart));
+                        candleChartBulkList.Add(new TPRBulkResult(symNo, candleChart));
                     }
                 }
             }
             return candleChartBulkList;
         }
-        public CALNENOBulkResultList GetCandleChart(CALNENOSymbolList SymbolList, int timeBaseInMinutes, DateTime startDate)
+        public TPRBulkResultList GetCandleChart(TPRSymbolList SymbolList, int timeBaseInMinutes, DateTime startDate)
         {
             return GetCandleChart(SymbolList.GetSymboNoList(), timeBaseInMinutes, startDate);
         }
-        public CALNENOBulkResultList GetCandleChart(CALNENOSymbolList SymbolList, int timeBaseInMinutes, int amount)
+        public TPRBulkResultList GetCandleChart(TPRSymbolList SymbolList, int timeBaseInMinutes, int amount)
         {
             return GetCandleChart(SymbolList.GetSymboNoList(), timeBaseInMinutes, amount);
         }
 
-        public CALNENOBulkResultList GetCandleChart(List<int> symbolNoList, int timeBaseInMinutes, int amount)
+        public TPRBulkResultList GetCandleChart(List<int> symbolNoList, int timeBaseInMinutes, int amount)
         {
-            CALNENOChartLoader chLoader = GetChartLoader();
+            TPRChartLoader chLoader = GetChartLoader();
 
-            CALNENOBulkResultList candleChartBulkList = new CALNENOBulkResultList();
+            TPRBulkResultList candleChartBulkList = new TPRBulkResultList();
 
             if (chLoader != null)
             {
                 //ich baue die Liste für den BulkRequest
-                List<CALNENOCandleChartBulkRequestInfo> BulkRequestInfo = new List<CALNENOCandleChartBulkRequestInfo>();
+                List<TPRCandleChartBulkRequestInfo> BulkRequestInfo = new List<TPRCandleChartBulkRequestInfo>();
                 foreach (int symbolNo in symbolNoList)
                 {
-                    BulkRequestInfo.Add(new CALNENOCandleChartBulkRequestInfo(symbolNo, amount, timeBaseInMinutes, DateTime.MinValue));
+                    BulkRequestInfo.Add(new TPRCandleChartBulkRequestInfo(symbolNo, amount, timeBaseInMinutes, DateTime.MinValue));
                 }
 
                 if (chLoader.BeginIntradayCandleChartLoadBulk(BulkRequestInfo))
                 {
                     int symNo = 0;
-                    CALNENOCandleList candleChart;
+                    TPRCandleList candleChart;
                     while (chLoader.GetCandleChartDataBulk(out symNo, out candleChart))
                     {
-                        candleChartBulkList.Add(new CALNENOBulkResult(symNo, candleChart));
+                        candleChartBulkList.Add(new TPRBulkResult(symNo, candleChart));
                     }
                 }
             }
@@ -506,11 +506,11 @@ namespace GarteTia
         /// </summary>
         /// <param name="symbolNo">SymbolNo zum laden der Daten</param>
         ///<param name="startDate">Start Datum der Daten</param>
-        /// <returns>liefert ein Chart als CALNENOCandleList</returns>
-        public CALNENOCandleList GetCandleChart(int symbolNo, DateTime startDate)
+        /// <returns>liefert ein Chart als TPRCandleList</returns>
+        public TPRCandleList GetCandleChart(int symbolNo, DateTime startDate)
         {
-            CALNENOChartLoader chLoader = GetChartLoader();
-            CALNENOCandleList candleChart = new CALNENOCandleList();
+            TPRChartLoader chLoader = GetChartLoader();
+            TPRCandleList candleChart = new TPRCandleList();
 
             if (chLoader != null)
             {
@@ -531,11 +531,11 @@ namespace GarteTia
         /// <param name="symbolNo">SymbolNo zum laden der Daten</param>
         ///<param name="timeBaseInMinutes">Timebase für den IntradayChart</param>
         ///<param name="startDate">Start Datum der Daten</param>
-        /// <returns>liefert ein Chart als CALNENOCandleList</returns>
-        public CALNENOCandleList GetCandleChart(int symbolNo, int timeBaseInMinutes, DateTime startDate)
+        /// <returns>liefert ein Chart als TPRCandleList</returns>
+        public TPRCandleList GetCandleChart(int symbolNo, int timeBaseInMinutes, DateTime startDate)
         {
-            CALNENOChartLoader chLoader = GetChartLoader();
-            CALNENOCandleList candleChart = new CALNENOCandleList();
+            TPRChartLoader chLoader = GetChartLoader();
+            TPRCandleList candleChart = new TPRCandleList();
 
             if (chLoader != null)
             {
@@ -547,10 +547,10 @@ namespace GarteTia
             }
             return candleChart;
         }
-        public CALNENOCandleList GetCandleChart(int symbolNo, int timeBaseInMinutes, int RequestedBars)
+        public TPRCandleList GetCandleChart(int symbolNo, int timeBaseInMinutes, int RequestedBars)
         {
-            CALNENOChartLoader chLoader = GetChartLoader();
-            CALNENOCandleList candleChart = new CALNENOCandleList();
+            TPRChartLoader chLoader = GetChartLoader();
+            TPRCandleList candleChart = new TPRCandleList();
 
             if (chLoader != null)
             {
@@ -563,10 +563,10 @@ namespace GarteTia
             return candleChart;
         }
         
-        public CALNENOCandleList GetCandleChart(int symbolNo, int timeBaseInMinutes, int RequestedBars, DateTime startDate)
+        public TPRCandleList GetCandleChart(int symbolNo, int timeBaseInMinutes, int RequestedBars, DateTime startDate)
         {
-            CALNENOChartLoader chLoader = GetChartLoader();
-            CALNENOCandleList candleChart = new CALNENOCandleList();
+            TPRChartLoader chLoader = GetChartLoader();
+            TPRCandleList candleChart = new TPRCandleList();
 
             if (chLoader != null)
             {
@@ -578,10 +578,10 @@ namespace GarteTia
             }
             return candleChart;
         }
-        public CALNENOQuoteTickList GetIntradayChart(int symbolNo, DateTime startDate, int RequestedDays = -1)
+        public TPRQuoteTickList GetIntradayChart(int symbolNo, DateTime startDate, int RequestedDays = -1)
         {
-            CALNENOChartLoader chLoader = GetChartLoader();
-            CALNENOQuoteTickList TickList = null;
+            TPRChartLoader chLoader = GetChartLoader();
+            TPRQuoteTickList TickList = null;
 
             if (chLoader != null)
             {
@@ -605,12 +605,12 @@ namespace GarteTia
                 {
                     if (chLoader.BeginIntradayChartLoadBulk(symbolNo, startDate.Date))
                     {
-                        TickList = new CALNENOQuoteTickList();
+                        TickList = new TPRQuoteTickList();
 
                         var loadStartDate = startDate.Date;
                         while (daysCoverd > 0)
                         {
-                            CALNENOQuoteTickList TradeTicks;
+                            TPRQuoteTickList TradeTicks;
                             chLoader.GetIntradayTickChartDataBulk(out TradeTicks, loadStartDate);
                             if(TradeTicks != null)
                             {
@@ -625,7 +625,7 @@ namespace GarteTia
                 {
                     if (chLoader.BeginIntradayTickChartLoadDays(symbolNo, (byte)daysCoverd, false))
                     {
-                        TickList = new CALNENOQuoteTickList();
+                        TickList = new TPRQuoteTickList();
 
                         DateTime date = startDate.Date;
 
@@ -641,21 +641,21 @@ namespace GarteTia
 
             return TickList;
         }
-        public CALNENOMarketDepth GetMarketDepth(int symbolNo)
+        public TPRMarketDepth GetMarketDepth(int symbolNo)
         {
-            CALNENOChartLoader chLoader = GetChartLoader();
-            CALNENOMarketDepth result = null;
+            TPRChartLoader chLoader = GetChartLoader();
+            TPRMarketDepth result = null;
 
             if (chLoader != null)
             {
                 if (chLoader.BeginMarketDepthLoad(symbolNo))
                 {
-                    result = new CALNENOMarketDepth();
+                    result = new TPRMarketDepth();
 
-                    result.Ask = new CALNENOQuoteTickList();
-                    result.Bid = new CALNENOQuoteTickList();
+                    result.Ask = new TPRQuoteTickList();
+                    result.Bid = new TPRQuoteTickList();
 
-                    CALNENOQuoteTick lastTrade, bid, ask;
+                    TPRQuoteTick lastTrade, bid, ask;
                     int i = 0;
                     while (chLoader.GetMarketDepthData(out lastTrade, out bid, out ask))
                     {
@@ -678,9 +678,9 @@ namespace GarteTia
 
             return result;
         }
-        public bool GetIntradayChart(int symbolNo, DateTime startDate, out CALNENOQuoteTickList TradeData, out CALNENOQuoteTickList AskData, out CALNENOQuoteTickList BidData, int RequestedDays = -1)
+        public bool GetIntradayChart(int symbolNo, DateTime startDate, out TPRQuoteTickList TradeData, out TPRQuoteTickList AskData, out TPRQuoteTickList BidData, int RequestedDays = -1)
         {
-            CALNENOChartLoader chLoader = GetChartLoader();
+            TPRChartLoader chLoader = GetChartLoader();
             TradeData = null; AskData = null; BidData = null;
             if (chLoader != null)
             {
@@ -701,11 +701,11 @@ namespace GarteTia
 
                 if (chLoader.BeginIntradayTickChartLoadDays(symbolNo, (byte)daysCoverd, true))
                 {
-                    TradeData = new CALNENOQuoteTickList();
-                    AskData = new CALNENOQuoteTickList();
-                    BidData = new CALNENOQuoteTickList();
+                    TradeData = new TPRQuoteTickList();
+                    AskData = new TPRQuoteTickList();
+                    BidData = new TPRQuoteTickList();
                     DateTime date = startDate.Date;
-                    CALNENOQuoteTickList tradeTicks, askTicks, bidTicks;
+                    TPRQuoteTickList tradeTicks, askTicks, bidTicks;
                     while (daysCoverd > 0 && chLoader.GetIntradayTickChartData(out tradeTicks, out askTicks, out bidTicks, date))
                     {
                         TradeData.AddRange(tradeTicks);
@@ -725,22 +725,22 @@ namespace GarteTia
 
         /// <summary>
         /// GetPushFeed
-        /// Gibt eine Instanz von CALNENOPushFeed zurück. 
+        /// Gibt eine Instanz von TPRPushFeed zurück. 
         /// </summary>
         /// <returns>
         /// PushFeed-Instanz
         /// </returns>
-        public CALNENOPushFeed GetPushFeed()
+        public TPRPushFeed GetPushFeed()
         {
-            return _PushFeedLoader ?? (_PushFeedLoader = SessionId <= 0 ? null : new CALNENOPushFeed(SessionId, _servEndPoint, _serverDate, this));
+            return _PushFeedLoader ?? (_PushFeedLoader = SessionId <= 0 ? null : new TPRPushFeed(SessionId, _servEndPoint, _serverDate, this));
         }
         /// <summary>
         /// GetSymbol
         /// </summary>
         /// <param name="symbolNo">SymbolNo an der Datenbank</param>
-        /// <param name="symbol">das CALNENOSymbol Object</param>
+        /// <param name="symbol">das TPRSymbol Object</param>
         /// <returns>true gesetzt auf true wenn Erfolg</returns>
-        public bool GetSymbol(int symbolNo, out CALNENOSymbol symbol)
+        public bool GetSymbol(int symbolNo, out TPRSymbol symbol)
         {
             symbol = this.GetSymbol(symbolNo);
             return symbol != null;
@@ -750,10 +750,10 @@ namespace GarteTia
         /// </summary>
         /// <param name="symbolNo">SymbolNo an der Datenbank</param>
         /// <returns>
-        /// das CALNENOSymbol Object</returns>
-        public CALNENOSymbol GetSymbol(int symbolNo)
+        /// das TPRSymbol Object</returns>
+        public TPRSymbol GetSymbol(int symbolNo)
         {
-            CALNENOSymbol symbol = null;
+            TPRSymbol symbol = null;
 
             var slcLoader = this.GetSymbolListContentLoader();
             if (slcLoader != null)
@@ -763,10 +763,10 @@ namespace GarteTia
             return symbol;
         }
 
-        public bool GetCatalogStructure(ref List<CALNENOCatalogEntry> CatStuct, ref Dictionary<Int64, CALNENOCatalogFolder> CatFolder, ref Dictionary<Int64, CALNENOCatalogItem> CatItems)
+        public bool GetCatalogStructure(ref List<TPRCatalogEntry> CatStuct, ref Dictionary<Int64, TPRCatalogFolder> CatFolder, ref Dictionary<Int64, TPRCatalogItem> CatItems)
         {
 
-            CALNENOCatalogLoader TreeLoader = this.GetCatalogLoader();
+            TPRCatalogLoader TreeLoader = this.GetCatalogLoader();
             return TreeLoader != null && TreeLoader.GetCatalogStructure(ref CatStuct, ref CatFolder, ref CatItems);
         }
         /// <summary>
@@ -776,12 +776,12 @@ namespace GarteTia
         /// </summary>
         /// <param name="dtFrom">Datum von Laden</param>
         /// <returns>
-        /// List<CALNENONews> Liste der News</returns>
-        public List<CALNENONews> GetHeadlines(DateTime dtFrom)
+        /// List<TPRNews> Liste der News</returns>
+        public List<TPRNews> GetHeadlines(DateTime dtFrom)
         {
-            List<CALNENONews> aNews = new List<CALNENONews>();
+            List<TPRNews> aNews = new List<TPRNews>();
 
-            CALNENONewsLoader nLoader = this.GetNewsLoader();
+            TPRNewsLoader nLoader = this.GetNewsLoader();
             if (nLoader != null)
             {
                 nLoader.GetHeadlines(ref aNews, dtFrom);
@@ -791,16 +791,16 @@ namespace GarteTia
         }
         /// <summary>
         /// GetHeadlines
-        /// Diese Funtkion lädt alle Schlagzeilen ab der CALNENONews.Id (die News mit dieser Id ist also nicht dabei)
+        /// Diese Funtkion lädt alle Schlagzeilen ab der TPRNews.Id (die News mit dieser Id ist also nicht dabei)
         /// </summary>
         /// <param name="lastNewsID">Alle News größer als ID wollen wir haben</param>
         /// <returns>
-        /// List<CALNENONews></returns>
-        public List<CALNENONews> GetHeadlines(Int64 lastNewsID)
+        /// List<TPRNews></returns>
+        public List<TPRNews> GetHeadlines(Int64 lastNewsID)
         {
-            List<CALNENONews> aNews = new List<CALNENONews>();
+            List<TPRNews> aNews = new List<TPRNews>();
 
-            CALNENONewsLoader nLoader = this.GetNewsLoader();
+            TPRNewsLoader nLoader = this.GetNewsLoader();
             if (nLoader != null)
             {
                 nLoader.GetHeadlines(ref aNews, lastNewsID);
@@ -819,7 +819,7 @@ namespace GarteTia
         public string GetNewsBody(Int64 NewsID)
         {
             string sNewsBody = "";
-            CALNENONewsLoader nLoader = this.GetNewsLoader();
+            TPRNewsLoader nLoader = this.GetNewsLoader();
             if (nLoader != null)
             {
                 nLoader.GetNewsBody(NewsID, ref sNewsBody);
@@ -827,9 +827,9 @@ namespace GarteTia
             return sNewsBody;
         }
 
-        public CALNENOSymbolList GetCatalogContent(Int64 catalogueID)
+        public TPRSymbolList GetCatalogContent(Int64 catalogueID)
         {
-            CALNENOCatalogLoader cLoader = this.GetCatalogLoader();
+            TPRCatalogLoader cLoader = this.GetCatalogLoader();
             if (cLoader != null)
             {
                 return cLoader.GetCatalogContent(catalogueID);
@@ -838,7 +838,7 @@ namespace GarteTia
             return null;
         }
 
-        public CALNENOOptionsMatrix GetOptionsMatrix(int symbolNo)
+        public TPROptionsMatrix GetOptionsMatrix(int symbolNo)
         {
             var slcLoader = GetSymbolListContentLoader();
 
@@ -858,7 +858,7 @@ namespace GarteTia
         /// <param name="CatalogID"></param>
         public int AddWatchList(string name, int CatalogID)
         {
-            CALNENOListenRequest listenRequest = new CALNENOListenRequest(this.SessionId, _servEndPoint);
+            TPRListenRequest listenRequest = new TPRListenRequest(this.SessionId, _servEndPoint);
             return listenRequest.AddList(name, CatalogID);
         }
         /// <summary>
@@ -869,7 +869,7 @@ namespace GarteTia
         /// <param name="name">Name der Liste</param>
         public int RenameWatchList(int ListID, string name)
         {
-            CALNENOListenRequest listenRequest = new CALNENOListenRequest(this.SessionId, _servEndPoint);
+            TPRListenRequest listenRequest = new TPRListenRequest(this.SessionId, _servEndPoint);
             return listenRequest.RenameList(ListID, name);
         }
         /// <summary>
@@ -879,36 +879,36 @@ namespace GarteTia
         /// <param name="ListID">ID der Liste</param>
         public int DeleteWatchList(int ListID)
         {
-            CALNENOListenRequest listenRequest = new CALNENOListenRequest(this.SessionId, _servEndPoint);
+            TPRListenRequest listenRequest = new TPRListenRequest(this.SessionId, _servEndPoint);
             return listenRequest.DeleteList(ListID);
         }
         #endregion
 
         #region internal functions
-        internal CALNENOSymbolListContentLoader GetSymbolListContentLoader()
+        internal TPRSymbolListContentLoader GetSymbolListContentLoader()
         {
             if (SessionId <= 0) return null;
-            return new CALNENOSymbolListContentLoader(SessionId, _servEndPoint);
+            return new TPRSymbolListContentLoader(SessionId, _servEndPoint);
         }
 
-        internal CALNENOCatalogLoader GetCatalogLoader()
+        internal TPRCatalogLoader GetCatalogLoader()
         {
             if (SessionId <= 0) 
                 return null;
 
-            return new CALNENOCatalogLoader(SessionId, _servEndPoint);
+            return new TPRCatalogLoader(SessionId, _servEndPoint);
         }
-        internal CALNENONewsLoader GetNewsLoader()
+        internal TPRNewsLoader GetNewsLoader()
         {
             if (SessionId <= 0) return null;
-            return new CALNENONewsLoader(SessionId, _servEndPoint);
+            return new TPRNewsLoader(SessionId, _servEndPoint);
         }
-        internal CALNENOChartLoader GetChartLoader()
+        internal TPRChartLoader GetChartLoader()
         {
             if (SessionId <= 0) 
                 return null;
 
-            return new CALNENOChartLoader(SessionId, _servEndPoint);
+            return new TPRChartLoader(SessionId, _servEndPoint);
         }
         /// <summary>
         /// GetDerivateUnderlyingAssetChartInfo
@@ -917,7 +917,7 @@ namespace GarteTia
         /// <param name="WPKBasis">WPK des Basiswert</param>
         /// <param name="chartInfo">Jahresdaten</param>
         /// <returns>Erfolg war wahr/falsch</returns>
-        public bool GetDerivateUnderlyingAssetChartInfo(string WPKBasis, ref CALNENOUnderlyingAssetChartInfo chartInfo)
+        public bool GetDerivateUnderlyingAssetChartInfo(string WPKBasis, ref TPRUnderlyingAssetChartInfo chartInfo)
         {
             var chLoader = this.GetChartLoader();
             if (chLoader != null)
@@ -936,9 +936,9 @@ namespace GarteTia
         /// <param name="WPKBasis">WPKs der Basiswerte</param>
         /// <param name="chartInfos">Jahresdaten</param>
         /// <returns>Erfolg war wahr/falsch</returns>
-        public bool GetDerivateUnderlyingAssetChartInfo(List<string>WPKBasis, ref List<CALNENOUnderlyingAssetChartInfo> chartInfos)
+        public bool GetDerivateUnderlyingAssetChartInfo(List<string>WPKBasis, ref List<TPRUnderlyingAssetChartInfo> chartInfos)
         {
-            CALNENOChartLoader chLoader = this.GetChartLoader();
+            TPRChartLoader chLoader = this.GetChartLoader();
             if (chLoader != null)
             {
                 if (chLoader.GetOSBasisJahresDaten(WPKBasis, ref chartInfos))

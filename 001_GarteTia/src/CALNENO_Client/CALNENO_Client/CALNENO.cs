@@ -6,7 +6,7 @@ namespace GarteTia
 {
 #region Support Classes
 
-	public class CALNENOSymbol
+	public class TPRSymbol
 	{
 		public byte[] MiniChartData = new byte[30];
 
@@ -29,11 +29,11 @@ namespace GarteTia
 			UnderlyingTrade = 32
 		};
 
-		public CALNENOSymbol()
+		public TPRSymbol()
 		{
-			TradeTrend = CALNENOSymbol.QuoteTrend.None;
-			AskTrend = CALNENOSymbol.QuoteTrend.None;
-			BidTrend = CALNENOSymbol.QuoteTrend.None;
+			TradeTrend = TPRSymbol.QuoteTrend.None;
+			AskTrend = TPRSymbol.QuoteTrend.None;
+			BidTrend = TPRSymbol.QuoteTrend.None;
 		}
 
 		public long WatchListEntryID { get; internal set; }
@@ -79,11 +79,11 @@ namespace GarteTia
 		public string ISIN { get; internal set; }
 
 		/// <summary>
-		/// Spalteninformation im CALNENO Client
+		/// Spalteninformation im TPR Client
 		/// V bedeutet Info in der Spalte Verkauf - weil Window ein V braucht!
 		/// K bedeutet Info in der Spalte Kauf - weil Window ein K braucht!
 		/// </summary>
-		public string SymbolColumnInCALNENOClient { get; internal set; }
+		public string SymbolColumnInTPRClient { get; internal set; }
 
 		/// <summary>
 		/// Wer hat wieviel an der Wallstreet
@@ -98,20 +98,20 @@ namespace GarteTia
 		/// <summary>
 		/// Letzter bezahlter Preis
 		/// </summary>
-		public CALNENOQuoteTick LastTrade { get; internal set; }
-		public CALNENOSymbol.QuoteTrend TradeTrend { get; internal set; }
+		public TPRQuoteTick LastTrade { get; internal set; }
+		public TPRSymbol.QuoteTrend TradeTrend { get; internal set; }
 
 		/// <summary>
 		/// Letztes Brief
 		/// </summary>
-		public CALNENOQuoteTick LastAsk { get; internal set; }
-		public CALNENOSymbol.QuoteTrend AskTrend { get; internal set; }
+		public TPRQuoteTick LastAsk { get; internal set; }
+		public TPRSymbol.QuoteTrend AskTrend { get; internal set; }
 
 		/// <summary>
 		/// Letztes Geld
 		/// </summary>
-		public CALNENOQuoteTick LastBid { get; internal set; }
-		public CALNENOSymbol.QuoteTrend BidTrend { get; internal set; }
+		public TPRQuoteTick LastBid { get; internal set; }
+		public TPRSymbol.QuoteTrend BidTrend { get; internal set; }
 
 		/// <summary>
 		/// Tageserladurpreis
@@ -203,7 +203,7 @@ namespace GarteTia
 		/// <summary>
 		/// Warrantyp
 		/// </summary>
-		public CALNENOWarrtentType WarrentType { get; internal set; }
+		public TPRWarrtentType WarrentType { get; internal set; }
 
 		/// <summary>
 		/// Kurznummer des Emittenten
@@ -273,25 +273,25 @@ namespace GarteTia
 		/// <summary>
 		/// Status des Stop Preis Alerts
 		/// </summary>									
-		public CALNENOAlertStatusTypes StopPriceAlertStatus { get; internal set; }	
+		public TPRAlertStatusTypes StopPriceAlertStatus { get; internal set; }	
 
 		/// <summary>
-		/// StopPreis des Benutzer gesetzt - muss innerhalb von CALNENOWatchListEntry gesetzt werden
+		/// StopPreis des Benutzer gesetzt - muss innerhalb von TPRWatchListEntry gesetzt werden
 		/// </summary>	
 		public float StopPrice { get; internal set; }
 
 		/// <summary>
 		/// Status des Stop Bezugspreis Alerts
 		/// </summary>															
-		public CALNENOAlertStatusTypes TargetPriceAlertStatus { get; internal set; }	
+		public TPRAlertStatusTypes TargetPriceAlertStatus { get; internal set; }	
 		
 		/// <summary>
-		/// TargetPreis des Benutzer gesetzt  - muss innerhalb von CALNENOWatchListEntry gesetzt werden
+		/// TargetPreis des Benutzer gesetzt  - muss innerhalb von TPRWatchListEntry gesetzt werden
 		/// </summary>	
 		public float TargetPrice { get; internal set; }
 
 		/// <summary>
-		/// MWR Volumen des Wertpaper innerhalb der letzten Minuten siehe CALNENOGetTradingVolume.
+		/// MWR Volumen des Wertpaper innerhalb der letzten Minuten siehe TPRGetTradingVolume.
 		/// Ist die SymboList EmpfangZertifikateNachAblauefenBewerten auf true gesetzt
 		/// wird von den Kontrakten TradingVolume in diesem Feld aufgelistet
 		/// </summary>	
@@ -300,7 +300,7 @@ namespace GarteTia
 		/// <summary>
 		/// EDG Rating
 		/// </summary>	
-		public CALNENOEdg EDG { get; internal set; }
+		public TPREdg EDG { get; internal set; }
 
 		/// <summary>
 		/// FondSegment
@@ -338,65 +338,65 @@ namespace GarteTia
 
 		#region Internal Methods
 
-		internal CALNENOSymbol.QuoteTrend BuildTrend(double _OldValue, double _NewValue)
+		internal TPRSymbol.QuoteTrend BuildTrend(double _OldValue, double _NewValue)
 		{
-			CALNENOSymbol.QuoteTrend Res = CALNENOSymbol.QuoteTrend.None;
+			TPRSymbol.QuoteTrend Res = TPRSymbol.QuoteTrend.None;
 
 			if(_OldValue > 0)
 			{
 				if(_NewValue > _OldValue)
-					Res = CALNENOSymbol.QuoteTrend.Up;
+					Res = TPRSymbol.QuoteTrend.Up;
 				else
 					if(_NewValue < _OldValue)
-					Res = CALNENOSymbol.QuoteTrend.Down;
+					Res = TPRSymbol.QuoteTrend.Down;
 				else
-					Res = CALNENOSymbol.QuoteTrend.Equal;
+					Res = TPRSymbol.QuoteTrend.Equal;
 			}
 
 			return Res;
 		}
 
-		public CALNENOSymbol.QuoteTickUpdateResult HandleCALNENOQuoteTickMessage(CALNENOQuoteTickMessage calnenoPushFeedQuoteMessage)
+		public TPRSymbol.QuoteTickUpdateResult HandleTPRQuoteTickMessage(TPRQuoteTickMessage calnenoPushFeedQuoteMessage)
 		{
-			CALNENOSymbol.QuoteTickUpdateResult Res = CALNENOSymbol.QuoteTickUpdateResult.None;
+			TPRSymbol.QuoteTickUpdateResult Res = TPRSymbol.QuoteTickUpdateResult.None;
 
 			if(SymbolNo == calnenoPushFeedQuoteMessage.SymbolNo)
 			{
 				switch(calnenoPushFeedQuoteMessage.QuoteType)
 				{
-					case CALNENOQuoteTypes.Bezahlt:
+					case TPRQuoteTypes.Bezahlt:
 					{
 						this.TradeTrend = BuildTrend(LastTrade.Quote, calnenoPushFeedQuoteMessage.QuoteTick.Quote);
 						this.LastTrade = calnenoPushFeedQuoteMessage.QuoteTick;
 						this.Trades ++;
-						Res =  CALNENOSymbol.QuoteTickUpdateResult.Trade;
+						Res =  TPRSymbol.QuoteTickUpdateResult.Trade;
 					}
 					break;
-					case CALNENOQuoteTypes.Brief:
+					case TPRQuoteTypes.Brief:
 					{
 						this.AskTrend = BuildTrend(LastAsk.Quote, calnenoPushFeedQuoteMessage.QuoteTick.Quote);
 						this.LastAsk = calnenoPushFeedQuoteMessage.QuoteTick;
-						Res =  CALNENOSymbol.QuoteTickUpdateResult.Ask;
+						Res =  TPRSymbol.QuoteTickUpdateResult.Ask;
 					}
 					break;
-					case CALNENOQuoteTypes.Geld:
+					case TPRQuoteTypes.Geld:
 					{
 						this.BidTrend = BuildTrend(LastBid.Quote, calnenoPushFeedQuoteMessage.QuoteTick.Quote);
 						this.LastBid = calnenoPushFeedQuoteMessage.QuoteTick;
-						Res =  CALNENOSymbol.QuoteTickUpdateResult.Bid;
+						Res =  TPRSymbol.QuoteTickUpdateResult.Bid;
 					}
 					break;
-					case CALNENOQuoteTypes.Indikativ:
+					case TPRQuoteTypes.Indikativ:
 					{
 						this.TradeTrend = BuildTrend(LastTrade.Quote, calnenoPushFeedQuoteMessage.QuoteTick.Quote);
 						this.LastTrade = calnenoPushFeedQuoteMessage.QuoteTick;
-						Res =  CALNENOSymbol.QuoteTickUpdateResult.Auction;
+						Res =  TPRSymbol.QuoteTickUpdateResult.Auction;
 					}
 					break;
-					case CALNENOQuoteTypes.OpenInterest:
+					case TPRQuoteTypes.OpenInterest:
 					{
 						this.OpenInterest = (int)calnenoPushFeedQuoteMessage.QuoteTick.Volume;
-						Res =  CALNENOSymbol.QuoteTickUpdateResult.OpenInterest;
+						Res =  TPRSymbol.QuoteTickUpdateResult.OpenInterest;
 					}
 					break;
 				}
@@ -406,10 +406,10 @@ namespace GarteTia
 			{
 				switch(calnenoPushFeedQuoteMessage.QuoteType)
 				{
-					case CALNENOQuoteTypes.Bezahlt:
+					case TPRQuoteTypes.Bezahlt:
 					{
 						this.UnderlyingLastPrice = calnenoPushFeedQuoteMessage.QuoteTick.Quote;
-						Res = CALNENOSymbol.QuoteTickUpdateResult.UnderlyingTrade;
+						Res = TPRSymbol.QuoteTickUpdateResult.UnderlyingTrade;
 					}
 					break;
 				}
@@ -422,37 +422,37 @@ namespace GarteTia
 	}
 
 
-	public class CALNENOTreeFolder
+	public class TPRTreeFolder
 	{
 		public long					NodeId;
 		public string				Name;
-		public CALNENOUserObjectType	TreeType;
+		public TPRUserObjectType	TreeType;
 	}
 
 
-	public class CALNENOTreeEntry
+	public class TPRTreeEntry
 	{
 		public long					Id;
-		public CALNENOUserObjectType	TreeTypeId;
+		public TPRUserObjectType	TreeTypeId;
 		public long					ItemId;
-		public CALNENOTreeEntryType		ItemTypeId;
+		public TPRTreeEntryType		ItemTypeId;
 		public long					ParentId;
 		public int					Position;
-		public CALNENOTreeAttribute		Flags;
+		public TPRTreeAttribute		Flags;
 		public long					Tag;
 	}
 
 
-	public class CALNENOUserObject
+	public class TPRUserObject
 	{
 		public long					Id { get; set; }
 		public string				Name { get; set; }
-		public CALNENOUserObjectType	ObjectTypeId { get; set; }
+		public TPRUserObjectType	ObjectTypeId { get; set; }
 		public long					Tag { get; set; }
 		public byte[]				Data { get; set; }
 	}
 
-	public class CALNENOZertifikateSearchRecord
+	public class TPRZertifikateSearchRecord
 	{
 		public byte		nZertifikateArt;
 		public byte		nZertifikateTyp;
@@ -476,16 +476,16 @@ namespace GarteTia
 		public uint		dwEDGMinRating;
 		public uint		nTradeAnzahl;
 
-		public CALNENOZertifikateSearchRecord()
+		public TPRZertifikateSearchRecord()
 		{
 			szBasisWPK = String.Empty;
 			szUSABasisWPK = String.Empty;
 		}
 	}
 
-	public class CALNENOUnderlyingAsset
+	public class TPRUnderlyingAsset
 	{
-		public CALNENOUnderlyingAssetTypes UnderlyingAssetType { get; internal set; }
+		public TPRUnderlyingAssetTypes UnderlyingAssetType { get; internal set; }
 		public string BasisWPK { get; internal set; }
 		public string BasisUSAWPK { get; internal set; }
 		public int Land { get; internal set; }
@@ -496,7 +496,7 @@ namespace GarteTia
 		public ulong dwFlagsZertifikateEmittenten { get; internal set; }
     }
 
-	public class CALNENOUnderlyingAssetChartInfo
+	public class TPRUnderlyingAssetChartInfo
 	{
 		/// <summary>
 		/// WPK des Underlying Assets
@@ -506,7 +506,7 @@ namespace GarteTia
 		/// <summary>
 		/// Chartdaten des Underlyings
 		/// </summary>
-		public CALNENOCandleList CandleChartData { get; internal set; }
+		public TPRCandleList CandleChartData { get; internal set; }
 
 		/// <summary>
 		/// Der Faktor liefert die Relation in prozent die 2 Währungen zueinander haben. 
@@ -525,16 +525,16 @@ namespace GarteTia
 
 		#region constructor
 
-		public CALNENOUnderlyingAssetChartInfo()
+		public TPRUnderlyingAssetChartInfo()
 		{
 			UnderlyingWPK = "";
-			CandleChartData = new CALNENOCandleList();
+			CandleChartData = new TPRCandleList();
 			CurrencyValue = 1;
 		}
 		#endregion
     }
 
-	public class CALNENOUserInfo
+	public class TPRUserInfo
 	{
 		#region Variables
 
@@ -549,19 +549,19 @@ namespace GarteTia
 
 		#region Properties
 
-		public Dictionary<long, CALNENOExchange> Exchanges;
-		public Dictionary<long, CALNENOCountry> Countries;
-		public Dictionary<long, CALNENOIssuer> Issuers;
-		public Dictionary<long, CALNENONewsSubscription > NewsSubscriptions;
-		public Dictionary<long, CALNENOSecurityType> SecurityTypes;
-		public Dictionary<long, CALNENOBranch> Branches;
+		public Dictionary<long, TPRExchange> Exchanges;
+		public Dictionary<long, TPRCountry> Countries;
+		public Dictionary<long, TPRIssuer> Issuers;
+		public Dictionary<long, TPRNewsSubscription > NewsSubscriptions;
+		public Dictionary<long, TPRSecurityType> SecurityTypes;
+		public Dictionary<long, TPRBranch> Branches;
 
-		public Dictionary<long, CALNENOFondSegment> FondSegments;
-		public Dictionary<long, CALNENOAssetManagementCompany> AssetManagementCompanies;
-		public Dictionary<long, CALNENOAssetManagementField> AssetManagementFields;
+		public Dictionary<long, TPRFondSegment> FondSegments;
+		public Dictionary<long, TPRAssetManagementCompany> AssetManagementCompanies;
+		public Dictionary<long, TPRAssetManagementField> AssetManagementFields;
         
-		public Dictionary<long, CALNENONewsCategory> NewsCatetories;
-		public CALNENOWatchListDict WatchLists;
+		public Dictionary<long, TPRNewsCategory> NewsCatetories;
+		public TPRWatchListDict WatchLists;
 
 		internal int SessionID { get; set; }
 
@@ -571,7 +571,7 @@ namespace GarteTia
 		{
 			if(( (_connection != null) && (_connection.IsAlive)))
 			{
-				CALNENOUserRequest Req = new CALNENOUserRequest((_connection.Target as CALNENOServerConnection).SessionId, (_connection.Target as CALNENOServerConnection)._servEndPoint);
+				TPRUserRequest Req = new TPRUserRequest((_connection.Target as TPRServerConnection).SessionId, (_connection.Target as TPRServerConnection)._servEndPoint);
 				if(Req.UpdateEMailMobilNo(SessionID, EMail, Mobile, UseEMail, UseSMS) )
 					return true;
 			}
@@ -625,13 +625,13 @@ namespace GarteTia
 		#endregion
 	}
 
-	public class CALNENOBatchSearchRequestInfo
+	public class TPRBatchSearchRequestInfo
 	{
-		public CALNENOSearchTypes	searchTyp;
+		public TPRSearchTypes	searchTyp;
 		public string			searchText;
 		public long				sectypeID;
 		public long				exchangeID;
-		public CALNENOSymbolList	searchResult;
+		public TPRSymbolList	searchResult;
 		
 	}
 

@@ -6,9 +6,9 @@ using System.Collections.Generic;
 namespace GarteTia
 {
   //************************************************************************
-  internal class CALNENOUserObjectsRequest : CALNENORequest
+  internal class TPRUserObjectsRequest : TPRRequest
   {
-    public CALNENOUserObjectsRequest(int sessionId, IPEndPoint servEndPoint)
+    public TPRUserObjectsRequest(int sessionId, IPEndPoint servEndPoint)
       : base(sessionId, servEndPoint)
     {
     }
@@ -22,13 +22,13 @@ namespace GarteTia
 
       if (!withTag)
       {
-        OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.List, false);
+        OpenRequest(TPRRequests.UserObjects, (int)TPRUserObjectRquestCommands.List, false);
         WriteInt32(objectTypeId);
         rc = true;
       }
       else
       {
-        OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.ListByTag, false);
+        OpenRequest(TPRRequests.UserObjects, (int)TPRUserObjectRquestCommands.ListByTag, false);
         WriteInt32(objectTypeId);
         WriteInt64(tag);
         rc = true;
@@ -43,13 +43,13 @@ namespace GarteTia
         return rc;
       if (!withTag)
       {
-        OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.ListFull, false);
+        OpenRequest(TPRRequests.UserObjects, (int)TPRUserObjectRquestCommands.ListFull, false);
         WriteInt32(objectTypeId);
         rc = true;
       }
       else
       {
-        OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.GetTypedFullByTag, false);
+        OpenRequest(TPRRequests.UserObjects, (int)TPRUserObjectRquestCommands.GetTypedFullByTag, false);
         WriteInt32(objectTypeId);
         WriteInt64(tag);
         rc = true;
@@ -58,9 +58,9 @@ namespace GarteTia
     }
 
 
-    public CALNENOUserObject GetNextObjectEntry()
+    public TPRUserObject GetNextObjectEntry()
     {
-      CALNENOUserObject userObject = null;
+      TPRUserObject userObject = null;
 
       if (!DataIn.DataAvailable())
       {
@@ -71,12 +71,12 @@ namespace GarteTia
       {
         try
         {
-          userObject = new CALNENOUserObject();
+          userObject = new TPRUserObject();
 
           //  The sequence of commands is important, do not modify!!!!    
           userObject.Id = DataIn.ReadInt64();
-          userObject.Name = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
-          userObject.ObjectTypeId = (CALNENOUserObjectType)DataIn.ReadInt32();
+          userObject.Name = DataIn.ReadString(TPRConstant.ObjectNameSize);
+          userObject.ObjectTypeId = (TPRUserObjectType)DataIn.ReadInt32();
           userObject.Tag = DataIn.ReadInt64();
 
           //try to read data size
@@ -107,11 +107,11 @@ namespace GarteTia
       return userObject;
     }
 
-    public CALNENOUserObject GetSingleObject(long objectId)
+    public TPRUserObject GetSingleObject(long objectId)
     {
       if ( SessionId != 0 )
       {
-        OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.GetById, false);
+        OpenRequest(TPRRequests.UserObjects, (int)TPRUserObjectRquestCommands.GetById, false);
 
         WriteInt64(objectId);
 
@@ -121,14 +121,14 @@ namespace GarteTia
       return null;
     }
     
-    public bool AddUserObject(ref CALNENOUserObject userObject)
+    public bool AddUserObject(ref TPRUserObject userObject)
     {
       bool rc = false;
 
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.Add, false);
+      OpenRequest(TPRRequests.UserObjects, (int)TPRUserObjectRquestCommands.Add, false);
 
       DataOut.WriteString(userObject.Name);
       DataOut.WriteInt32((Int32)userObject.ObjectTypeId);
@@ -172,15 +172,15 @@ namespace GarteTia
     //  AddUserObjectAndTree is used for the easy migration of files
     //  it creates a user object (depending on the object type id) 
     //  and a tree entry
-    public bool AddUserObjectAndTree(ref CALNENOUserObject userObject,
-                                     ref CALNENOTreeEntry  treeEntry)
+    public bool AddUserObjectAndTree(ref TPRUserObject userObject,
+                                     ref TPRTreeEntry  treeEntry)
     {
       bool rc = false;
 
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.AddAndTree, false);
+      OpenRequest(TPRRequests.UserObjects, (int)TPRUserObjectRquestCommands.AddAndTree, false);
 
       //  Add the user object
       DataOut.WriteString(userObject.Name);
@@ -238,15 +238,15 @@ namespace GarteTia
     }
 
     //  BulkAdd from a list of objects, this way we need less network calls
-    public bool AddUserObjectAndTree(List<CALNENOUserObject> userObjectList,
-                                     List<CALNENOTreeEntry> treeEntryList)
+    public bool AddUserObjectAndTree(List<TPRUserObject> userObjectList,
+                                     List<TPRTreeEntry> treeEntryList)
     {
       bool rc = false;
 
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.AddAndTreeBlk, false);
+      OpenRequest(TPRRequests.UserObjects, (int)TPRUserObjectRquestCommands.AddAndTreeBlk, false);
 
       //  Define the count of packets we'll send
       WriteInt32(userObjectList.Count);
@@ -255,7 +255,7 @@ namespace GarteTia
       for (int i = 0; i < userObjectList.Count; i++)
       {
         //  This is the user object
-        CALNENOUserObject userObject = userObjectList[i];
+        TPRUserObject userObject = userObjectList[i];
 
         DataOut.WriteString(userObject.Name);
         DataOut.WriteInt32((Int32)userObject.ObjectTypeId);
@@ -286,7 +286,7 @@ namespace GarteTia
         }
 
         //  And this is the tree entry for the user object
-        CALNENOTreeEntry treeEntry = treeEntryList[i];
+        TPRTreeEntry treeEntry = treeEntryList[i];
 
         DataOut.WriteInt32((Int32)treeEntry.TreeTypeId);    //  TreeId
         DataOut.WriteInt32((Int32)treeEntry.ItemTypeId);    //  ItemTyp
@@ -302,7 +302,7 @@ namespace GarteTia
       for (int i = 0; i < userObjectList.Count; i++)
       {
         int idx = ReadInt32();    
-        CALNENOUserObject userObject = userObjectList[idx];
+        TPRUserObject userObject = userObjectList[idx];
 
         long userObjectId = ReadInt64();
         userObject.Id = userObjectId;
@@ -314,14 +314,14 @@ namespace GarteTia
       return rc;
     }
 
-    public bool UpdateUserObject(CALNENOUserObject userObject)
+    public bool UpdateUserObject(TPRUserObject userObject)
     {
       bool rc = false;
 
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.Update, false );
+      OpenRequest(TPRRequests.UserObjects, (int)TPRUserObjectRquestCommands.Update, false );
       DataOut.WriteInt64(userObject.Id);
       DataOut.WriteString(userObject.Name);
       DataOut.WriteInt32((Int32)userObject.ObjectTypeId);
@@ -365,7 +365,7 @@ namespace GarteTia
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.UpdateName, false );
+      OpenRequest(TPRRequests.UserObjects, (int)TPRUserObjectRquestCommands.UpdateName, false );
       DataOut.WriteInt64(objectId);
       DataOut.WriteString(name);
 
@@ -385,7 +385,7 @@ namespace GarteTia
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.UpdateTag, false );
+      OpenRequest(TPRRequests.UserObjects, (int)TPRUserObjectRquestCommands.UpdateTag, false );
       DataOut.WriteInt64(objectId);
       DataOut.WriteInt64(tag);
 
@@ -404,7 +404,7 @@ namespace GarteTia
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.UserObjects, (int)CALNENOUserObjectRquestCommands.Delete, false);
+      OpenRequest(TPRRequests.UserObjects, (int)TPRUserObjectRquestCommands.Delete, false);
       WriteInt64(objectId);
 
       long result = ReadInt64();
@@ -414,7 +414,7 @@ namespace GarteTia
     }
 
     //  defines the different commands that can be performed with a UserObject request
-    private enum CALNENOUserObjectRquestCommands
+    private enum TPRUserObjectRquestCommands
     {
       List      = 1,     //  as of version 1.5
       Add       = 2,

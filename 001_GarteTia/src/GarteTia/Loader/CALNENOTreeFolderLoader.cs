@@ -6,13 +6,13 @@ namespace GarteTia
     /// <summary>
     /// Liefert die TreeFolder.
     /// </summary>
-    internal class CALNENOTreeFolderLoader
+    internal class TPRTreeFolderLoader
     {
-        private readonly CALNENOTreeFolderRequest _request;
+        private readonly TPRTreeFolderRequest _request;
 
-        internal CALNENOTreeFolderLoader(int sessionId, IPEndPoint servEndPoint)
+        internal TPRTreeFolderLoader(int sessionId, IPEndPoint servEndPoint)
         {
-            _request = new CALNENOTreeFolderRequest(sessionId, servEndPoint);
+            _request = new TPRTreeFolderRequest(sessionId, servEndPoint);
         }
         #region public functions
         /// <summary>
@@ -26,7 +26,7 @@ namespace GarteTia
         /// <summary>
         /// GetNextFolder
         /// </summary>
-        public CALNENOTreeFolder GetNextFolder()
+        public TPRTreeFolder GetNextFolder()
         {
             return _request.GetNextNodeEntry();
         }
@@ -35,16 +35,16 @@ namespace GarteTia
         /// </summary>
         /// <returns>
         /// TRUE, wenn es noch ein Folder gibt, sonst FALSE</returns>
-        public bool GetNextTreeStruct(out CALNENOTreeFolder treeFolder)
+        public bool GetNextTreeStruct(out TPRTreeFolder treeFolder)
         {
             treeFolder = _request.GetNextNodeEntry();
             return treeFolder != null;
         }
-        public bool AddTreeFolder(ref CALNENOTreeFolder treeFolder)
+        public bool AddTreeFolder(ref TPRTreeFolder treeFolder)
         {
             return _request.AddTreeFolder(ref treeFolder);
         }
-        public bool UpdateTreeFolder(CALNENOTreeFolder treeFolder)
+        public bool UpdateTreeFolder(TPRTreeFolder treeFolder)
         {
             return _request.UpdateTreeFolder(treeFolder);
         }
@@ -52,9 +52,9 @@ namespace GarteTia
         {
             return _request.DeleteTreeNode(entryId);
         }
-        public CALNENOTreeFolder CreateTreeFolder()
+        public TPRTreeFolder CreateTreeFolder()
         {
-            return new CALNENOTreeFolder();
+            return new TPRTreeFolder();
         }
         #endregion
     }

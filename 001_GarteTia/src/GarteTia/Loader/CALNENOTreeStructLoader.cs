@@ -3,16 +3,16 @@ using System.Net;
 
 namespace GarteTia
 {
-    internal class CALNENOTreeStructLoader
+    internal class TPRTreeStructLoader
     {
-        private readonly CALNENOTreeStructRequest _request;
+        private readonly TPRTreeStructRequest _request;
 
-        private CALNENOTreeStructRequest Request { get { return _request; } }
+        private TPRTreeStructRequest Request { get { return _request; } }
 
         #region constructor(s)
-        internal CALNENOTreeStructLoader(int sessionId, IPEndPoint servEndPoint)
+        internal TPRTreeStructLoader(int sessionId, IPEndPoint servEndPoint)
         {
-            _request = new CALNENOTreeStructRequest(sessionId, servEndPoint);
+            _request = new TPRTreeStructRequest(sessionId, servEndPoint);
         }
         #endregion
         #region public functions
@@ -20,20 +20,20 @@ namespace GarteTia
         {
             return this.Request.BeginTreeLoad(objectTypeId);
         }
-        public CALNENOTreeEntry GetNextTreeStruct()
+        public TPRTreeEntry GetNextTreeStruct()
         {
             return this.Request.GetNextTreeEntry();
         }
-        public bool GetNextTreeStruct(out CALNENOTreeEntry treeEntry)
+        public bool GetNextTreeStruct(out TPRTreeEntry treeEntry)
         {
             treeEntry = this.Request.GetNextTreeEntry();
             return treeEntry != null;
         }
-        public bool AddTreeStruct(ref CALNENOTreeEntry treeEntry)
+        public bool AddTreeStruct(ref TPRTreeEntry treeEntry)
         {
             return this.Request.AddTreeEntry(ref treeEntry);
         }
-        public bool UpdateTreeStruct(CALNENOTreeEntry treeEntry)
+        public bool UpdateTreeStruct(TPRTreeEntry treeEntry)
         {
             return this.Request.UpdateTreeEntry(treeEntry);
         }
@@ -41,9 +41,9 @@ namespace GarteTia
         {
             return this.Request.DeleteTreeEntry(entryId);
         }
-        public CALNENOTreeEntry CreateTreeEntry()
+        public TPRTreeEntry CreateTreeEntry()
         {
-            return new CALNENOTreeEntry();
+            return new TPRTreeEntry();
         }
         #endregion
     }

@@ -2,29 +2,29 @@ using System.Net;
 
 namespace GarteTia
 {
-    public class CALNENOUnderlyingAssetLoader
+    public class TPRUnderlyingAssetLoader
     {
-        private readonly CALNENOUnderlyingAssetRequest _request;
+        private readonly TPRUnderlyingAssetRequest _request;
         private bool _isEurexActive;
 
-        public CALNENOUnderlyingAssetLoader(int sessionId, IPEndPoint servEndPoint)
+        public TPRUnderlyingAssetLoader(int sessionId, IPEndPoint servEndPoint)
         {
-            _request = new CALNENOUnderlyingAssetRequest(sessionId, servEndPoint);
+            _request = new TPRUnderlyingAssetRequest(sessionId, servEndPoint);
         }
 
         public bool BeginLoadUnderlyingAssets()
         {
-            return _request.BeginLoadUnderlyingAssets(CALNENOUnderlyingAssetTypes.Derivates);
+            return _request.BeginLoadUnderlyingAssets(TPRUnderlyingAssetTypes.Derivates);
         }
 
-        public bool GetNext(out CALNENOUnderlyingAsset underlyingAsset)
+        public bool GetNext(out TPRUnderlyingAsset underlyingAsset)
         {
             underlyingAsset = _request.GetNextUnderlayingAsset();
 
             if(underlyingAsset == null)
             {
                 _request.Close();
-                if (!_isEurexActive && _request.BeginLoadUnderlyingAssets(CALNENOUnderlyingAssetTypes.Eurex))
+                if (!_isEurexActive && _request.BeginLoadUnderlyingAssets(TPRUnderlyingAssetTypes.Eurex))
                 {
                     underlyingAsset = _request.GetNextUnderlayingAsset();
                     _isEurexActive = true;

@@ -3,16 +3,16 @@ using System.Net;
 
 namespace GarteTia
 {
-    internal class CALNENOUserObjectsLoader
+    internal class TPRUserObjectsLoader
     {
-        private readonly CALNENOUserObjectsRequest _request;
+        private readonly TPRUserObjectsRequest _request;
 
-        private CALNENOUserObjectsRequest Request { get { return _request; } }
+        private TPRUserObjectsRequest Request { get { return _request; } }
 
         #region constructor(s)
-        internal CALNENOUserObjectsLoader(int sessionId, IPEndPoint servEndPoint)
+        internal TPRUserObjectsLoader(int sessionId, IPEndPoint servEndPoint)
         {
-            _request = new CALNENOUserObjectsRequest(sessionId, servEndPoint);
+            _request = new TPRUserObjectsRequest(sessionId, servEndPoint);
         }
         #endregion
         #region public functions
@@ -24,32 +24,32 @@ namespace GarteTia
         {
             return this.Request.BeginFullObjectLoad(objectTypeId, withTag, tag);
         }
-        public CALNENOUserObject GetUserObject(long objectId)
+        public TPRUserObject GetUserObject(long objectId)
         {
             return this.Request.GetSingleObject(objectId);
         }
-        public CALNENOUserObject GetNextUserObject()
+        public TPRUserObject GetNextUserObject()
         {
             return this.Request.GetNextObjectEntry();
         }
-        public bool GetNextUserObject(out CALNENOUserObject userObject)
+        public bool GetNextUserObject(out TPRUserObject userObject)
         {
             userObject = this.Request.GetNextObjectEntry();
             return userObject != null;
         }
-        public bool AddUserObject(ref CALNENOUserObject userObject)
+        public bool AddUserObject(ref TPRUserObject userObject)
         {
             return this.Request.AddUserObject(ref userObject);
         }
-        public bool AddUserObjectAndTree(ref CALNENOUserObject userObject, ref CALNENOTreeEntry treeEntry)
+        public bool AddUserObjectAndTree(ref TPRUserObject userObject, ref TPRTreeEntry treeEntry)
         {
             return Request.AddUserObjectAndTree(ref userObject, ref treeEntry);
         }
-        public bool AddUserObjectAndTree(List<CALNENOUserObject> userObjects, List<CALNENOTreeEntry> treeEntries)
+        public bool AddUserObjectAndTree(List<TPRUserObject> userObjects, List<TPRTreeEntry> treeEntries)
         {
             return Request.AddUserObjectAndTree(userObjects, treeEntries);
         }
-        public bool UpdateUserObject(CALNENOUserObject userObject)
+        public bool UpdateUserObject(TPRUserObject userObject)
         {
             return this.Request.UpdateUserObject(userObject);
         }
@@ -65,13 +65,13 @@ namespace GarteTia
         {
             return this.Request.DeleteUserObject(entryId);
         }
-        public CALNENOUserObject CreateUserObject()
+        public TPRUserObject CreateUserObject()
         {
-            return new CALNENOUserObject();
+            return new TPRUserObject();
         }
-        public CALNENOTreeEntry CreateTreeEntry()
+        public TPRTreeEntry CreateTreeEntry()
         {
-            return new CALNENOTreeEntry();
+            return new TPRTreeEntry();
         }
         #endregion
     }

@@ -6,9 +6,9 @@ using GarteTia.Events;
 namespace GarteTia
 {
   //************************************************************************
-  internal class CALNENOTreeFolderRequest : CALNENORequest
+  internal class TPRTreeFolderRequest : TPRRequest
   {
-    public CALNENOTreeFolderRequest(int sessionId, IPEndPoint servEndPoint)
+    public TPRTreeFolderRequest(int sessionId, IPEndPoint servEndPoint)
       : base(sessionId, servEndPoint)
     {
     }
@@ -20,7 +20,7 @@ namespace GarteTia
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.TreeFolder, (int)CALNENOTreeFolderRequestCommands.List, false);
+      OpenRequest(TPRRequests.TreeFolder, (int)TPRTreeFolderRequestCommands.List, false);
       WriteInt32(objectTypeId);
 
       rc = true;
@@ -29,9 +29,9 @@ namespace GarteTia
     }
 
 
-    public CALNENOTreeFolder GetNextNodeEntry()
+    public TPRTreeFolder GetNextNodeEntry()
     {
-      CALNENOTreeFolder treeFolder = null;
+      TPRTreeFolder treeFolder = null;
       if (!DataIn.DataAvailable()) 
       { 
         ReadData();
@@ -41,12 +41,12 @@ namespace GarteTia
       {
         try
         {
-          treeFolder = new CALNENOTreeFolder();
+          treeFolder = new TPRTreeFolder();
 
           //  The sequence of following commands is important, do not modify!!!!    
           treeFolder.NodeId = DataIn.ReadInt64();
-          treeFolder.Name = DataIn.ReadString(CALNENOConstant.TreeFolderNameSize);
-          treeFolder.TreeType = (CALNENOUserObjectType) DataIn.ReadInt32();
+          treeFolder.Name = DataIn.ReadString(TPRConstant.TreeFolderNameSize);
+          treeFolder.TreeType = (TPRUserObjectType) DataIn.ReadInt32();
         }
         catch (Exception)
         {
@@ -57,14 +57,14 @@ namespace GarteTia
       return treeFolder;
     }
     
-    public bool AddTreeFolder(ref CALNENOTreeFolder treeFolder)
+    public bool AddTreeFolder(ref TPRTreeFolder treeFolder)
     {
       bool rc = false;
 
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.TreeFolder, (int)CALNENOTreeFolderRequestCommands.Add, false);    
+      OpenRequest(TPRRequests.TreeFolder, (int)TPRTreeFolderRequestCommands.Add, false);    
       DataOut.WriteString(treeFolder.Name);
       DataOut.WriteInt32((int)treeFolder.TreeType);
 
@@ -81,13 +81,13 @@ namespace GarteTia
       return rc;
     }
 
-    public bool UpdateTreeFolder(CALNENOTreeFolder treeFolder)
+    public bool UpdateTreeFolder(TPRTreeFolder treeFolder)
     {
       bool rc = false;
 
       if (SessionId == 0)
         return rc;
-      OpenRequest(CALNENORequests.TreeFolder, (int)CALNENOTreeFolderRequestCommands.Update, false);
+      OpenRequest(TPRRequests.TreeFolder, (int)TPRTreeFolderRequestCommands.Update, false);
 
       DataOut.WriteInt64(treeFolder.NodeId);
       DataOut.WriteString(treeFolder.Name);
@@ -108,7 +108,7 @@ namespace GarteTia
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.TreeFolder, (int)CALNENOTreeFolderRequestCommands.Delete, false);
+      OpenRequest(TPRRequests.TreeFolder, (int)TPRTreeFolderRequestCommands.Delete, false);
       WriteInt64(folderId);
 
       long result = ReadInt64();
@@ -118,7 +118,7 @@ namespace GarteTia
     }
 
     //  defines the different commands that can be performed with a TreeFolder request
-    private enum CALNENOTreeFolderRequestCommands
+    private enum TPRTreeFolderRequestCommands
     {
       List   = 1, 
       Add    = 2,

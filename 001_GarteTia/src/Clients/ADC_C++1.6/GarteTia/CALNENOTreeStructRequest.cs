@@ -6,9 +6,9 @@ using GarteTia.Events;
 namespace GarteTia
 {
   //************************************************************************
-  internal class CALNENOTreeStructRequest : CALNENORequest
+  internal class TPRTreeStructRequest : TPRRequest
   {
-    public CALNENOTreeStructRequest(int sessionId, IPEndPoint servEndPoint)
+    public TPRTreeStructRequest(int sessionId, IPEndPoint servEndPoint)
       : base(sessionId, servEndPoint)
     {
     }
@@ -20,7 +20,7 @@ namespace GarteTia
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.TreeStruct, (int)CALNENOTreeStructRequestCommands.List, false);
+      OpenRequest(TPRRequests.TreeStruct, (int)TPRTreeStructRequestCommands.List, false);
       WriteInt32(objectTypeId);
 
       rc = true;
@@ -28,9 +28,9 @@ namespace GarteTia
       return rc;
     }
 
-    public CALNENOTreeEntry GetNextTreeEntry()
+    public TPRTreeEntry GetNextTreeEntry()
     {
-      CALNENOTreeEntry result = null;
+      TPRTreeEntry result = null;
       if (!DataIn.DataAvailable()) 
       { 
         ReadData();
@@ -40,14 +40,14 @@ namespace GarteTia
       {
         try
         {
-          result = new CALNENOTreeEntry();
+          result = new TPRTreeEntry();
           result.Id = DataIn.ReadInt64();
-          result.TreeTypeId = (CALNENOUserObjectType) DataIn.ReadInt32();
+          result.TreeTypeId = (TPRUserObjectType) DataIn.ReadInt32();
           result.ItemId = DataIn.ReadInt64();
-          result.ItemTypeId =(CALNENOTreeEntryType) DataIn.ReadInt32();
+          result.ItemTypeId =(TPRTreeEntryType) DataIn.ReadInt32();
           result.ParentId = DataIn.ReadInt64();
           result.Position = DataIn.ReadInt32();
-          result.Flags = (CALNENOTreeAttribute) DataIn.ReadInt32();
+          result.Flags = (TPRTreeAttribute) DataIn.ReadInt32();
           result.Tag =  DataIn.ReadInt64();
         }
         catch (Exception)
@@ -59,14 +59,14 @@ namespace GarteTia
       return result;
     }
     
-    public bool AddTreeEntry(ref CALNENOTreeEntry treeEntry)
+    public bool AddTreeEntry(ref TPRTreeEntry treeEntry)
     {
       bool rc = false;
 
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.TreeStruct, (int)CALNENOTreeStructRequestCommands.Add, false);
+      OpenRequest(TPRRequests.TreeStruct, (int)TPRTreeStructRequestCommands.Add, false);
 
       DataOut.WriteInt32((int) treeEntry.TreeTypeId);
       DataOut.WriteInt64(treeEntry.ItemId);
@@ -89,14 +89,14 @@ namespace GarteTia
       return rc;
     }
 
-    public bool UpdateTreeEntry(CALNENOTreeEntry treeEntry)
+    public bool UpdateTreeEntry(TPRTreeEntry treeEntry)
     {
       bool rc = false;
 
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.TreeStruct, (int)CALNENOTreeStructRequestCommands.Update, false);
+      OpenRequest(TPRRequests.TreeStruct, (int)TPRTreeStructRequestCommands.Update, false);
 
       DataOut.WriteInt64(treeEntry.Id);
       DataOut.WriteInt32((int) treeEntry.TreeTypeId);
@@ -122,7 +122,7 @@ namespace GarteTia
       if (SessionId == 0)
         return rc;
 
-      OpenRequest(CALNENORequests.TreeStruct, (int)CALNENOTreeStructRequestCommands.Delete, false);
+      OpenRequest(TPRRequests.TreeStruct, (int)TPRTreeStructRequestCommands.Delete, false);
       WriteInt64(entryId);
 
       long result = ReadInt64();
@@ -132,7 +132,7 @@ namespace GarteTia
     }
 
     //  defines the different commands that can be performed with a TreeStruct request
-    private enum CALNENOTreeStructRequestCommands
+    private enum TPRTreeStructRequestCommands
     {
       List   = 1, 
       Add    = 2,

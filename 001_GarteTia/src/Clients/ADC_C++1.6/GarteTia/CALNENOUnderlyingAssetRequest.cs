@@ -6,25 +6,25 @@ using System.Collections.Generic;
 namespace GarteTia
 {
   //************************************************************************
-  internal class CALNENOUnderlyingAssetRequest : CALNENORequest
+  internal class TPRUnderlyingAssetRequest : TPRRequest
   {
-    private CALNENOUnderlyingAssetTypes _calnenoUnderlyingAssetType;
+    private TPRUnderlyingAssetTypes _calnenoUnderlyingAssetType;
 
     //************************************************************************
-    private enum CALNENOUnderlyingAssetRequestCommands { LoadOS=1, LoadEurex=2 }
+    private enum TPRUnderlyingAssetRequestCommands { LoadOS=1, LoadEurex=2 }
 
-    public CALNENOUnderlyingAssetRequest(IPEndPoint servEndPoint)
+    public TPRUnderlyingAssetRequest(IPEndPoint servEndPoint)
       : base(servEndPoint)
     {
     }
 
-    public CALNENOUnderlyingAssetRequest(int sessionId, IPEndPoint servEndPoint)
+    public TPRUnderlyingAssetRequest(int sessionId, IPEndPoint servEndPoint)
       : base(sessionId, servEndPoint)
     {
     }
 
 
-    public bool BeginLoadUnderlyingAssets(CALNENOUnderlyingAssetTypes calnenoUnderlyingAssetType)
+    public bool BeginLoadUnderlyingAssets(TPRUnderlyingAssetTypes calnenoUnderlyingAssetType)
     {
       if (SessionId == 0)
       {
@@ -34,13 +34,13 @@ namespace GarteTia
 
       switch (calnenoUnderlyingAssetType)
       {
-        case CALNENOUnderlyingAssetTypes.Derivates:
-          return OpenRequest(CALNENORequests.OSSearch,
-                             (int)CALNENOUnderlyingAssetRequestCommands.LoadOS, false);
+        case TPRUnderlyingAssetTypes.Derivates:
+          return OpenRequest(TPRRequests.OSSearch,
+                             (int)TPRUnderlyingAssetRequestCommands.LoadOS, false);
 
-        case CALNENOUnderlyingAssetTypes.Eurex:
-          return OpenRequest(CALNENORequests.OSSearch,
-                             (int)CALNENOUnderlyingAssetRequestCommands.LoadEurex, false);
+        case TPRUnderlyingAssetTypes.Eurex:
+          return OpenRequest(TPRRequests.OSSearch,
+                             (int)TPRUnderlyingAssetRequestCommands.LoadEurex, false);
 
         default:
           return false;
@@ -48,9 +48,9 @@ namespace GarteTia
     }
 
 
-    public CALNENOUnderlyingAsset GetNextUnderlayingAsset()
+    public TPRUnderlyingAsset GetNextUnderlayingAsset()
     {
-      CALNENOUnderlyingAsset underlyingAsset = null;
+      TPRUnderlyingAsset underlyingAsset = null;
 
       if (!DataIn.DataAvailable())
       {
@@ -61,7 +61,7 @@ namespace GarteTia
       {
         try
         {
-          underlyingAsset = new CALNENOUnderlyingAsset();
+          underlyingAsset = new TPRUnderlyingAsset();
           underlyingAsset.UnderlyingAssetType = _calnenoUnderlyingAssetType;
           underlyingAsset.BasisWPK = DataIn.ReadString(12); 
           underlyingAsset.BasisUSAWPK = DataIn.ReadString(12);

@@ -1,53 +1,53 @@
 namespace GarteTia
 {
     /// <summary>
-    /// CALNENOAlertActionQuoteTypes
+    /// TPRAlertActionQuoteTypes
     /// </summary>
-    public enum CALNENOAlertQuoteTypes
+    public enum TPRAlertQuoteTypes
     {
         /// <summary>
-        /// CALNENOAlertQuoteLast
+        /// TPRAlertQuoteLast
         /// </summary>
         Last = 0,
 
         /// <summary>
-        /// CALNENOAlertQuoteAsk
+        /// TPRAlertQuoteAsk
         /// </summary>
         Ask = 1,
 
         /// <summary>
-        /// CALNENOAlertQuoteBid
+        /// TPRAlertQuoteBid
         /// </summary>
         Bid = 2,
         
         /// <summary>
-        /// CALNENOAlertQuoteKursWert
+        /// TPRAlertQuoteKursWert
         /// </summary>
         KursWert = 3
     }
 
     /// <summary>
-    /// CALNENOAlertStatusTypes
+    /// TPRAlertStatusTypes
     /// </summary>
-    public enum CALNENOAlertStatusTypes : byte
+    public enum TPRAlertStatusTypes : byte
     {
         /// <summary>
-        /// CALNENOAlertReached
+        /// TPRAlertReached
         /// </summary>
         Reached = 0,
 
         /// <summary>
-        /// CALNENOAlertInAktiv
+        /// TPRAlertInAktiv
         /// </summary>
         InAktiv = 1,
 
         /// <summary>
-        /// CALNENOAlertAktiv
+        /// TPRAlertAktiv
         /// </summary>
         Aktiv = 2,
 
         /// <summary>
-        /// CALNENOAlertDeleted / CALNENOAlertCreated
+        /// TPRAlertDeleted / TPRAlertCreated
         /// </summary>
         Deleted = 3
     }

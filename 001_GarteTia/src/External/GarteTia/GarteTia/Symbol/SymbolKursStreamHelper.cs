@@ -8,7 +8,7 @@ namespace GarteTia
         /// </summary>
         /// <param name="symbol">das symbolkurs</param>
         /// <returns>true oder false</returns>
-        public static bool LoadSymbol(CALNENOSymbol symbol, CALNENODataInputStream DataIn)
+        public static bool LoadSymbol(TPRSymbol symbol, TPRDataInputStream DataIn)
         {
             // Default return value
             bool retValue = false;
@@ -22,16 +22,16 @@ namespace GarteTia
                 symbol.SymbolNo = DataIn.ReadInt32Compress();
                 symbol.SecurityType = DataIn.ReadShort();
                 symbol.Exchange = DataIn.ReadShort();
-                symbol.SymbolColumnInCALNENOClient = DataIn.ReadString(CALNENOConstant.SymbolColumnInCALNENOClientSize);
-                symbol.WKN = DataIn.ReadString(CALNENOConstant.WKNSize);
-                symbol.ISIN = DataIn.ReadString(CALNENOConstant.ISINSize);
-                symbol.SymbolString = DataIn.ReadString(CALNENOConstant.SymbolSize);
-                symbol.EDV = DataIn.ReadString(CALNENOConstant.EDVSize);
+                symbol.SymbolColumnInTPRClient = DataIn.ReadString(TPRConstant.SymbolColumnInTPRClientSize);
+                symbol.WKN = DataIn.ReadString(TPRConstant.WKNSize);
+                symbol.ISIN = DataIn.ReadString(TPRConstant.ISINSize);
+                symbol.SymbolString = DataIn.ReadString(TPRConstant.SymbolSize);
+                symbol.EDV = DataIn.ReadString(TPRConstant.EDVSize);
                 symbol.UPC = DataIn.ReadByte();
 
                 // Securityname, Waehrung, Decimals
-                symbol.Name = DataIn.ReadString(CALNENOConstant.NameSize);
-                symbol.Currency = DataIn.ReadString(CALNENOConstant.WaehrungSize);               
+                symbol.Name = DataIn.ReadString(TPRConstant.NameSize);
+                symbol.Currency = DataIn.ReadString(TPRConstant.WaehrungSize);               
                 symbol.Decimals = DataIn.ReadByte();
 
                 // Datum, Minichart , Tick-Historie
@@ -70,11 +70,11 @@ namespace GarteTia
                 symbol.SubscriptionPrice = DataIn.ReadFloat();
 
                 // Warranttype
-                symbol.WarrentType = (CALNENOWarrtentType)DataIn.ReadByte();
+                symbol.WarrentType = (TPRWarrtentType)DataIn.ReadByte();
                 symbol.IssuerShortCode = DataIn.ReadInt32();
 
                 // Underlying
-                symbol.UnderlyingWPK = DataIn.ReadString(CALNENOConstant.WPKSize);
+                symbol.UnderlyingWPK = DataIn.ReadString(TPRConstant.WPKSize);
                 symbol.UnderlyingSymbolNo = DataIn.ReadInt32();
                 symbol.UnderlyingLastPrice = DataIn.ReadFloat();
                 symbol.UnderlyingSecurityType = DataIn.ReadShort();
@@ -83,7 +83,7 @@ namespace GarteTia
                 symbol.LastTradingDay = TPRLPDateTimeConverter.LPDate2DateTime(DataIn.ReadInt32());
 
                 // EDG
-                CALNENOEdg edg = new CALNENOEdg();
+                TPREdg edg = new TPREdg();
                 edg.Score = new double[5];
                 edg.Score[0] = DataIn.ReadFloat();
                 edg.Score[1] = DataIn.ReadFloat();
@@ -108,10 +108,10 @@ namespace GarteTia
                 symbol.SecurityLevelHitDate = TPRLPDateTimeConverter.LPDate2DateTime(DataIn.ReadInt32());
 
                 // Limit Alarms
-                symbol.StopPriceAlertStatus = (CALNENOAlertStatusTypes)DataIn.ReadByte();
+                symbol.StopPriceAlertStatus = (TPRAlertStatusTypes)DataIn.ReadByte();
                 symbol.StopPrice = DataIn.ReadFloat();
 
-                symbol.TargetPriceAlertStatus = (CALNENOAlertStatusTypes)DataIn.ReadByte();
+                symbol.TargetPriceAlertStatus = (TPRAlertStatusTypes)DataIn.ReadByte();
                 symbol.TargetPrice = DataIn.ReadFloat();
 
                 // Primär fuer AddEndOfDays

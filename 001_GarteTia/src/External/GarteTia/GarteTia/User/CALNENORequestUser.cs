@@ -11,7 +11,7 @@ namespace GarteTia
     /// <summary>
     /// Klassen zum Verwalten der Internetanfragen
     /// </summary>
-    internal class CALNENOUserRequest : CALNENORequest
+    internal class TPRUserRequest : TPRRequest
     {
         #region Felder
         /// <summary>
@@ -24,11 +24,11 @@ namespace GarteTia
         public int LanguageId = 7;
         #endregion
  
-        #region CALNENORequestPublic Member
+        #region TPRRequestPublic Member
         /// <summary>
         /// Konstructor bei noch nicht existierender Session
         /// </summary>
-        public CALNENOUserRequest(IPEndPoint servEndPoint, string aDeveloperID) :
+        public TPRUserRequest(IPEndPoint servEndPoint, string aDeveloperID) :
             base(servEndPoint)
         {
             DeveloperID = aDeveloperID;
@@ -37,7 +37,7 @@ namespace GarteTia
         /// Konstruktor mit bestehender Session
         /// </summary>
         /// <param name="sessionId">Sessioncookie</param>
-        public CALNENOUserRequest(int sessionId, IPEndPoint servEndPoint) :
+        public TPRUserRequest(int sessionId, IPEndPoint servEndPoint) :
             base(servEndPoint)
         {
             SessionId = sessionId;
@@ -49,7 +49,7 @@ namespace GarteTia
         /// <returns>Versions String a.b.c.d</returns>
         private string BuildLoginVersionInfo()
         {
-            string versionInfo = Assembly.GetExecutingAssembly().GetName().Version.ToString() + ";" + (int)CALNENOClientID.Common + ";NULL";
+            string versionInfo = Assembly.GetExecutingAssembly().GetName().Version.ToString() + ";" + (int)TPRClientID.Common + ";NULL";
             return versionInfo + ";" + DeveloperID;
         }
 
@@ -58,7 +58,7 @@ namespace GarteTia
         /// </summary>
         /// <param name="connectionClientInfo">ClientInfo Struktur die gefüllt werden soll</param>
         /// <returns>TRUE - Erfolgreiche Anfrage / FALSE - keine Verbindungs bzw. ungültige Daten</returns>
-        public bool GetConnectionClientInfo(ref CALNENOConnectionClientInfo connectionClientInfo)
+        public bool GetConnectionClientInfo(ref TPRConnectionClientInfo connectionClientInfo)
         {
             bool retVal;
 
@@ -70,7 +70,7 @@ namespace GarteTia
                 // +250 bytes Appinfo (w.x.y.z; ClientID; Status String)
                 // +4 Language (DWORD)
                 // Header + payload length: 264
-                retVal = this.OpenRequest(CALNENORequests.User, 43 /* command */, this.Connected);
+                retVal = this.OpenRequest(TPRRequests.User, 43 /* command */, this.Connected);
                 if (retVal == false)
                     return false;
 
@@ -147,7 +147,7 @@ namespace GarteTia
                     passwordHash = kennwort;
                 }
 
-                if (!OpenRequest(CALNENORequests.User, 120 /* command */, this.Connected))
+                if (!OpenRequest(TPRRequests.User, 120 /* command */, this.Connected))
                 {
                     Status = "Login fehlgeschlagen. Es konnte keine Verbindung zum Server hergestellt werden.";
                     return -20;
@@ -169,8 +169,8 @@ namespace GarteTia
                         ReadData();
                         SessionId = DataIn.ReadInt32();
                         serverDate = TPRLPDateTimeConverter.LPDate2DateTime(DataIn.ReadInt32());
-                        DataIn.ReadString(CALNENOConstant.SearchMaxTextLength);
-                        DataIn.ReadString(CALNENOConstant.SearchMaxTextLength);
+                        DataIn.ReadString(TPRConstant.SearchMaxTextLength);
+                        DataIn.ReadString(TPRConstant.SearchMaxTextLength);
                         DataIn.ReadShort();
                         DataIn.ReadShort();
                         return SessionId;
@@ -188,7 +188,7 @@ namespace GarteTia
                 if (result == -20)
                 {
                     ReadData();
-                    Status = DataIn.ReadString(CALNENOConstant.CALNENOLoginMsgLen);
+                    Status = DataIn.ReadString(TPRConstant.TPRLoginMsgLen);
                 }
             }
             catch (Exception)
@@ -205,7 +205,7 @@ namespace GarteTia
         /// </summary>
         public void Logout()
         {
-            OpenRequest(CALNENORequests.User, 15 /* command */, false);
+            OpenRequest(TPRRequests.User, 15 /* command */, false);
             ReadData();
             SessionId = DataIn.ReadInt32();
         }
@@ -213,26 +213,26 @@ namespace GarteTia
         /// <summary>
         /// Hollt Userinfos
         /// </summary>
-        public CALNENOUserInfo GetUserInfo()
+        public TPRUserInfo GetUserInfo()
         {
             bool retVal;
 
             // 6 bytes header
 
             // +4 bytes session cookie
-            retVal = OpenRequest(CALNENORequests.User, 124 /* command */, false);
+            retVal = OpenRequest(TPRRequests.User, 124 /* command */, false);
 
             if (retVal == false)
                 return null;
 
-            CALNENOUserInfo userInfo = new CALNENOUserInfo();
+            TPRUserInfo userInfo = new TPRUserInfo();
 
             try
             {
                 this.ReadData();
 
-                userInfo.EMail = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
-                userInfo.Mobile = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                userInfo.EMail = DataIn.ReadString(TPRConstant.ObjectNameSize);
+                userInfo.Mobile = DataIn.ReadString(TPRConstant.ObjectNameSize);
 
 
                 for (int i = 0; i < 3; i++)
@@ -278,7 +278,7 @@ namespace GarteTia
         /// </summary>
         /// <param name="userlists">UserList Directory ref</param>
         /// <returns>TRUE - Erfolgreich / FALSE - Error</returns>
-        internal bool LoadUserLists(out CALNENOWatchListDict userlists)
+        internal bool LoadUserLists(out TPRWatchListDict userlists)
         {
             bool retVal;
 
@@ -290,11 +290,11 @@ namespace GarteTia
             // In Total: 170
 
             // Diesen request darf es nur 1 mal geben bevor ein ReadData() erfolgt ist
-            retVal = OpenRequest(CALNENORequests.User, 20 /* command */, false);
+            retVal = OpenRequest(TPRRequests.User, 20 /* command */, false);
 
             try
             {
-                userlists = new CALNENOWatchListDict();
+                userlists = new TPRWatchListDict();
 
                 // Nachdem diese Anfrage die einzige in diesem Request ist: So
                 // lange wie möglich auslesen bis ein EOD bzw. undefiniertes Kommando
@@ -303,9 +303,9 @@ namespace GarteTia
                 {
                     while (DataIn.DataAvailable())
                     {
-                        CALNENOWatchList watchlist = new CALNENOWatchList();
+                        TPRWatchList watchlist = new TPRWatchList();
                         watchlist.Id = DataIn.ReadInt32Compress();
-                        watchlist.Name = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                        watchlist.Name = DataIn.ReadString(TPRConstant.ObjectNameSize);
                         watchlist.Flags = DataIn.ReadUInt32();
                         watchlist.KatalogID = DataIn.ReadInt32();
 
@@ -340,30 +340,30 @@ namespace GarteTia
         /// Lädt die Systemlisten (Wertpapiertypen, Länder, Börsen, Emittenten, News, Branchen, Fonds)
         /// </summary>
         /// <returns>TRUE - Erfolgreich / FALSE - Error</returns>
-        public bool LoadSystemLists(out Dictionary<long, CALNENOExchange> exchanges, out Dictionary<long, CALNENOCountry> countries, out Dictionary<long, CALNENOIssuer> issuers,
-            out Dictionary<long, CALNENONewsSubscription> newsSubscriptions, out Dictionary<long, CALNENOSecurityType> securityTypes, out Dictionary<long, CALNENOBranch> branches,
-            out Dictionary<long, CALNENOFondSegment> fondSegments, out Dictionary<long, CALNENOAssetManagementCompany> assetManagementCompanies,
-            out Dictionary<long, CALNENOAssetManagementField> anlagegebiete, out Dictionary<long, CALNENONewsCategory> newsCatetories)
+        public bool LoadSystemLists(out Dictionary<long, TPRExchange> exchanges, out Dictionary<long, TPRCountry> countries, out Dictionary<long, TPRIssuer> issuers,
+            out Dictionary<long, TPRNewsSubscription> newsSubscriptions, out Dictionary<long, TPRSecurityType> securityTypes, out Dictionary<long, TPRBranch> branches,
+            out Dictionary<long, TPRFondSegment> fondSegments, out Dictionary<long, TPRAssetManagementCompany> assetManagementCompanies,
+            out Dictionary<long, TPRAssetManagementField> anlagegebiete, out Dictionary<long, TPRNewsCategory> newsCatetories)
         {
             bool retVal;
 
             try
             {
                 // Diesen request darf es nur 1 mal geben bevor ein ReadData() erfolgt ist
-                retVal = OpenRequest(CALNENORequests.User, 125 /* command */, false);
+                retVal = OpenRequest(TPRRequests.User, 125 /* command */, false);
 
                 #region Securitytypes
 
-                securityTypes = new Dictionary<long, CALNENOSecurityType>();
+                securityTypes = new Dictionary<long, TPRSecurityType>();
 
                 // Securitytypes auslesen   
                 while (ReadData())
                 {
                     while (DataIn.DataAvailable())
                     {
-                        CALNENOSecurityType securitytype = new CALNENOSecurityType();
+                        TPRSecurityType securitytype = new TPRSecurityType();
                         securitytype.Id = DataIn.ReadShort();
-                        securitytype.Name = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                        securitytype.Name = DataIn.ReadString(TPRConstant.ObjectNameSize);
 
 
                         // Add to list
@@ -376,18 +376,18 @@ namespace GarteTia
 
                 #region countries
 
-                countries = new Dictionary<long, CALNENOCountry>();
+                countries = new Dictionary<long, TPRCountry>();
                 // add empty
-                countries.Add(0L, new CALNENOCountry { Id = 0L, Name = "" });
+                countries.Add(0L, new TPRCountry { Id = 0L, Name = "" });
 
                 // Countries auslesen   
                 while (ReadData())
                 {
                     while (DataIn.DataAvailable())
                     {
-                        CALNENOCountry country = new CALNENOCountry();
+                        TPRCountry country = new TPRCountry();
                         country.Id = DataIn.ReadShort();
-                        country.Name = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                        country.Name = DataIn.ReadString(TPRConstant.ObjectNameSize);
 
 
                         // Add to list
@@ -400,17 +400,17 @@ namespace GarteTia
 
                 #region exchanges
 
-                exchanges = new Dictionary<long, CALNENOExchange>();
+                exchanges = new Dictionary<long, TPRExchange>();
                 // Exchanges auslesen   
                 while (ReadData())
                 {
                     while (DataIn.DataAvailable())
                     {
-                        CALNENOExchange exchange = new CALNENOExchange();
+                        TPRExchange exchange = new TPRExchange();
                         exchange.Id = DataIn.ReadShort();
 
                         // Get exchange name
-                        string name = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                        string name = DataIn.ReadString(TPRConstant.ObjectNameSize);
 
                         // Get exchange acronym from name
                         int spacePos = name.IndexOf(' ');
@@ -447,12 +447,12 @@ namespace GarteTia
 
                 #region issuers
 
-                issuers = new Dictionary<long, CALNENOIssuer>();
+                issuers = new Dictionary<long, TPRIssuer>();
 
                 // add 'empty'
                 issuers.Add(
                     0L,
-                    new CALNENOIssuer { Id = 0L, Name = "" });
+                    new TPRIssuer { Id = 0L, Name = "" });
 
 
                 // Issuers auslesen   
@@ -460,10 +460,10 @@ namespace GarteTia
                 {
                     while (DataIn.DataAvailable())
                     {
-                        CALNENOIssuer issuer = new CALNENOIssuer();
+                        TPRIssuer issuer = new TPRIssuer();
                         issuer.Id = DataIn.ReadInt32Compress();
                         issuer.Flags = DataIn.ReadUInt64();
-                        issuer.Name = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                        issuer.Name = DataIn.ReadString(TPRConstant.ObjectNameSize);
 
                         // Add to list
                         issuers.Add(issuer.Id, issuer);
@@ -472,26 +472,26 @@ namespace GarteTia
 
                     // add 'all' if not yet available
                     if (!issuers.ContainsKey(0L))
-                        issuers.Add(0L, CALNENOIssuer.All);
+                        issuers.Add(0L, TPRIssuer.All);
                 } /* while */
 
                 #endregion
 
                 #region news subscriptions
 
-                newsSubscriptions = new Dictionary<long, CALNENONewsSubscription>();
+                newsSubscriptions = new Dictionary<long, TPRNewsSubscription>();
 
                 // add 'empty'
                 newsSubscriptions.Add(
                     0L,
-                    new CALNENONewsSubscription { Id = 0L, Name = "" });
+                    new TPRNewsSubscription { Id = 0L, Name = "" });
 
                 // Newsgroups auslesen   
                 while (ReadData())
                 {
                     while (DataIn.DataAvailable())
                     {
-                        CALNENONewsSubscription subscription = new CALNENONewsSubscription();
+                        TPRNewsSubscription subscription = new TPRNewsSubscription();
 
                         subscription.Flags = DataIn.ReadUInt64();
                         List<long> numberList = new List<long>();
@@ -504,7 +504,7 @@ namespace GarteTia
                             // use flags as id if multiple bits set
                             subscription.Id = (long)subscription.Flags;
 
-                        subscription.Name = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                        subscription.Name = DataIn.ReadString(TPRConstant.ObjectNameSize);
 
                         // Add to list
                         newsSubscriptions.Add(subscription.Id, subscription);
@@ -516,19 +516,19 @@ namespace GarteTia
 
                 #region news categories
 
-                newsCatetories = new Dictionary<long, CALNENONewsCategory>();
+                newsCatetories = new Dictionary<long, TPRNewsCategory>();
 
                 // add 'empty'
                 newsCatetories.Add(
                     0L,
-                    new CALNENONewsCategory { Id = 0L, Name = "", Flags = 0});
+                    new TPRNewsCategory { Id = 0L, Name = "", Flags = 0});
 
                 // Newsgroups auslesen   
                 while (ReadData())
                 {
                     while (DataIn.DataAvailable())
                     {
-                        CALNENONewsCategory newsCategory = new CALNENONewsCategory();
+                        TPRNewsCategory newsCategory = new TPRNewsCategory();
 
                         newsCategory.Flags = DataIn.ReadUInt64();
                         List<long> numberList = new List<long>();
@@ -541,7 +541,7 @@ namespace GarteTia
                             // use flags as id if multiple bits set
                             newsCategory.Id = (long)newsCategory.Flags;
 
-                        newsCategory.Name = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                        newsCategory.Name = DataIn.ReadString(TPRConstant.ObjectNameSize);
 
                         // Add to list
                         newsCatetories.Add(newsCategory.Id, newsCategory);
@@ -562,7 +562,7 @@ namespace GarteTia
                     while (DataIn.DataAvailable())
                     {
                         DataIn.ReadInt32Compress();
-                        DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                        DataIn.ReadString(TPRConstant.ObjectNameSize);
 
                     } /* while */
                 }
@@ -577,7 +577,7 @@ namespace GarteTia
                     while (DataIn.DataAvailable())
                     {
                         DataIn.ReadInt32Compress();
-                        DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                        DataIn.ReadString(TPRConstant.ObjectNameSize);
 
                     } /* while */
                 }
@@ -601,21 +601,21 @@ namespace GarteTia
 
                 #region branches
 
-                branches = new Dictionary<long, CALNENOBranch>();
+                branches = new Dictionary<long, TPRBranch>();
 
                 // add 'empty'
                 branches.Add(
                     0L,
-                    new CALNENOBranch { Id = 0L, Name = "" });
+                    new TPRBranch { Id = 0L, Name = "" });
 
                 // Branches auslesen   
                 while (ReadData())
                 {
                     while (DataIn.DataAvailable())
                     {
-                        CALNENOBranch branch = new CALNENOBranch();
+                        TPRBranch branch = new TPRBranch();
                         branch.Id = DataIn.ReadInt32Compress();
-                        branch.Name = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                        branch.Name = DataIn.ReadString(TPRConstant.ObjectNameSize);
 
                         // Add to list
                         branches.Add(branch.Id, branch);
@@ -627,21 +627,21 @@ namespace GarteTia
 
                 #region fond segments
 
-                fondSegments = new Dictionary<long, CALNENOFondSegment>();
+                fondSegments = new Dictionary<long, TPRFondSegment>();
 
                 // add 'empty'
                 fondSegments.Add(
                     0L,
-                    new CALNENOFondSegment { Id = 0L, Name = "" });
+                    new TPRFondSegment { Id = 0L, Name = "" });
 
                 // FondSegments auslesen   
                 while (ReadData())
                 {
                     while (DataIn.DataAvailable())
                     {
-                        CALNENOFondSegment fondSegment = new CALNENOFondSegment();
+                        TPRFondSegment fondSegment = new TPRFondSegment();
                         fondSegment.Id = DataIn.ReadInt32Compress();
-                        fondSegment.Name = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                        fondSegment.Name = DataIn.ReadString(TPRConstant.ObjectNameSize);
 
                         // Add to list
                         fondSegments.Add(fondSegment.Id, fondSegment);
@@ -653,21 +653,21 @@ namespace GarteTia
 
                 #region asset management companies
 
-                assetManagementCompanies = new Dictionary<long, CALNENOAssetManagementCompany>();
+                assetManagementCompanies = new Dictionary<long, TPRAssetManagementCompany>();
 
                 // add 'empty'
                 assetManagementCompanies.Add(
                     0L,
-                    new CALNENOAssetManagementCompany { Id = 0L, Name = "" });
+                    new TPRAssetManagementCompany { Id = 0L, Name = "" });
 
                 // AssetManagementCompanies auslesen   
                 while (ReadData())
                 {
                     while (DataIn.DataAvailable())
                     {
-                        CALNENOAssetManagementCompany company = new CALNENOAssetManagementCompany();
+                        TPRAssetManagementCompany company = new TPRAssetManagementCompany();
                         company.Id = DataIn.ReadInt32Compress();
-                        company.Name = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                        company.Name = DataIn.ReadString(TPRConstant.ObjectNameSize);
 
                         assetManagementCompanies.Add(company.Id, company);
 
@@ -678,21 +678,21 @@ namespace GarteTia
 
                 #region anlagegebiete
 
-                anlagegebiete = new Dictionary<long, CALNENOAssetManagementField>();
+                anlagegebiete = new Dictionary<long, TPRAssetManagementField>();
 
                 // add 'empty'
                 anlagegebiete.Add(
                     0L,
-                    new CALNENOAssetManagementField { Id = 0L, Name = "" });
+                    new TPRAssetManagementField { Id = 0L, Name = "" });
 
                 // Anlagegebiete auslesen   
                 while (ReadData())
                 {
                     while (DataIn.DataAvailable())
                     {
-                        CALNENOAssetManagementField anlagegebiet = new CALNENOAssetManagementField();
+                        TPRAssetManagementField anlagegebiet = new TPRAssetManagementField();
                         anlagegebiet.Id = DataIn.ReadInt32Compress();
-                        anlagegebiet.Name = DataIn.ReadString(CALNENOConstant.ObjectNameSize);
+                        anlagegebiet.Name = DataIn.ReadString(TPRConstant.ObjectNameSize);
 
                         anlagegebiete.Add(anlagegebiet.Id, anlagegebiet);
 
@@ -731,7 +731,7 @@ namespace GarteTia
             // +4 bytes Sessioncookie
             // +4 bytes payload SymbolNo
             // In total: 14 Bytes
-            OpenRequest(CALNENORequests.User, 3 /* command */, false);
+            OpenRequest(TPRRequests.User, 3 /* command */, false);
             DataOut.WriteInt32Compress(symbolNo);
             WriteData();
 
@@ -756,7 +756,7 @@ namespace GarteTia
             if (listSymbolNo == null || listSymbolNo.Count == 0)
                 return true;
             
-            OpenRequest(CALNENORequests.User, 7 /* command */, false);
+            OpenRequest(TPRRequests.User, 7 /* command */, false);
             foreach (int symbolNo in listSymbolNo)
             {
                 DataOut.WriteInt32Compress(symbolNo);
@@ -791,7 +791,7 @@ namespace GarteTia
             // +4 bytes Sessioncookie
             // +4 bytes payload SymbolNo
             // In total: 14 bytes
-            OpenRequest(CALNENORequests.User, 122 /* command */, false);
+            OpenRequest(TPRRequests.User, 122 /* command */, false);
             DataOut.WriteInt32Compress(symbolNo);
             WriteData();
             WriteInt32(0);
@@ -816,7 +816,7 @@ namespace GarteTia
             // +Nx4 Payload
             // +4 bytes footer
 
-            OpenRequest(CALNENORequests.User, 122 /* command */, false);
+            OpenRequest(TPRRequests.User, 122 /* command */, false);
             foreach (int symbolNo in listSymbolNo)
             {
                 DataOut.WriteInt32Compress(symbolNo);
@@ -851,7 +851,7 @@ namespace GarteTia
             // +4 bytes Sessioncookie
 
             // In total: 10 bytes
-            OpenRequest(CALNENORequests.User, 123 /* command */, false);
+            OpenRequest(TPRRequests.User, 123 /* command */, false);
 
 
             if (ReadInt32() == 0)
@@ -870,7 +870,7 @@ namespace GarteTia
         /// <returns>TRUE - Erfolgreich / FALSE - Error</returns>
         public bool UpdateEMailMobilNo(int UserNr, string EMail, string MobilNo, bool enableEMail, bool enableMobilNo)
         {
-            OpenRequest(CALNENORequests.User, 4 /* command */, false);
+            OpenRequest(TPRRequests.User, 4 /* command */, false);
             DataOut.WriteInt32(UserNr);
             DataOut.WriteString(EMail);
             DataOut.WriteString(MobilNo);

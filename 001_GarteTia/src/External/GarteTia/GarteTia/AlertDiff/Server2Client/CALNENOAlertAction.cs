@@ -1,23 +1,23 @@
 namespace GarteTia
 {
     /// <summary>
-    /// CALNENOAlertAction
-    /// available Actions to alert action in CALNENOAlertDiff
+    /// TPRAlertAction
+    /// available Actions to alert action in TPRAlertDiff
     /// </summary>
-    public enum CALNENOAlertActions
+    public enum TPRAlertActions
     {
         /// <summary>
-        /// CALNENOAlertActionDeactivate
+        /// TPRAlertActionDeactivate
         /// </summary>
         Deactivate = 0,
 
         /// <summary>
-        /// CALNENOAlertActionDelete
+        /// TPRAlertActionDelete
         /// </summary>
         Delete = 1,
 
         /// <summary>
-        /// CALNENOAlertActionReset
+        /// TPRAlertActionReset
         /// </summary>
         Reset = 2
     }
