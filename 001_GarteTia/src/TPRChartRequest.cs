@@ -42,7 +42,7 @@ namespace GarteTia
 			{
 
 				// open request header
-				OpenRequest(TPRRequests.Chart, (ushort)TPRChartOperations.PapertraderIntradayMarketDepthLoad, false);
+				OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadMarketDepth, false);
 
 				// write symbol no
 				this.DataOut.WriteInt32Compress(symbolNo);
@@ -99,7 +99,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartOperations.PapertraderIntradayChartLoad2, false);
+					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadIntradayTickChart, false);
 
 					// write symbol no
 					this.DataOut.WriteInt32Compress(symbolNo);
@@ -139,7 +139,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartOperations.PapertraderIntradayChartLoad, false);
+					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadPeriodenChart, false);
 
 					// write symbol no
 					this.DataOut.WriteInt32Compress(symbolNo);
@@ -179,7 +179,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartOperations.PapertraderIntradayChartLoad3, false);
+					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadPeriodenChartDelta, false);
 
 					int datumLP = TPRLPDateTimeConverter.DateTime2LPDate(startDateTime);
 					int zeitLP = TPRLPDateTimeConverter.DateTime2LPTime(startDateTime);
@@ -224,7 +224,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartOperations.PapertraderIntradayBulkChartLoad, false);
+					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadIntradayChartBulk, false);
 
 					this.DataOut.WriteInt32Compress(symbolNo);
 					this.DataOut.WriteByte(1); // Datentyp
@@ -310,7 +310,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartOperations.PapertraderEoDLoad, false);
+					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadEoDChart, false);
 
 					// write symbol no
 					this.DataOut.WriteInt32Compress(symbolNo);
@@ -355,7 +355,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartOperations.PapertraderIntradayChartLoad, false);
+					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadPeriodenChart, false);
 
 					// write symbol no and timebase
 					this.DataOut.WriteInt32Compress(symbolNo);
@@ -640,7 +640,7 @@ namespace GarteTia
 					}
 
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (int)TPRChartOperations.PapertraderEoDChartBulkLoad, false);
+					this.OpenRequest(TPRRequests.Chart, (int)TPRChartRequestCommands.LoadEoDChartBulk, false);
 
 					// anzahl symbole
 					this.DataOut.WriteInt32(bulkInfos.Count);
@@ -704,7 +704,7 @@ namespace GarteTia
 					}
 
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (int)TPRChartOperations.BulkCandleChartLoad, false);
+					this.OpenRequest(TPRRequests.Chart, (int)TPRChartRequestCommands.LoadPeriodenChartBulk, false);
 
 					// anzahl symbole
 					this.DataOut.WriteInt32(bulkInfos.Count);
@@ -872,7 +872,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartOperations.OSBasisEODChartLoadBulk, false);
+					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadOSBasisChartDatenBulk, false);
 
 					//Anzahl der Basiswerte übergeben
 					this.DataOut.WriteInt32(WPKBasis.Count);
@@ -1005,7 +1005,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartOperations.OSBasisEODChartLoad, false);
+					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadOSBasisChartDaten, false);
 
 					//Die WPK析ummern der Basis übergeben
 					this.DataOut.WriteString(WPKBasis);

@@ -29,7 +29,7 @@ namespace GarteTia
 
 
 			// open request header
-			OpenRequest(TPRRequests.ServerCommand, (ushort)TPRServerCommands.ImportWatchlistPapertrader, false);
+			OpenRequest(TPRRequests.ServerCommand, (ushort)ImportRequestCommands.WatchlistsImport, false);
 			WriteData();
 
 			return (ReadInt64() == 1);

@@ -131,7 +131,7 @@ namespace GarteTia
 
             OnlineStatus = _sessionId <= 0 ? TPRPushFeedOnlineStatusTypes.Offline : 
                 TPRConnectionHelper.IsServEndPointOnBackup(_servEndPoint) ? 
-                    TPRPushFeedOnlineStatusTypes.Backup : TPRPushFeedOnlineStatusTypes.LoggedIn;
+                    TPRPushFeedOnlineStatusTypes.OnBackup : TPRPushFeedOnlineStatusTypes.Online;
 
             if (_sessionId > 0)
             {
@@ -629,7 +629,7 @@ namespace GarteTia
 
                         DateTime date = startDate.Date;
 
-                        while (daysCoverd > 0 && chLoader.GetIntradayTickChartData(out var tradeTicks, out var bidTicks, out var askTicks, date))
+                        while (daysCoverd > 0 && chLoader.GetIntradayTickChartData(out var tradeTicks, out var bidTicks, out var askTicks, date, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue))
                         {
                             TickList.AddRange(tradeTicks);
                             date = date.NextStockMarketDay();
@@ -706,7 +706,7 @@ namespace GarteTia
                     BidData = new TPRQuoteTickList();
                     DateTime date = startDate.Date;
                     TPRQuoteTickList tradeTicks, askTicks, bidTicks;
-                    while (daysCoverd > 0 && chLoader.GetIntradayTickChartData(out tradeTicks, out askTicks, out bidTicks, date))
+                    while (daysCoverd > 0 && chLoader.GetIntradayTickChartData(out tradeTicks, out askTicks, out bidTicks, date, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue))
                     {
                         TradeData.AddRange(tradeTicks);
                         AskData.AddRange(askTicks);

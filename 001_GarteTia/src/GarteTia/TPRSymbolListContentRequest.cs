@@ -95,7 +95,7 @@ namespace GarteTia
             else
             {
                 // LoadListEntries
-                OpenRequest(TPRRequests.Watch, (uint)TPRWatchListeContentRequestCommands.LoadEntries, false);
+                OpenRequest(TPRRequests.Watch, (int)TPRWatchListeContentRequestCommands.LoadEntries, false);
 
                 DataOut.WriteInt32Compress(listId);
 
@@ -160,7 +160,7 @@ namespace GarteTia
             }
             else
             {
-                OpenRequest(TPRRequests.WPSuche, (uint)TPRSymbolListeContentRequestCommands.LoadOptionsMatrix, false);
+                OpenRequest(TPRRequests.WPSuche, (int)TPRSymbolListeContentRequestCommands.LoadOptionsMatrix, false);
                 DataOut.WriteInt32Compress(symbolNo);
                 WriteData();
 
@@ -207,7 +207,7 @@ namespace GarteTia
                 // LoadSymbolList
                 // Fordere das TPR auf, die Symbole aufzubauen
 
-                OpenRequest(TPRRequests.WPSuche, (uint)TPRSymbolListeContentRequestCommands.LoadSymbolsBySymbolNoList, false);
+                OpenRequest(TPRRequests.WPSuche, (int)TPRSymbolListeContentRequestCommands.LoadSymbolsBySymbolNoList, false);
 
                 DataOut.WriteInt32(arrSymbolNo.Count);
                 WriteData();
@@ -236,7 +236,7 @@ namespace GarteTia
             }
             else
             {
-                OpenRequest(TPRRequests.WPSuche, (uint)TPRSymbolListeContentRequestCommands.MultiSearchSymbols, false);
+                OpenRequest(TPRRequests.WPSuche, (int)TPRSymbolListeContentRequestCommands.MultiSearchSymbols, false);
                 foreach (TPRBatchSearchRequestInfo requestItem in batchSearchInfos)
                 {
                     DataOut.WriteByte((Byte)requestItem.searchTyp);
@@ -276,7 +276,7 @@ namespace GarteTia
 		    }
 		    else
 		    {
-                OpenRequest(TPRRequests.WPSuche, (uint)TPRSymbolListeContentRequestCommands.LoadEntries, false);
+                OpenRequest(TPRRequests.WPSuche, (int)TPRSymbolListeContentRequestCommands.LoadEntries, false);
 
 			    DataOut.WriteByte((Byte)suchArt);
 			    DataOut.WriteShort((Int16)wpArtId);
@@ -309,7 +309,7 @@ namespace GarteTia
                         tprOSSearch.dwOScheineFilterFlags |= FilterBit_OSAlleEmittenten;
                         tprOSSearch.szBasisWPK = tprSearchRecord.UnderlyingAsset;
 
-                        OpenRequest(TPRRequests.OSSearch, (uint)TPRSymbolListeContentRequestCommands.OS, false);
+                        OpenRequest(TPRRequests.OSSearch, (int)TPRSymbolListeContentRequestCommands.OS, false);
 
                         DataOut.WriteString(tprOSSearch.szBasisWPK);
                         DataOut.WriteString(tprOSSearch.szUSABasisWPK);
@@ -489,7 +489,7 @@ namespace GarteTia
                         tprBonusZertifikateSearchRecord.dwEDGClass = 0; // weglassen
                         tprBonusZertifikateSearchRecord.dwEDGMinRating = 0; // weglassen
 
-                        OpenRequest(TPRRequests.OSSearch, (uint)TPRSymbolListeContentRequestCommands.BonusZertifikat, false);
+                        OpenRequest(TPRRequests.OSSearch, (int)TPRSymbolListeContentRequestCommands.BonusZertifikat, false);
 
                         DataOut.WriteString(tprBonusZertifikateSearchRecord.szBasisWPK);
                         DataOut.WriteString(tprBonusZertifikateSearchRecord.szUSABasisWPK);
@@ -676,7 +676,7 @@ namespace GarteTia
                         tprZertifikateSearchRecord.dwEDGClass = 0; // weglassen
                         tprZertifikateSearchRecord.dwEDGMinRating = 0; // weglassen
 
-                        OpenRequest(TPRRequests.OSSearch, (uint)TPRSymbolListeContentRequestCommands.Zertifikate, false);
+                        OpenRequest(TPRRequests.OSSearch, (int)TPRSymbolListeContentRequestCommands.Zertifikate, false);
                         DataOut.WriteString(tprZertifikateSearchRecord.szBasisWPK);
                         DataOut.WriteString(tprZertifikateSearchRecord.szUSABasisWPK);
                         DataOut.WriteByte(tprZertifikateSearchRecord.nZertifikateArt);
@@ -703,7 +703,7 @@ namespace GarteTia
                     return false;
             }
 
-            OpenRequest(TPRRequests.WPSuche, (uint)TPRSymbolListeContentRequestCommands.SearchSymbols, false);
+            OpenRequest(TPRRequests.WPSuche, (int)TPRSymbolListeContentRequestCommands.SearchSymbols, false);
 
             DataOut.WriteByte((Byte)0);
             DataOut.WriteShort((Int16)tprSearchRecord.SecurityType);
@@ -726,7 +726,7 @@ namespace GarteTia
 
         internal Boolean DoOpiemaatRequest()
         {
-            OpenRequest(TPRRequests.WPSuche, (uint)200, false);
+            OpenRequest(TPRRequests.WPSuche, (int)200, false);
 
             // Datei öffnen und einlesen
             // Eingabe in Requests
@@ -847,7 +847,7 @@ namespace GarteTia
             }
             else
             {
-                if (OpenRequest(TPRRequests.SymbolListContent, (uint)TPRSymbolListeContentRequestCommands.LoadSymbolNoList, false) == true)
+                if (OpenRequest(TPRRequests.SymbolListContent, (int)TPRSymbolListeContentRequestCommands.LoadSymbolNoList, false) == true)
                 {
                     WriteInt64(listId);
                     do
@@ -878,7 +878,7 @@ namespace GarteTia
             else
             {
                 // AddSymbolToList
-                OpenRequest(TPRRequests.Watch, (uint)TPRWatchListeContentRequestCommands.AddSymbolToList, false);
+                OpenRequest(TPRRequests.Watch, (int)TPRWatchListeContentRequestCommands.AddSymbolToList, false);
 
                 DataOut.WriteInt32Compress(listenId);
                 WriteData();
@@ -920,7 +920,7 @@ namespace GarteTia
             {
                 // AddSymbolToListBulk
 
-                OpenRequest(TPRRequests.Watch, (uint)TPRWatchListeContentRequestCommands.AddSymbolToList, false);
+                OpenRequest(TPRRequests.Watch, (int)TPRWatchListeContentRequestCommands.AddSymbolToList, false);
 
                 DataOut.WriteInt32Compress(listenId);
                 WriteData();
@@ -966,7 +966,7 @@ namespace GarteTia
             else
             {
                 // PK UpdateListAndSymbolList
-                OpenRequest(TPRRequests.SymbolListContent, (uint)TPRSymbolListeContentRequestCommands.UpdateListEntry, false);
+                OpenRequest(TPRRequests.SymbolListContent, (int)TPRSymbolListeContentRequestCommands.UpdateListEntry, false);
 
                 // Der neue Listeneintrag
                 DataOut.WriteInt64(listEntryId);
@@ -992,7 +992,7 @@ namespace GarteTia
             else
             {
                 // DeleteSymbolFromList
-                OpenRequest(TPRRequests.SymbolListContent, (uint)TPRSymbolListeContentRequestCommands.DeleteSymbolFromList, false);
+                OpenRequest(TPRRequests.SymbolListContent, (int)TPRSymbolListeContentRequestCommands.DeleteSymbolFromList, false);
                 WriteInt64(listenId);
                 WriteInt32(symbolNo);
                 bRetVal = ReadInt64() == 0;
@@ -1007,7 +1007,7 @@ namespace GarteTia
                 return false;
             }
 
-            OpenRequest(TPRRequests.Watch, (uint)TPRWatchListeContentRequestCommands.DeleteAllSymbolListContent, false);
+            OpenRequest(TPRRequests.Watch, (int)TPRWatchListeContentRequestCommands.DeleteAllSymbolListContent, false);
             WriteInt64(listenId);
 
             return ReadInt64() == 0;
@@ -1026,7 +1026,7 @@ namespace GarteTia
             {
                 // DeleteSymbolFromListBulk
                 // Fordere das TPR auf, die Symbole zu löschen
-                OpenRequest(TPRRequests.SymbolListContent, (uint)TPRSymbolListeContentRequestCommands.DeleteSymbolFromListBulk, false);
+                OpenRequest(TPRRequests.SymbolListContent, (int)TPRSymbolListeContentRequestCommands.DeleteSymbolFromListBulk, false);
                 WriteInt32(symbolNoList.Count);//Symbolnumer und nummer intern in anderer reihenfolge!
                 WriteInt64(listenId);
                 foreach (Int32 symbolno in symbolNoList)
@@ -1057,7 +1057,7 @@ namespace GarteTia
             else
             {
                 // DeleteEntryById
-                OpenRequest(TPRRequests.Watch, (uint)TPRWatchListeContentRequestCommands.DeleteEntryFromList, false);
+                OpenRequest(TPRRequests.Watch, (int)TPRWatchListeContentRequestCommands.DeleteEntryFromList, false);
 
                 // Liste aus der geloescht werden soll (PK - ListID)
                 DataOut.WriteInt32Compress(listenId);
@@ -1093,7 +1093,7 @@ namespace GarteTia
             else
             {
                 // DeleteEntryBulk
-                OpenRequest(TPRRequests.Watch, (uint)TPRWatchListeContentRequestCommands.DeleteEntryFromList, false);
+                OpenRequest(TPRRequests.Watch, (int)TPRWatchListeContentRequestCommands.DeleteEntryFromList, false);
 
                 // Liste aus der geloescht werden soll (PK - ListID)
                 DataOut.WriteInt32Compress(listenId);
@@ -1127,7 +1127,7 @@ namespace GarteTia
             }
             else
             {
-                OpenRequest(TPRRequests.Watch, (uint)TPRWatchListeContentRequestCommands.DeleteAllSymbolListContent, false);
+                OpenRequest(TPRRequests.Watch, (int)TPRWatchListeContentRequestCommands.DeleteAllSymbolListContent, false);
 
                 // Liste aus der geloescht werden soll (PK - ListID)
                 DataOut.WriteInt32Compress(listenId);

@@ -384,7 +384,7 @@ namespace GarteTia
 
             if (SessionId == 0) { return -1; }
 
-            OpenRequest(TPRRequests.WatchListen, (byte)TPRListensCommands.WatchlistenAddList, false);
+            OpenRequest(TPRRequests.WatchListen, (byte)TPRListenRequestCommands.AddList, false);
             DataOut.WriteString(name);
             DataOut.WriteInt32(CatalogID);
 
@@ -399,7 +399,7 @@ namespace GarteTia
 
             if (SessionId == 0) { return -1; }
 
-            OpenRequest(TPRRequests.WatchListen, (byte)TPRListensCommands.WatchlistenRenameList, false);
+            OpenRequest(TPRRequests.WatchListen, (byte)TPRListenRequestCommands.RenameList, false);
             DataOut.WriteInt32Compress(ListID);
             DataOut.WriteString(name);
 
@@ -413,7 +413,7 @@ namespace GarteTia
             int returnVal = -1;
 
             if (SessionId == 0) { return -1; }
-            OpenRequest(TPRRequests.WatchListen, (byte)TPRListensCommands.WatchlistenDeleteList, false);
+            OpenRequest(TPRRequests.WatchListen, (byte)TPRListenRequestCommands.DeleteList, false);
             DataOut.WriteInt32Compress(ListID);
 
             WriteData();

@@ -291,6 +291,8 @@ namespace GarteTia
 		QuickSuggestion = 0x09,
 		Symbol_Equal = 0x0b,
 		SucheSymbolKuerzel = 0x0f,
+		NumericNumber = 0x10,
+		Instrument = 0x11,
 		Derivates = 35,
 		DayVolumenGroesser0 = 37
 	}

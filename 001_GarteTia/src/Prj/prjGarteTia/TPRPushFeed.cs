@@ -231,7 +231,7 @@ namespace GarteTia
             bool SendOnLineStatus = false;
             TPRPushFeedOnlineStatusTypes onlineStatus;
             if (TPRConnectionHelper.IsServEndPointOnBackup(_servEndPoint) == true)
-                onlineStatus = TPRPushFeedOnlineStatusTypes.OnlineBackup;
+                onlineStatus = TPRPushFeedOnlineStatusTypes.OnBackup;
             else
                 onlineStatus = TPRPushFeedOnlineStatusTypes.Online;
 
@@ -255,7 +255,7 @@ namespace GarteTia
 
                     NoOnlineStatus = false;
                     if (TPRConnectionHelper.IsServEndPointOnBackup(_servEndPoint) == true)
-                        onlineStatus = TPRPushFeedOnlineStatusTypes.OnlineBackup;
+                        onlineStatus = TPRPushFeedOnlineStatusTypes.OnBackup;
                     else
                         onlineStatus = TPRPushFeedOnlineStatusTypes.Online;
 
@@ -282,7 +282,7 @@ namespace GarteTia
                             {
                                 Connected = _request.ConnectFeed();
                                 if (TPRConnectionHelper.IsServEndPointOnBackup(_servEndPoint) == true)
-                                    onlineStatus = TPRPushFeedOnlineStatusTypes.OnlineBackup;
+                                    onlineStatus = TPRPushFeedOnlineStatusTypes.OnBackup;
                                 else
                                     onlineStatus = TPRPushFeedOnlineStatusTypes.Online;
                                 if (_serverConnection.IsAlive == true)
@@ -309,7 +309,7 @@ namespace GarteTia
                                     Connected = _request.ConnectFeed();
 
                                     if (TPRConnectionHelper.IsServEndPointOnBackup(_servEndPoint) == true)
-                                        onlineStatus = TPRPushFeedOnlineStatusTypes.OnlineBackup;
+                                        onlineStatus = TPRPushFeedOnlineStatusTypes.OnBackup;
                                     else
                                         onlineStatus = TPRPushFeedOnlineStatusTypes.Online;
 
@@ -355,7 +355,7 @@ namespace GarteTia
                                                     Connected = _request.ConnectFeed();
 
                                                     if (TPRConnectionHelper.IsServEndPointOnBackup(_servEndPoint) == true)
-                                                        onlineStatus = TPRPushFeedOnlineStatusTypes.OnlineBackup;
+                                                        onlineStatus = TPRPushFeedOnlineStatusTypes.OnBackup;
                                                     else
                                                         onlineStatus = TPRPushFeedOnlineStatusTypes.Online;
 

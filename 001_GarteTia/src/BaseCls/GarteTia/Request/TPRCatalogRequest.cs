@@ -38,7 +38,7 @@ namespace GarteTia
             GroupStructureWasSuccessfull = false;
             CatalogueFolderWereSuccessfull = false;
             
-            OpenRequest(TPRRequests.Catalog, (int) TPRCatalogRequestSubTypes.GetStructure, false);
+            OpenRequest(TPRRequests.Catalog, (int) TPRCatalogRequestCommands.TreeStructure, false);
             return true;
         }
 
@@ -171,7 +171,7 @@ namespace GarteTia
             if (SessionId == 0) return false;
             try
             {
-                OpenRequest(TPRRequests.Catalog, (int)TPRCatalogRequestSubTypes.GetContent, false);
+                OpenRequest(TPRRequests.Catalog, (int)TPRCatalogRequestCommands.GetCatalogContent, false);
                 DataOut.WriteShort((Int16)catalogId);
 
                 // 0 (kein Filter) wird als -1 übergeben

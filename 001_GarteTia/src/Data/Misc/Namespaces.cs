@@ -1,0 +1,19 @@
+namespace TPR.Alert
+{
+}
+
+namespace TPR.Enum.Alert
+{
+}
+
+namespace TPR.News
+{
+}
+
+namespace TPR.Enum.News
+{
+}
+
+namespace GarteTia.Events
+{
+}
