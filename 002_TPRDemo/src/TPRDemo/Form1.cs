@@ -33,7 +33,7 @@ namespace TAI_PAN.net_Example
         private void InitTPRCon()
         {
             m_TPRCon = new TPRServerConnection(textBox_DEVID.Text);
-            m_TPRCon.ClientLanguage = radioButton_LANGUAGE1.Checked ? TPRClientLanguages.C_DLG_DE : TPRClientLanguages.C_DLG_EN;
+            m_TPRCon.ClientLanguage = radioButton_LANGUAGE1.Checked ? TPRClientLanguages.German : TPRClientLanguages.English;
             TPRConnectionClientInfo info = new TPRConnectionClientInfo();
             if (m_TPRCon.GetConnectionClientInfo(ref info))
             {
@@ -87,23 +87,23 @@ namespace TAI_PAN.net_Example
                 {
                     switch (msg.MessageType)
                     {
-                        case TPRPushFeedMessageTypes.C_FED_QUOTETICK:
+                        case TPRPushFeedMessageTypes.Quote:
                             TPRQuoteTickMessage tickmsg = msg as TPRQuoteTickMessage;
                             AddItemCallback itemcallback = new AddItemCallback(LogAddInfo);
                             ListViewItem item = new ListViewItem(tickmsg.QuoteTick.Time.ToLongTimeString());
                             switch (tickmsg.QuoteType)
                             {
-                                case TPRQuoteTypes.C_SEL:
+                                case TPRQuoteTypes.Ask:
                                     item.ForeColor = Color.Red;
                                     item.SubItems.Add(tickmsg.QuoteTick.Quote.ToString());
                                     item.SubItems.Add(tickmsg.QuoteTick.Volume.ToString());
                                     break;
-                                case TPRQuoteTypes.C_VLZ:
+                                case TPRQuoteTypes.Last:
                                     item.ForeColor = Color.Black;
                                     item.SubItems.Add(tickmsg.QuoteTick.Quote.ToString());
                                     item.SubItems.Add(tickmsg.QuoteTick.Volume.ToString());
                                     break;
-                                case TPRQuoteTypes.C_BID: // for the bid
+                                case TPRQuoteTypes.Bid: // for the bid
                                     item.ForeColor = Color.Green;
                                     item.SubItems.Add(tickmsg.QuoteTick.Quote.ToString());
                                     item.SubItems.Add(tickmsg.QuoteTick.Volume.ToString());
@@ -111,7 +111,7 @@ namespace TAI_PAN.net_Example
                             }
                             this.Invoke(itemcallback, new object[] { item });
                             break;
-                        case TPRPushFeedMessageTypes.C_FED_MARKETDEPTH:
+                        case TPRPushFeedMessageTypes.MarketDepth:
                             TPRMarketDepthMessage mdepth = msg as TPRMarketDepthMessage;
                             break;
                         default:
@@ -282,7 +282,7 @@ namespace TAI_PAN.net_Example
             TPRQuoteTickList asks = new TPRQuoteTickList();
             TPRQuoteTickList bids = new TPRQuoteTickList();
 
-            m_TPRCon.GetIntradayChart(169286, DateTime.Now.Date, ref quotes, ref asks, ref bids, 1);
+            m_TPRCon.GetIntradayChart(169286, DateTime.Now.Date, out quotes, out asks, out bids, 1);
 
 
             Quotes q;
@@ -434,7 +434,7 @@ namespace TAI_PAN.net_Example
                 return;
             excD = (KeyValuePair<Int64, TPRExchange>)o;
             lvErgebnisse.Items.Clear();
-            TPRSymbolList symlist = m_TPRCon.Search(TPRSearchTypes.C_SEARCH_NAME, textBox_SEARCHSTRING.Text,
+            TPRSymbolList symlist = m_TPRCon.Search(TPRSearchTypes.Name, textBox_SEARCHSTRING.Text,
                 sectyp.Key, excD.Key);
             lvErgebnisse.BeginUpdate();
             foreach (TPRSymbol sym in symlist)
