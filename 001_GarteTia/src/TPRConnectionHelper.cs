@@ -15,7 +15,7 @@ namespace GarteTia
             ConnectTestFail = 3
         }
 
-        private const string FirstServerName = "rtime.quotefeed.example";
+        private static readonly string FirstServerName = Environment.GetEnvironmentVariable("TPR_SERVER") ?? "rtime.quotefeed.example";
         private const string BackupServerName = "rtimebackup.quotefeed.example";
 
         // Summary:
