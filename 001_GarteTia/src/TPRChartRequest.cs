@@ -981,6 +981,7 @@ namespace GarteTia
 							chartDataBasis.UnderlyingWPK = WPK;
 
 							chartInfos.Add(chartDataBasis);
+							bResult = true;
 						}
 					}
 				}

@@ -684,6 +684,9 @@ namespace GarteTia
             TradeData = null; AskData = null; BidData = null;
             if (chLoader != null)
             {
+                if (!startDate.IsStockMarketDay())
+                    startDate = startDate.PrecedingStockMarketDay();
+
                 TimeSpan ts = DateTime.Now.Date - startDate.Date;
                 int daysCoverd = ts.Days;
                 if (daysCoverd <= 0)
