@@ -119,21 +119,21 @@ public static class UserRequests
     static void SystemLists(Conn c)
     {
         var d = DataFile.Current;
-        SendList(c, Valid(d.SecurityTypes, e => e.Id), (w, e) => w.Int16((int)e.Id).Str(e.Name));
-        SendList(c, Valid(d.Countries, e => e.Id), (w, e) => w.Int16((int)e.Id).Str(e.Name));
-        SendList(c, Valid(d.Exchanges, e => e.Id), (w, e) => w.Int16((int)e.Id).Str(e.Name).Bool(e.Derivative));
-        SendList(c, Valid(d.Issuers, e => e.Id), (w, e) => w.Cz((int)e.Id).UInt64(e.Flags).Str(e.Name));
-        SendList(c, Valid(d.NewsSubscriptions, e => NewsId(e.Flags)), (w, e) => w.UInt64(e.Flags).Str(e.Name));
-        SendList(c, Valid(d.NewsCategories, e => NewsId(e.Flags)), (w, e) => w.UInt64(e.Flags).Str(e.Name));
+        c.SendList(Valid(d.SecurityTypes, e => e.Id), (w, e) => w.Int16((int)e.Id).Str(e.Name));
+        c.SendList(Valid(d.Countries, e => e.Id), (w, e) => w.Int16((int)e.Id).Str(e.Name));
+        c.SendList(Valid(d.Exchanges, e => e.Id), (w, e) => w.Int16((int)e.Id).Str(e.Name).Bool(e.Derivative));
+        c.SendList(Valid(d.Issuers, e => e.Id), (w, e) => w.Cz((int)e.Id).UInt64(e.Flags).Str(e.Name));
+        c.SendList(Valid(d.NewsSubscriptions, e => NewsId(e.Flags)), (w, e) => w.UInt64(e.Flags).Str(e.Name));
+        c.SendList(Valid(d.NewsCategories, e => NewsId(e.Flags)), (w, e) => w.UInt64(e.Flags).Str(e.Name));
         c.SendEnd(); // ignored list
         c.SendEnd(); // derivatives alphabet
         c.SendEnd(); // second derivatives alphabet
         c.SendEnd(); // fund request version (one block or none)
         c.SendEnd(); // fund list (one block or none)
-        SendList(c, Valid(d.Branches, e => e.Id), (w, e) => w.Cz((int)e.Id).Str(e.Name));
-        SendList(c, Valid(d.FundSegments, e => e.Id), (w, e) => w.Cz((int)e.Id).Str(e.Name));
-        SendList(c, Valid(d.AssetManagementCompanies, e => e.Id), (w, e) => w.Cz((int)e.Id).Str(e.Name));
-        SendList(c, Valid(d.AssetManagementFields, e => e.Id), (w, e) => w.Cz((int)e.Id).Str(e.Name));
+        c.SendList(Valid(d.Branches, e => e.Id), (w, e) => w.Cz((int)e.Id).Str(e.Name));
+        c.SendList(Valid(d.FundSegments, e => e.Id), (w, e) => w.Cz((int)e.Id).Str(e.Name));
+        c.SendList(Valid(d.AssetManagementCompanies, e => e.Id), (w, e) => w.Cz((int)e.Id).Str(e.Name));
+        c.SendList(Valid(d.AssetManagementFields, e => e.Id), (w, e) => w.Cz((int)e.Id).Str(e.Name));
     }
 
     /// <summary>The id the library gives a news list entry: bit number + 1 for one bit, else the flags.</summary>
@@ -144,26 +144,6 @@ public static class UserRequests
     static IEnumerable<ListEntry> Valid(List<ListEntry> entries, Func<ListEntry, long> id) =>
         entries.Where(e => id(e) != 0).DistinctBy(id);
 
-    /// <summary>Sends records packed into blocks of at most 4092 bytes, then the end of the list.</summary>
-    static void SendList<T>(Conn c, IEnumerable<T> items, Action<Writer, T> write)
-    {
-        var block = new Writer();
-        foreach (var item in items)
-        {
-            var record = new Writer();
-            write(record, item);
-            if (block.Length + record.Length > 4092)
-            {
-                c.Send(block);
-                block = new Writer();
-            }
-            block.Bytes(record.ToArray());
-        }
-        if (block.Length > 0)
-            c.Send(block);
-        c.SendEnd();
-    }
-
     /// <summary>Watch lists (20): the account's lists, then the 3 delta lists the library reads (empty).</summary>
     [Handler(1, 20)]
     static void WatchLists(Conn c)
@@ -172,7 +152,7 @@ public static class UserRequests
         if (c.Session?.User.WatchLists is { } own)
             lock (own)
                 lists.AddRange(own);
-        SendList(c, lists, (w, l) => w.Cz(l.Id).Str(l.Name).UInt32(l.Flags).Int32(l.CatalogId));
+        c.SendList(lists, (w, l) => w.Cz(l.Id).Str(l.Name).UInt32(l.Flags).Int32(l.CatalogId));
         c.SendEnd();
         c.SendEnd();
         c.SendEnd();

@@ -74,6 +74,26 @@ public sealed class Conn
         Write(buf);
     }
 
+    /// <summary>Sends records packed into blocks of at most 4092 bytes (none straddling two), then 0000.</summary>
+    public void SendList<T>(IEnumerable<T> items, Action<Writer, T> write)
+    {
+        var block = new Writer();
+        foreach (var item in items)
+        {
+            var record = new Writer();
+            write(record, item);
+            if (block.Length + record.Length > 4092)
+            {
+                Send(block);
+                block = new Writer();
+            }
+            block.Bytes(record.ToArray());
+        }
+        if (block.Length > 0)
+            Send(block);
+        SendEnd();
+    }
+
     /// <summary>Sends 00 00 00 00: the end of a list, or success where the size is the result.</summary>
     public void SendEnd() => SendRawInt32(0);
 
