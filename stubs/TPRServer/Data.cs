@@ -88,7 +88,6 @@ public static class Days
     /// <summary>Days since 1899-12-30 plus 693960; 0 stands for no date.</summary>
     public static int LPDate(DateTime d) => d == DateTime.MinValue ? 0 : (int)(d.Date - LPBase).TotalDays + 693960;
     public static DateTime FromLPDate(int lp) => lp > 693960 ? LPBase.AddDays(lp - 693960) : DateTime.MinValue;
-    public static int LPTime(DateTime d) => (int)d.TimeOfDay.TotalSeconds;
 
     public static bool IsTradingDay(DateTime d) => d.DayOfWeek != DayOfWeek.Saturday && d.DayOfWeek != DayOfWeek.Sunday;
 

@@ -24,9 +24,9 @@ public sealed class Conn
     }
 
     /// <summary>Reads n bytes; null when the peer closes or stays silent first.</summary>
-    public byte[] ReadRaw(int n, int timeoutMs = 30000)
+    public byte[] ReadRaw(int n)
     {
-        _client.ReceiveTimeout = timeoutMs;
+        _client.ReceiveTimeout = 30000;
         var buf = new byte[n];
         int got = 0;
         try
@@ -58,9 +58,6 @@ public sealed class Conn
         var payload = ReadRaw(size);
         return payload == null ? null : new Block(payload);
     }
-
-    public int ReadRawInt32() => ReadRaw(4) is { } b ? BinaryPrimitives.ReadInt32BigEndian(b) : 0;
-    public long ReadRawInt64() => ReadRaw(8) is { } b ? BinaryPrimitives.ReadInt64LittleEndian(b) : 0;
 
     public void Write(byte[] data) => Stream.Write(data, 0, data.Length);
 
@@ -104,13 +101,6 @@ public sealed class Conn
         Write(b);
     }
 
-    public void SendRawInt64(long v)
-    {
-        var b = new byte[8];
-        BinaryPrimitives.WriteInt64LittleEndian(b, v);
-        Write(b);
-    }
-
     public void SendRawBool(bool v) => Write(new[] { (byte)(v ? 1 : 0) });
 
     /// <summary>Sends an NK block: [decimals][size 24-bit BE][payload]; nibbleAlign sets bit 7 of the first byte.</summary>
@@ -150,7 +140,6 @@ public sealed class Block(byte[] data)
     public bool ReadBool() => ReadByte() != 0;
     public short ReadInt16() { var v = BinaryPrimitives.ReadInt16BigEndian(data.AsSpan(_pos)); _pos += 2; return v; }
     public int ReadInt32() { var v = BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(_pos)); _pos += 4; return v; }
-    public long ReadInt64() { var v = BinaryPrimitives.ReadInt64BigEndian(data.AsSpan(_pos)); _pos += 8; return v; }
 
     /// <summary>cz: the top 2 bits of the first byte give the number of extra bytes.</summary>
     public int ReadCz()
