@@ -107,8 +107,7 @@ namespace GarteTia.Tests
         [Fact]
         public void UnderlyingAssetsOfWarrantsThenEurex()
         {
-            var connection = _fixture.Login();
-            var loader = new TPRUnderlyingAssetLoader(connection.SessionId, connection._servEndPoint);
+            var loader = _fixture.Login().GetUnderlyingAssetLoader();
             Assert.True(loader.BeginLoadUnderlyingAssets());
             var assets = new List<TPRUnderlyingAsset>();
             while (loader.GetNext(out var asset))

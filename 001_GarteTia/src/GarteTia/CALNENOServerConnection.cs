@@ -913,6 +913,11 @@ namespace GarteTia
 
             return new TPRChartLoader(SessionId, _servEndPoint);
         }
+        public TPRUnderlyingAssetLoader GetUnderlyingAssetLoader()
+        {
+            if (SessionId <= 0) return null;
+            return new TPRUnderlyingAssetLoader(SessionId, _servEndPoint);
+        }
         /// <summary>
         /// GetDerivateUnderlyingAssetChartInfo
         /// Lädt Jahresdaten ausgehend von einem WPKBasis
