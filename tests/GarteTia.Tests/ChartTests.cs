@@ -46,15 +46,22 @@ namespace GarteTia.Tests
             }
         }
 
-        private static void AssertTicks(DateTime day, List<double[]> quotes, List<TPRQuoteTick> ticks)
+        /// <summary>The ticks of trading-day offsets <paramref name="fromDay"/>..0, one day after the other.</summary>
+        private static void AssertTicks(int symbolNo, int fromDay, Func<DayQuotes, List<double[]>> quotesOf, List<TPRQuoteTick> ticks)
         {
-            Assert.Equal(quotes.Count, ticks.Count);
-            for (int i = 0; i < ticks.Count; i++)
+            int count = 0;
+            for (int day = fromDay; day >= 0; day--)
             {
-                Assert.Equal(day.AddSeconds(quotes[i][0]), ticks[i].Time);
-                Assert.Equal(quotes[i][1], ticks[i].Quote, 0.001);
-                Assert.Equal((long)quotes[i][2], ticks[i].Volume);
+                var quotes = quotesOf(Data.Symbol(symbolNo).Day(day));
+                for (int i = 0; i < quotes.Count; i++)
+                {
+                    Assert.Equal(Days.TradingDay(day).AddSeconds(quotes[i][0]), ticks[count + i].Time);
+                    Assert.Equal(quotes[i][1], ticks[count + i].Quote, 0.001);
+                    Assert.Equal((long)quotes[i][2], ticks[count + i].Volume);
+                }
+                count += quotes.Count;
             }
+            Assert.Equal(count, ticks.Count);
         }
 
         [Fact]
@@ -104,29 +111,20 @@ namespace GarteTia.Tests
         [Fact]
         public void IntradayTicksDayByDayAndInBulk()
         {
-            var day1 = _con.GetIntradayChart(169286, Days.TradingDay(1), 1);
-            AssertTicks(Days.TradingDay(1), Data.Symbol(169286).Day(1).Trades, day1);
+            // from the previous trading day: its ticks, then today's
+            AssertTicks(79514, 1, q => q.Trades, _con.GetIntradayChart(79514, Days.TradingDay(1), 2));
 
             // 30 days and more: the bulk path, every trading day that holds trades
-            var bulk = _con.GetIntradayChart(79514, DateTime.Today.AddDays(-40));
-            int count = 0;
-            for (int day = 11; day >= 0; day--)
-            {
-                var trades = Data.Symbol(79514).Day(day).Trades;
-                AssertTicks(Days.TradingDay(day), trades, bulk.Skip(count).Take(trades.Count).ToList());
-                count += trades.Count;
-            }
-            Assert.Equal(count, bulk.Count);
+            AssertTicks(79514, 11, q => q.Trades, _con.GetIntradayChart(79514, DateTime.Today.AddDays(-40)));
         }
 
         [Fact]
         public void TicksWithAskAndBid()
         {
-            Assert.True(_con.GetIntradayChart(30412, Days.TradingDay(0), out var trades, out var asks, out var bids, 1));
-            DayQuotes q = Data.Symbol(30412).Day(0);
-            AssertTicks(Days.TradingDay(0), q.Trades, trades);
-            AssertTicks(Days.TradingDay(0), q.Asks, asks);
-            AssertTicks(Days.TradingDay(0), q.Bids, bids);
+            Assert.True(_con.GetIntradayChart(30412, Days.TradingDay(1), out var trades, out var asks, out var bids, 2));
+            AssertTicks(30412, 1, q => q.Trades, trades);
+            AssertTicks(30412, 1, q => q.Asks, asks);
+            AssertTicks(30412, 1, q => q.Bids, bids);
         }
 
         [Fact]

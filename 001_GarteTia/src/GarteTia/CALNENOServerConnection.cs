@@ -590,7 +590,7 @@ namespace GarteTia
                     startDate = startDate.PrecedingStockMarketDay();
 
                 TimeSpan ts = DateTime.Now.Date - startDate.Date;
-                int daysCoverd = ts.Days;
+                int daysCoverd = ts.Days + 1;
                 if (daysCoverd <= 0)
                     daysCoverd = 1;
 
@@ -688,7 +688,7 @@ namespace GarteTia
                     startDate = startDate.PrecedingStockMarketDay();
 
                 TimeSpan ts = DateTime.Now.Date - startDate.Date;
-                int daysCoverd = ts.Days;
+                int daysCoverd = ts.Days + 1;
                 if (daysCoverd <= 0)
                     daysCoverd = 1;
 
