@@ -54,8 +54,7 @@ namespace GarteTia.Tests
 
             Assert.Equal(new long[] { 103 }, connection.GetHeadlines(102L).Select(n => n.Id));
 
-            // The library ends each body chunk with a NUL character.
-            Assert.Equal(news[0].Body + "\0", connection.GetNewsBody(101));
+            Assert.Equal(news[0].Body, connection.GetNewsBody(101));
         }
     }
 }

@@ -1205,7 +1205,7 @@ namespace GarteTia
                 index = index + len;
                 tbuffer[len] = 0;
 
-                return encoding.GetString(tbuffer);
+                return encoding.GetString(tbuffer, 0, len);
             }
             index++;
             return String.Empty;
