@@ -1,6 +1,5 @@
 // Replacement TPR server (stubs/): the user requests (request id 1): client info, login and logout,
 // user info, system lists, watch lists, e-mail/mobile update and the push subscriptions.
-using System.Numerics;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -53,13 +52,17 @@ public class WatchList
 
 public static class UserRequests
 {
-    /// <summary>Client info (43): says which server answers.</summary>
+    /// <summary>Client info (43): block{str version, Int32 language}; says which server answers, in German
+    /// for German (7), else in English.</summary>
     [Handler(1, 43)]
     static void ClientInfo(Conn c)
     {
-        c.ReadBlock(); // version, language
+        var block = c.ReadBlock();
+        block?.ReadString(); // version
+        var server = c.Stream.Socket.LocalEndPoint;
         c.Send(new Writer()
-            .Str($"TPR replacement server (stubs/TPRServer) on {c.Stream.Socket.LocalEndPoint}")
+            .Str(block?.ReadInt32() == 7 ? $"TPR-Ersatzserver (stubs/TPRServer) auf {server}"
+                : $"TPR replacement server (stubs/TPRServer) on {server}")
             .Bool(false).Bool(false) // update available, forced
             .Str("").Str("").Str("") // store link, info link, its label
             .Int32(0)); // info icon
@@ -119,30 +122,22 @@ public static class UserRequests
     static void SystemLists(Conn c)
     {
         var d = DataFile.Current;
-        c.SendList(Valid(d.SecurityTypes, e => e.Id), (w, e) => w.Int16((int)e.Id).Str(e.Name));
-        c.SendList(Valid(d.Countries, e => e.Id), (w, e) => w.Int16((int)e.Id).Str(e.Name));
-        c.SendList(Valid(d.Exchanges, e => e.Id), (w, e) => w.Int16((int)e.Id).Str(e.Name).Bool(e.Derivative));
-        c.SendList(Valid(d.Issuers, e => e.Id), (w, e) => w.Cz((int)e.Id).UInt64(e.Flags).Str(e.Name));
-        c.SendList(Valid(d.NewsSubscriptions, e => NewsId(e.Flags)), (w, e) => w.UInt64(e.Flags).Str(e.Name));
-        c.SendList(Valid(d.NewsCategories, e => NewsId(e.Flags)), (w, e) => w.UInt64(e.Flags).Str(e.Name));
+        c.SendList(d.SecurityTypes, (w, e) => w.Int16((int)e.Id).Str(e.Name));
+        c.SendList(d.Countries, (w, e) => w.Int16((int)e.Id).Str(e.Name));
+        c.SendList(d.Exchanges, (w, e) => w.Int16((int)e.Id).Str(e.Name).Bool(e.Derivative));
+        c.SendList(d.Issuers, (w, e) => w.Cz((int)e.Id).UInt64(e.Flags).Str(e.Name));
+        c.SendList(d.NewsSubscriptions, (w, e) => w.UInt64(e.Flags).Str(e.Name));
+        c.SendList(d.NewsCategories, (w, e) => w.UInt64(e.Flags).Str(e.Name));
         c.SendEnd(); // ignored list
         c.SendEnd(); // derivatives alphabet
         c.SendEnd(); // second derivatives alphabet
         c.SendEnd(); // fund request version (one block or none)
         c.SendEnd(); // fund list (one block or none)
-        c.SendList(Valid(d.Branches, e => e.Id), (w, e) => w.Cz((int)e.Id).Str(e.Name));
-        c.SendList(Valid(d.FundSegments, e => e.Id), (w, e) => w.Cz((int)e.Id).Str(e.Name));
-        c.SendList(Valid(d.AssetManagementCompanies, e => e.Id), (w, e) => w.Cz((int)e.Id).Str(e.Name));
-        c.SendList(Valid(d.AssetManagementFields, e => e.Id), (w, e) => w.Cz((int)e.Id).Str(e.Name));
+        c.SendList(d.Branches, (w, e) => w.Cz((int)e.Id).Str(e.Name));
+        c.SendList(d.FundSegments, (w, e) => w.Cz((int)e.Id).Str(e.Name));
+        c.SendList(d.AssetManagementCompanies, (w, e) => w.Cz((int)e.Id).Str(e.Name));
+        c.SendList(d.AssetManagementFields, (w, e) => w.Cz((int)e.Id).Str(e.Name));
     }
-
-    /// <summary>The id the library gives a news list entry: bit number + 1 for one bit, else the flags.</summary>
-    static long NewsId(ulong flags) =>
-        BitOperations.PopCount(flags) == 1 ? BitOperations.TrailingZeroCount(flags) + 1 : (long)flags;
-
-    /// <summary>Entries without id 0 (the library adds that one itself) and without duplicate ids.</summary>
-    static IEnumerable<ListEntry> Valid(List<ListEntry> entries, Func<ListEntry, long> id) =>
-        entries.Where(e => id(e) != 0).DistinctBy(id);
 
     /// <summary>Watch lists (20): the account's lists, then the 3 delta lists the library reads (empty).</summary>
     [Handler(1, 20)]

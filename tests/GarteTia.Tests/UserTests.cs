@@ -7,7 +7,7 @@ using Xunit;
 
 namespace GarteTia.Tests
 {
-    /// <summary>Jobs 1-3: client info, login and logout, user info.</summary>
+    /// <summary>Client info, login and logout, user info.</summary>
     [Collection("server")]
     public class UserTests
     {
@@ -30,13 +30,18 @@ namespace GarteTia.Tests
         }
 
         [Fact]
-        public void ClientInfoNamesTheServer()
+        public void ClientInfoNamesTheServerInTheClientsLanguage()
         {
-            var info = new TPRConnectionClientInfo();
-            Assert.True(new TPRServerConnection("tests").GetConnectionClientInfo(ref info));
-            string host = Environment.GetEnvironmentVariable("TPR_SERVER");
-            Assert.Equal($"TPR replacement server (stubs/TPRServer) on {host}:5000", info.InfoText);
-            Assert.False(info.bForceUpdate);
+            string InfoText(TPRClientLanguages language)
+            {
+                var info = new TPRConnectionClientInfo();
+                Assert.True(new TPRServerConnection("tests") { ClientLanguage = language }.GetConnectionClientInfo(ref info));
+                Assert.False(info.bForceUpdate);
+                return info.InfoText;
+            }
+            string server = Environment.GetEnvironmentVariable("TPR_SERVER") + ":5000";
+            Assert.Equal($"TPR-Ersatzserver (stubs/TPRServer) auf {server}", InfoText(TPRClientLanguages.German));
+            Assert.Equal($"TPR replacement server (stubs/TPRServer) on {server}", InfoText(TPRClientLanguages.English));
         }
 
         [Fact]
