@@ -108,8 +108,7 @@ public static class ChartRequests
     }
 
     /// <summary>Intraday candles (0x18): block{cz symbol, cz seconds per candle, sz count, 4 × cz 0,
-    /// cz LP start or 0}: the last count candles, back to the start at least; or, with sz
-    /// (-days - 300000) and nothing after it, the candles of the last days trading days.</summary>
+    /// cz LP start or 0}: the last count candles, back to the start at least.</summary>
     [Handler(Chart, 0x18)]
     static void IntradayCandles(Conn c)
     {
@@ -119,19 +118,13 @@ public static class ChartRequests
         var s = DataFile.Current.Symbol(b.ReadCz());
         int period = b.ReadCz();
         int amount = b.ReadSz();
-        List<Candle> candles;
-        if (amount <= -300000)
-            candles = ChartEncoding.Candles(s, period, Days.TradingDay(-amount - 300000 - 1));
-        else
-        {
-            for (int i = 0; i < 4; i++)
-                b.ReadCz();
-            var start = b.More ? Days.FromLPDate(b.ReadCz()) : DateTime.MinValue;
-            candles = ChartEncoding.Candles(s, period, DateTime.MinValue);
-            int first = candles.FindIndex(k => start > DateTime.MinValue && k.Time >= start);
-            first = first < 0 ? candles.Count - amount : Math.Min(first, candles.Count - amount);
-            candles = candles.Skip(Math.Max(first, 0)).ToList();
-        }
+        for (int i = 0; i < 4; i++)
+            b.ReadCz();
+        var start = b.More ? Days.FromLPDate(b.ReadCz()) : DateTime.MinValue;
+        var candles = ChartEncoding.Candles(s, period, DateTime.MinValue);
+        int first = candles.FindIndex(k => start > DateTime.MinValue && k.Time >= start);
+        first = first < 0 ? candles.Count - amount : Math.Min(first, candles.Count - amount);
+        candles = candles.Skip(Math.Max(first, 0)).ToList();
         ChartEncoding.SendCandles(c, s?.Decimals ?? 0, candles, false);
     }
 
@@ -168,9 +161,24 @@ public static class ChartRequests
             b.ReadInt32();
     }
 
-    /// <summary>End-of-day bulk (0x04): n entries {Int32 symbol, LP start, LP today, 0, 0, 0}; block{Int32 n},
-    /// per symbol block{symbol, LP date of its last candle, 1}, a skipped block and its candles (days
-    /// counted from 0); then 0000.</summary>
+    /// <summary>The answer of both bulk requests: block{Int32 n}, per symbol block{symbol, LP date of its last
+    /// candle, 1}, for end of day a block the client skips, and its candles (end-of-day days counted from 0);
+    /// then 0000.</summary>
+    static void SendBulk(Conn c, List<(int No, List<Candle> Candles)> charts, bool endOfDay)
+    {
+        c.Send(new Writer().Int32(charts.Count));
+        foreach (var (no, candles) in charts)
+        {
+            c.Send(new Writer().Int32(no).Int32(candles.Count > 0 ? Days.LPDate(candles[^1].Time) : 0).Int32(1));
+            if (endOfDay)
+                c.Send(new Writer().Int32(candles.Count));
+            ChartEncoding.SendCandles(c, DataFile.Current.Symbol(no)?.Decimals ?? 0, candles, endOfDay);
+        }
+        c.SendEnd();
+    }
+
+    /// <summary>End-of-day bulk (0x04): n entries {Int32 symbol, LP start, LP today, 0, 0, 0}; the daily
+    /// candles of each symbol from its start.</summary>
     [Handler(Chart, 0x04)]
     static void EndOfDayBulk(Conn c)
     {
@@ -180,21 +188,13 @@ public static class ChartRequests
             Skip(b, 4); // LP today, 0, 0, 0
             return e;
         });
-        c.Send(new Writer().Int32(entries.Count));
-        foreach (var e in entries)
-        {
-            var s = DataFile.Current.Symbol(e.No);
-            var candles = ChartEncoding.Candles(s, 86400, Days.FromLPDate(e.Start));
-            c.Send(new Writer().Int32(e.No).Int32(candles.Count > 0 ? Days.LPDate(candles[^1].Time) : 0).Int32(1));
-            c.Send(new Writer().Int32(candles.Count));
-            ChartEncoding.SendCandles(c, s?.Decimals ?? 0, candles, true);
-        }
-        c.SendEnd();
+        SendBulk(c, entries.Select(e =>
+            (e.No, ChartEncoding.Candles(DataFile.Current.Symbol(e.No), 86400, Days.FromLPDate(e.Start)))).ToList(), true);
     }
 
     /// <summary>Intraday candle bulk (0x39): n entries {Int32 symbol, sz amount, Int32 minutes per candle,
-    /// 4 × Int32 0, Int32 LP start or 0}; block{Int32 n}, per symbol block{symbol, LP date of its last
-    /// candle, 1} and its candles from the start, or its last amount candles; then 0000.</summary>
+    /// 4 × Int32 0, Int32 LP start or 0}; the candles of each symbol from the start, or its last amount
+    /// candles.</summary>
     [Handler(Chart, 0x39)]
     static void IntradayCandleBulk(Conn c)
     {
@@ -204,17 +204,11 @@ public static class ChartRequests
             Skip(b, 4); // chart type, minimum count, 0, 0
             return (e.No, e.Amount, e.Minutes, Start: b.ReadInt32());
         });
-        c.Send(new Writer().Int32(entries.Count));
-        foreach (var e in entries)
+        SendBulk(c, entries.Select(e =>
         {
-            var s = DataFile.Current.Symbol(e.No);
-            var candles = ChartEncoding.Candles(s, e.Minutes * 60, Days.FromLPDate(e.Start));
-            if (e.Start == 0 && e.Amount > 0)
-                candles = candles.Skip(candles.Count - e.Amount).ToList();
-            c.Send(new Writer().Int32(e.No).Int32(candles.Count > 0 ? Days.LPDate(candles[^1].Time) : 0).Int32(1));
-            ChartEncoding.SendCandles(c, s?.Decimals ?? 0, candles, false);
-        }
-        c.SendEnd();
+            var candles = ChartEncoding.Candles(DataFile.Current.Symbol(e.No), e.Minutes * 60, Days.FromLPDate(e.Start));
+            return (e.No, e.Start == 0 && e.Amount > 0 ? candles.Skip(candles.Count - e.Amount).ToList() : candles);
+        }).ToList(), false);
     }
 
     /// <summary>The underlying asset of a WPK (the WKN of its symbol): block{float currency factor}, then
