@@ -24,7 +24,7 @@ public enum SearchType
     Instrument = 0x11,
 }
 
-/// <summary>Writes symbol records (PROTOCOL §1.9), always with the optional tail.</summary>
+/// <summary>Writes symbol records as TPRSymbolListContentRequest.GetNextSymbol reads them, always with the optional tail.</summary>
 public static class SymbolRecords
 {
     /// <summary>Sends the records packed into blocks, then 0000.</summary>

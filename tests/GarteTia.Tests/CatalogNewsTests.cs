@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GarteTia.Tests
 {
-    /// <summary>Jobs 18 and 19: the catalog and the news.</summary>
+    /// <summary>The catalog and the news.</summary>
     [Collection("server")]
     public class CatalogNewsTests
     {

@@ -7,7 +7,7 @@ using Row = (System.DateTime Time, double Open, double High, double Low, double 
 
 namespace GarteTia.Tests
 {
-    /// <summary>Jobs 9-16: candles, ticks, market depth and underlying asset charts, checked against the
+    /// <summary>Candles, ticks, market depth and underlying asset charts, checked against the
     /// trades of the data file.</summary>
     [Collection("server")]
     public class ChartTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GarteTia.Tests
 {
-    /// <summary>Job 17: the push feed.</summary>
+    /// <summary>The push feed.</summary>
     [Collection("server")]
     public class PushFeedTests
     {

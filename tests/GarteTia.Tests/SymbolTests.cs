@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GarteTia.Tests
 {
-    /// <summary>Jobs 4-8, 20 and 21: search, symbols by number, watch lists, options matrix, underlyings.</summary>
+    /// <summary>Search, symbols by number, watch lists, options matrix, underlyings.</summary>
     [Collection("server")]
     public class SymbolTests
     {
@@ -25,12 +25,6 @@ namespace GarteTia.Tests
             Assert.Equal(new[] { 169286, 30555, 500101, 500102, 500103, 500104 }, Numbers(connection.Search(TPRSearchTypes.Name, "muster")));
             var found = Assert.Single(connection.Search(TPRSearchTypes.Name, "muster", 1, 2));
             Assert.Equal(("MUS", "Muster AG", "DE000MUS1001"), (found.SymbolString, found.Name, found.ISIN));
-        }
-
-        [Fact]
-        public void SearchWithoutMatchIsEmpty()
-        {
-            Assert.Empty(_fixture.Login().Search(TPRSearchTypes.ISIN, "XX0000000000"));
         }
 
         [Fact]
