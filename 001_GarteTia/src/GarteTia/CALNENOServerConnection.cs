@@ -91,6 +91,7 @@ namespace GarteTia
         {
             _loginResult = 0;
             _sLoginResult = "";
+            _sessionId = 0;
             try
             {
                 TPRConnectionHelper.BuildTPRServerIPList();
@@ -174,6 +175,7 @@ namespace GarteTia
 
             _userInfo = null;
             _sessionId = 0;
+            OnlineStatus = TPRPushFeedOnlineStatusTypes.Offline;
         }
 
         /// <summary>

@@ -144,7 +144,9 @@ namespace GarteTia
                 }
                 catch (Exception)
                 {
-                    passwordHash = kennwort;
+                    // ohne Hash wird kein Kennwort gesendet
+                    Status = "Login fehlgeschlagen. Das Kennwort konnte nicht verschlüsselt werden.";
+                    return -21;
                 }
 
                 if (!OpenRequest(TPRRequests.User, 120 /* command */, this.Connected))
