@@ -260,10 +260,11 @@ namespace GarteTia
                 userInfo.UseEMail = DataIn.ReadBool();
                 userInfo.UseSMS = DataIn.ReadBool();
 
-                LoadSystemLists(out userInfo.Exchanges, out userInfo.Countries, out userInfo.Issuers, out userInfo.NewsSubscriptions,
+                if (!LoadSystemLists(out userInfo.Exchanges, out userInfo.Countries, out userInfo.Issuers, out userInfo.NewsSubscriptions,
                     out userInfo.SecurityTypes, out userInfo.Branches, out userInfo.FondSegments, out userInfo.AssetManagementCompanies,
-                    out userInfo.AssetManagementFields, out userInfo.NewsCatetories);
-                LoadUserLists(out userInfo.WatchLists);
+                    out userInfo.AssetManagementFields, out userInfo.NewsCatetories)
+                    || !LoadUserLists(out userInfo.WatchLists))
+                    userInfo = null;
 
             }
             catch (Exception)
@@ -419,12 +420,12 @@ namespace GarteTia
                         if (spacePos >= 0)
                         {
                             // increment space search
-                            while (name[spacePos] == ' ') spacePos++;
+                            while (spacePos < name.Length && name[spacePos] == ' ') spacePos++;
 
-                            if (spacePos < name.Length - 1)
+                            if (spacePos < name.Length)
                             {
                                 // set name and acronym
-                                exchange.Contraction = name.Substring(0, spacePos - 1);
+                                exchange.Contraction = name.Substring(0, name.IndexOf(' '));
                                 exchange.Name = name.Substring(spacePos);
 
                             }
