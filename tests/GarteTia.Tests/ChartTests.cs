@@ -56,7 +56,7 @@ namespace GarteTia.Tests
                 for (int i = 0; i < quotes.Count; i++)
                 {
                     Assert.Equal(Days.TradingDay(day).AddSeconds(quotes[i][0]), ticks[count + i].Time);
-                    Assert.Equal(quotes[i][1], ticks[count + i].Quote, 0.001);
+                    Assert.Equal(quotes[i][1], ticks[count + i].Quote);
                     Assert.Equal((long)quotes[i][2], ticks[count + i].Volume);
                 }
                 count += quotes.Count;

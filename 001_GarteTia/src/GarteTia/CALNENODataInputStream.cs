@@ -157,7 +157,7 @@ namespace GarteTia
 
             bool bVolume = false;
             byte bFirstByte = buffer[pBuffer + index];
-            int nResult = 0;
+            Int64 nResult = 0;
             TmpDataArray[0] = 0; TmpDataArray[1] = 0; TmpDataArray[2] = 0; TmpDataArray[3] = 0;
             if ((bFirstByte & 0x80) == 0)
             {
@@ -210,7 +210,7 @@ namespace GarteTia
 
             bool bVolume = false;
             byte bFirstByte = buffer[pBuffer + index];
-            int nResult = 0;
+            Int64 nResult = 0;
             TmpDataArray[0] = 0;
             TmpDataArray[1] = 0;
             TmpDataArray[2] = 0;
@@ -469,7 +469,8 @@ namespace GarteTia
         /// <returns></returns>
         public bool ReadRealtimeTickWorkNode(out int symbolNo, out int zeit, out double close, out Int64 volume)
         {
-            ReadRealtimeTick(out symbolNo, out zeit, out close, out volume);
+            if (!ReadRealtimeTick(out symbolNo, out zeit, out close, out volume))
+                return false;
             ReadByte();
             return true;
         }
@@ -708,7 +709,7 @@ namespace GarteTia
                         TmpDataArray[0] = this.Buffer[index++];
                     }
                     lengthm = 0x0FFF;
-                    mask = bufferLength;
+                    mask = 0x1000;
                 }
 
                 else if ((lengthPrefix & 0x01) != 0x01)
@@ -1079,7 +1080,7 @@ namespace GarteTia
         /// <returns></returns>
         public bool ReadBool()
         {
-            if (index > dataStreamLen - 2)
+            if (index > dataStreamLen - 1)
                 throw new TPRIOException("ReadBool");
             return (buffer[pBuffer + index++] == 1 ? true : false);
         }
@@ -1285,7 +1286,7 @@ namespace GarteTia
         /// <returns></returns>
         private static double AddDelta(double value, int delta, int nNK)
         {
-            int ganz = (int)(value);
+            long ganz = (long)(value);
             int dez = (int)((value - (int)(value)) * 10000000);
             if (nNK == 0)
             {
@@ -1302,7 +1303,7 @@ namespace GarteTia
                 if ((dez - teiler1 * 1000000) >= 500000)
                     teiler1++;
                 ganz = ganz * 10 + teiler1 + delta;
-                return ganz / 10.0f;
+                return ganz / 10.0;
             }
 
 
@@ -1312,7 +1313,7 @@ namespace GarteTia
                 if ((dez - teiler2 * 100000) >= 50000)
                     teiler2++;
                 ganz = ganz * 100 + teiler2 + delta;
-                return ganz / 100.0f;
+                return ganz / 100.0;
             }
             if (nNK == 3)
             {
@@ -1321,7 +1322,7 @@ namespace GarteTia
                 if ((dez - teiler3 * 10000) >= 5000)
                     teiler3++;
                 ganz = ganz * 1000 + teiler3 + delta;
-                return ganz / 1000.0f;
+                return ganz / 1000.0;
             }
             if (nNK == 4)
             {
@@ -1331,7 +1332,7 @@ namespace GarteTia
                 if ((dez - teiler4 * 1000) >= 500)
                     teiler4++;
                 ganz = ganz * 10000 + teiler4 + delta;
-                return ganz / 10000.0f;
+                return ganz / 10000.0;
             }
             if (nNK == 5)
             {
@@ -1340,7 +1341,7 @@ namespace GarteTia
                     teiler5++;
                 ganz = ganz * 100000 + teiler5 + delta;
 
-                return ganz / 100000.0f;
+                return ganz / 100000.0;
             }
             if (nNK == 6)
             {
@@ -1349,7 +1350,7 @@ namespace GarteTia
                     teiler6++;
                 ganz = ganz * 1000000 + teiler6 + delta;
 
-                return ganz / 1000000.0f;
+                return ganz / 1000000.0;
             }
             else
                 return value;
