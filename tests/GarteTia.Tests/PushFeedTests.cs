@@ -48,6 +48,24 @@ namespace GarteTia.Tests
             }
         }
 
+        [Fact]
+        public async Task FeedSendsTicksAgainAfterReconnect()
+        {
+            var feed = _fixture.Login().GetPushFeed();
+            feed.ConnectFeed();
+            feed.DisconnectFeed();
+            feed.ConnectFeed();
+            try
+            {
+                Assert.True(feed.SubscribeSymbol(169286));
+                Assert.NotNull(await Task.Run(() => NextTick(feed, 169286)).WaitAsync(TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                feed.DisconnectFeed();
+            }
+        }
+
         /// <summary>Takes messages off the feed until a quote tick of the symbol comes (null when the feed ends).</summary>
         private static TPRQuoteTickMessage NextTick(TPRPushFeed feed, int symbolNo)
         {

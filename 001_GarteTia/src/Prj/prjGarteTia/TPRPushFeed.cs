@@ -76,6 +76,7 @@ namespace GarteTia
 
                 // Messages vor dem Starten des Threads neu initialisieren
                 _messageQueue = new BlockingCollection<TPRPushFeedMessage>(new ConcurrentQueue<TPRPushFeedMessage>());
+                _MessageQueueCTS = new CancellationTokenSource();
                 _feedThread.Start(this);
             }
         }
@@ -92,6 +93,7 @@ namespace GarteTia
 
             if(_request != null)
                 _request.CloseRequest();
+            _feedThread?.Join();    // der Feed-Thread endet, bevor Request und Queue wegfallen
             _request = null;
 
             _messageQueue.CompleteAdding();
@@ -139,8 +141,9 @@ namespace GarteTia
 
             TPRUserRequest userRequest = new TPRUserRequest(_sessionId, _servEndPoint);
 
-            if(!_SubscribedSymbols.ContainsKey(symbolNo))
-                _SubscribedSymbols.Add(symbolNo, 1);
+            lock (_SubscribedSymbols)
+                if(!_SubscribedSymbols.ContainsKey(symbolNo))
+                    _SubscribedSymbols.Add(symbolNo, 1);
 
             return userRequest.SubscribeSymbol(symbolNo);
         }
@@ -150,6 +153,7 @@ namespace GarteTia
 
             TPRUserRequest userRequest = new TPRUserRequest(_sessionId, _servEndPoint);
 
+            lock (_SubscribedSymbols)
             foreach (var iComp in listSymbolNo)
             {
                 if (!_SubscribedSymbols.ContainsKey(iComp))
@@ -164,7 +168,8 @@ namespace GarteTia
 
             TPRUserRequest userRequest = new TPRUserRequest(_sessionId, _servEndPoint);
 
-            this._SubscribedSymbols.Remove(symbolNo);
+            lock (_SubscribedSymbols)
+                this._SubscribedSymbols.Remove(symbolNo);
 
             return userRequest.UnsubscribeSymbol(symbolNo);
         }
@@ -173,6 +178,7 @@ namespace GarteTia
         {
             TPRUserRequest userRequest = new TPRUserRequest(_sessionId, _servEndPoint);
 
+            lock (_SubscribedSymbols)
             foreach (var iComp in listSymbolNo)
             {
                 this._SubscribedSymbols.Remove(iComp);
@@ -186,7 +192,8 @@ namespace GarteTia
 
             TPRUserRequest userRequest = new TPRUserRequest(_sessionId, _servEndPoint);
 
-            this._SubscribedSymbols.Clear();
+            lock (_SubscribedSymbols)
+                this._SubscribedSymbols.Clear();
 
             return userRequest.UnsubscribeAllSymbols();
         }
@@ -328,6 +335,7 @@ namespace GarteTia
                                     (_serverConnection.Target as TPRServerConnection).OnlineStatus = TPRPushFeedOnlineStatusTypes.Offline_AutoReconnect_Pending;
                                 DateTime startReconnInt = DateTime.Now;
                                 DateTime endReconnInt = startReconnInt.AddSeconds(_ReConnectFirstIntervall);
+                                int reConnectSecondIntervall = _ReConnectSecondIntervall;
                                 ResetReconnetIntervall();
                                 do
                                 {
@@ -364,11 +372,8 @@ namespace GarteTia
                                                 }
                                             }
                                         }
-                                        else
-                                        {
-                                            startReconnInt = DateTime.Now;
-                                            endReconnInt = startReconnInt.AddSeconds(_ReConnectSecondIntervall);
-                                        }
+                                        startReconnInt = DateTime.Now;
+                                        endReconnInt = startReconnInt.AddSeconds(reConnectSecondIntervall);
                                     }
                                     if (Connected == true)
                                         break;
@@ -391,7 +396,10 @@ namespace GarteTia
                         SendOnLineStatus = true;
 
                         // Nach dem Verbindungsaufbau die bisher abonnierten Symbole erneut abonnieren
-                        SubscribeSymbol(this._SubscribedSymbols.Keys.ToList<int>());
+                        List<int> subscribedSymbols;
+                        lock (_SubscribedSymbols)
+                            subscribedSymbols = this._SubscribedSymbols.Keys.ToList<int>();
+                        SubscribeSymbol(subscribedSymbols);
                     }
 
                     DateTime dtReceived = DateTime.MinValue;
@@ -799,7 +807,7 @@ namespace GarteTia
                         if (exchangeName.Length != 0)
                             itemE.TabLBL = String.Format("{0} ({1})", exchangeName, itemE.SYM);
                         else
-                            itemE.TabLBL = String.Format("{0}", exchangeName, itemE.SYM);
+                            itemE.TabLBL = String.Format("{0}", itemE.SYM);
                     }
 
 
