@@ -156,6 +156,7 @@ namespace GarteTia
 
 					_eodRequest = false;
 					_startDate = DateTime.MinValue;
+					_requestedCandleCount = -1;
 
 					bResult = true;
 				}
@@ -201,6 +202,7 @@ namespace GarteTia
 
 					_eodRequest = false;
 					_startDate = DateTime.MinValue;
+					_requestedCandleCount = -1;
 
 					bResult = true;
 				}
@@ -329,6 +331,7 @@ namespace GarteTia
 
 					_eodRequest = true;
 					_startDate = DateTime.MinValue;
+					_requestedCandleCount = -1;
 
 					bResult = true;
 				}
@@ -746,6 +749,8 @@ namespace GarteTia
 
 					this.ReadData();
 
+					this._eodRequest = false;
+
 					bResult = (this.DataIn.ReadInt32() != 0);
 				}
 				catch (Exception)
@@ -780,7 +785,7 @@ namespace GarteTia
 					bResult = true;
 				}
 
-				if (bResult)
+				if (bResult && candleChartData != null)
 				{
 					TPREoDChartBulkRequestInfo bulkInfo = this._bulkInfosEod[symbolNo];
 					if (bulkInfo.StartDate > DateTime.MinValue)
@@ -829,7 +834,7 @@ namespace GarteTia
 					bResult = true;
 				}
 
-				if (bResult && !this._eodRequest)
+				if (bResult && !this._eodRequest && candleChartData != null)
 				{
 					TPRCandleChartBulkRequestInfo bulkInfo = this._bulkInfos[symbolNo];
 					if (bulkInfo.MinimumStartDate > DateTime.MinValue)
