@@ -35,7 +35,9 @@ namespace GarteTia
                     &&
                     ipHostEntry.AddressList.Length != 0)
                 {
-                    backupTPRTextServerIP = ipHostEntry.AddressList[0].ToString();
+                    foreach (IPAddress addr in ipHostEntry.AddressList)
+                        if (addr.Equals(servEndPoint.Address))
+                            backupTPRTextServerIP = addr.ToString();
                 }
             }
             catch (Exception ex)
@@ -153,7 +155,7 @@ namespace GarteTia
                 servEndPoint.Address = servEndPointTest.Address;
                 servEndPoint.Port = servEndPointTest.Port;
             }
-            return ServerEndPointResult.OK;
+            return connected ? ServerEndPointResult.OK : ServerEndPointResult.ConnectTestFail;
         }
     }
 }
