@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GarteTia;
 using Xunit;
 
@@ -30,6 +31,16 @@ namespace GarteTia.Tests
             Assert.Equal(new DateTime(2024, 1, 15), new DateTime(2024, 1, 12).NextStockMarketDay()); // Friday
             Assert.Equal(new DateTime(2024, 1, 15), new DateTime(2024, 1, 13).NextStockMarketDay()); // Saturday
             Assert.Equal(new DateTime(2024, 1, 17), new DateTime(2024, 1, 16).NextStockMarketDay()); // Tuesday
+        }
+
+        [Fact]
+        public void AMonthsDatesAreItsTradingDays()
+        {
+            var dates = new Timespan(TimespanTypes.Months, 1).ToDates();
+            var monthAgo = DateTime.Today.AddMonths(-1);
+            Assert.True(dates.Min() > monthAgo);
+            Assert.True(dates.Min().PrecedingStockMarketDay() <= monthAgo);
+            Assert.All(dates, date => Assert.True(date.IsStockMarketDay()));
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace GarteTia
 {
     /// <summary>
@@ -73,11 +75,13 @@ namespace GarteTia
                     break;
 
                 case TimespanTypes.Months:
-                    numberOfDates = (int)(currentDate.Subtract(currentDate.AddMonths(-timespan.Value))).TotalDays;
+                    numberOfDates = Enumerable.Range(0, (int)(currentDate.Subtract(currentDate.AddMonths(-timespan.Value))).TotalDays)
+                        .Count(day => currentDate.AddDays(-day).IsStockMarketDay());
                     break;
 
                 case TimespanTypes.Years:
-                    numberOfDates = (int)(currentDate.Subtract(currentDate.AddYears(-timespan.Value))).TotalDays;
+                    numberOfDates = Enumerable.Range(0, (int)(currentDate.Subtract(currentDate.AddYears(-timespan.Value))).TotalDays)
+                        .Count(day => currentDate.AddDays(-day).IsStockMarketDay());
                     break;
 
                 case TimespanTypes.Latest:
