@@ -55,7 +55,8 @@ namespace GarteTia
             bool bResult = false;
 
             OpenRequest(TPRRequests.Limit, 5, false);
-            SendLimitToDataOut(limit);
+            if (!SendLimitToDataOut(limit))
+                return bResult;
             WriteData();
             WriteInt32(0);
             if (ReadData())
@@ -66,7 +67,8 @@ namespace GarteTia
 		public bool Update(TPRAlert limit)
 		{
             OpenRequest(TPRRequests.Limit, 11, false);
-            SendLimitToDataOut(limit);
+            if (!SendLimitToDataOut(limit))
+                return false;
             WriteData();
             WriteInt32(0);
             return (ReadInt32() == 0);
@@ -151,7 +153,7 @@ namespace GarteTia
                 }
                 limit.UserText = DataIn.ReadString(TPRConstant.MaxLimitUserText);
             }
-            return true;
+            return limit.SymbolNo > 0;
         }
 
         private bool SendLimitToDataOut(

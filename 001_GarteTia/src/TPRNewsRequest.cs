@@ -99,7 +99,7 @@ namespace GarteTia
                 }
                 catch (Exception)
                 {
-
+                    news = null;
                 }
             }
 

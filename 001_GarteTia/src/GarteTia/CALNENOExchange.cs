@@ -12,7 +12,7 @@ namespace GarteTia
 
         public bool Equals(TPRExchange other)
         {
-            return Id == other.Id;
+            return other != null && Id == other.Id;
         }
 
         public static TPRExchange All

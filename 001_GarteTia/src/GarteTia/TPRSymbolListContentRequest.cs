@@ -426,7 +426,7 @@ namespace GarteTia
                             {
                                 foreach (Int64 exchange in tprSearchRecord.Exchanges)
                                 {
-                                    tprBonusZertifikateSearchRecord.ui64BoersenPlaetze |= Convert.ToUInt32(BitFieldConverter.NumberToBitNumber(exchange));
+                                    tprBonusZertifikateSearchRecord.ui64BoersenPlaetze |= Convert.ToUInt64(BitFieldConverter.NumberToBitNumber(exchange));
                                 }
                             }
                         }
@@ -733,10 +733,10 @@ namespace GarteTia
             // Ausgabe in resultstream
             // Ausgabe datei schreiben
 
-            FileStream fs2 = File.Open("input.dat", FileMode.Open, FileAccess.Read);
+            using FileStream fs2 = File.Open("input.dat", FileMode.Open, FileAccess.Read);
             BinaryReader binread = new BinaryReader(fs2);
 
-            FileStream fs4 = File.Open("output.dat", FileMode.Create, FileAccess.Write);
+            using FileStream fs4 = File.Open("output.dat", FileMode.Create, FileAccess.Write);
             BinaryWriter binwrite = new BinaryWriter(fs4);
 
             Byte[] byteBuffer;

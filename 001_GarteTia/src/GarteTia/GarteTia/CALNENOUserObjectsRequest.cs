@@ -298,6 +298,8 @@ namespace GarteTia
         WriteData();
       }
 
+      rc = true;
+
       //  all packets are sent, now read the results from server
       for (int i = 0; i < userObjectList.Count; i++)
       {
@@ -305,11 +307,16 @@ namespace GarteTia
         TPRUserObject userObject = userObjectList[idx];
 
         long userObjectId = ReadInt64();
-        userObject.Id = userObjectId;
-        treeEntryList[idx].Id = ReadInt64();   //  Get the node id from server
+        long treeEntryId = ReadInt64();   //  Get the node id from server
+        if (userObjectId > 0)
+        {
+          userObject.Id = userObjectId;
+          treeEntryList[idx].ItemId = userObjectId;   //  Set the node id to the user object id
+          treeEntryList[idx].Id = treeEntryId;
+        }
+        else
+          rc = false;
       }
-
-      rc = true;
 
       return rc;
     }

@@ -64,6 +64,7 @@ namespace GarteTia
             }
             catch (Exception)
             {
+                return null;
             }
             GroupStructureWasSuccessfull = true;
             return catalogEntry;
@@ -105,6 +106,7 @@ namespace GarteTia
             }
             catch (Exception)
             {
+                return null;
             }
             CatalogueFolderWereSuccessfull = true;
             return catalogFolder;
