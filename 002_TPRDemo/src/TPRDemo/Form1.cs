@@ -242,6 +242,7 @@ namespace TAI_PAN.net_Example
             if (m_PushFeed != null)
                 m_PushFeed.UnsubscribeSymbol(symbols);
             EndFeed();
+            m_PushFeed = null;
         }
 
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
@@ -258,9 +259,9 @@ namespace TAI_PAN.net_Example
 
             Quotes q = new Quotes();
             q.Text = "Tick today (only Trades)";
-            q.listView_Quotes.BeginUpdate();
             if (ticks != null)
             {
+                q.listView_Quotes.BeginUpdate();
                 foreach (TPRQuoteTick rt in ticks)
                 {
                     ListViewItem lvi = new ListViewItem(rt.Time.ToLongTimeString());
@@ -401,9 +402,9 @@ namespace TAI_PAN.net_Example
 
             Quotes q = new Quotes();
             q.Text = "end-of-day Data (2 Weeks)";
-            q.listView_Quotes.BeginUpdate();
             if (ticks != null)
             {
+                q.listView_Quotes.BeginUpdate();
                 foreach (TPRCandle px in ticks)
                 {
                     ListViewItem lvi = new ListViewItem(px.Time.ToShortDateString());
@@ -434,7 +435,7 @@ namespace TAI_PAN.net_Example
                 return;
             excD = (KeyValuePair<Int64, TPRExchange>)o;
             lvErgebnisse.Items.Clear();
-            TPRSymbolList symlist = m_TPRCon.Search(TPRSearchTypes.Name, textBox_SEARCHSTRING.Text,
+            TPRSymbolList symlist = m_TPRCon.Search((TPRSearchTypes)comboBox_Searchtypes.SelectedItem, textBox_SEARCHSTRING.Text,
                 sectyp.Key, excD.Key);
             lvErgebnisse.BeginUpdate();
             foreach (TPRSymbol sym in symlist)
