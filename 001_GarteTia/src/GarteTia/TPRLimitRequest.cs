@@ -1,8 +1,6 @@
 using System;
 using System.Net;
 using System.Collections.Generic;
-using TPR.Enum.Alert;
-using TPR.Alert;
 
 namespace GarteTia
 {

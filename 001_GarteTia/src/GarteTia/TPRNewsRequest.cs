@@ -1,8 +1,6 @@
 using System;
 using System.Net;
 using System.Collections.Generic;
-using TPR.Enum.News;
-using TPR.News;
 namespace GarteTia
 {
 	internal class TPRNewsRequest : TPRRequest

@@ -2,8 +2,6 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Collections.Generic;
-using TPR.Alert;
-using TPR.Enum.Alert;
 
 namespace GarteTia
 {
