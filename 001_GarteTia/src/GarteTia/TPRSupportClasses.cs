@@ -356,59 +356,59 @@ namespace GarteTia
 			return Res;
 		}
 
-		public TPRSymbol.QuoteTickUpdateResult HandleTPRQuoteTickMessage(TPRQuoteTickMessage calnenoPushFeedQuoteMessage)
+		public TPRSymbol.QuoteTickUpdateResult HandleTPRQuoteTickMessage(TPRQuoteTickMessage quoteTickMessage)
 		{
 			TPRSymbol.QuoteTickUpdateResult Res = TPRSymbol.QuoteTickUpdateResult.None;
 
-			if(SymbolNo == calnenoPushFeedQuoteMessage.SymbolNo)
+			if(SymbolNo == quoteTickMessage.SymbolNo)
 			{
-				switch(calnenoPushFeedQuoteMessage.QuoteType)
+				switch(quoteTickMessage.QuoteType)
 				{
 					case TPRQuoteTypes.Bezahlt:
 					{
-						this.TradeTrend = BuildTrend(LastTrade.Quote, calnenoPushFeedQuoteMessage.QuoteTick.Quote);
-						this.LastTrade = calnenoPushFeedQuoteMessage.QuoteTick;
+						this.TradeTrend = BuildTrend(LastTrade.Quote, quoteTickMessage.QuoteTick.Quote);
+						this.LastTrade = quoteTickMessage.QuoteTick;
 						this.Trades ++;
 						Res =  TPRSymbol.QuoteTickUpdateResult.Trade;
 					}
 					break;
 					case TPRQuoteTypes.Brief:
 					{
-						this.AskTrend = BuildTrend(LastAsk.Quote, calnenoPushFeedQuoteMessage.QuoteTick.Quote);
-						this.LastAsk = calnenoPushFeedQuoteMessage.QuoteTick;
+						this.AskTrend = BuildTrend(LastAsk.Quote, quoteTickMessage.QuoteTick.Quote);
+						this.LastAsk = quoteTickMessage.QuoteTick;
 						Res =  TPRSymbol.QuoteTickUpdateResult.Ask;
 					}
 					break;
 					case TPRQuoteTypes.Geld:
 					{
-						this.BidTrend = BuildTrend(LastBid.Quote, calnenoPushFeedQuoteMessage.QuoteTick.Quote);
-						this.LastBid = calnenoPushFeedQuoteMessage.QuoteTick;
+						this.BidTrend = BuildTrend(LastBid.Quote, quoteTickMessage.QuoteTick.Quote);
+						this.LastBid = quoteTickMessage.QuoteTick;
 						Res =  TPRSymbol.QuoteTickUpdateResult.Bid;
 					}
 					break;
 					case TPRQuoteTypes.Indikativ:
 					{
-						this.TradeTrend = BuildTrend(LastTrade.Quote, calnenoPushFeedQuoteMessage.QuoteTick.Quote);
-						this.LastTrade = calnenoPushFeedQuoteMessage.QuoteTick;
+						this.TradeTrend = BuildTrend(LastTrade.Quote, quoteTickMessage.QuoteTick.Quote);
+						this.LastTrade = quoteTickMessage.QuoteTick;
 						Res =  TPRSymbol.QuoteTickUpdateResult.Auction;
 					}
 					break;
 					case TPRQuoteTypes.OpenInterest:
 					{
-						this.OpenInterest = (int)calnenoPushFeedQuoteMessage.QuoteTick.Volume;
+						this.OpenInterest = (int)quoteTickMessage.QuoteTick.Volume;
 						Res =  TPRSymbol.QuoteTickUpdateResult.OpenInterest;
 					}
 					break;
 				}
 			}
 
-			if(UnderlyingSymbolNo == calnenoPushFeedQuoteMessage.SymbolNo)
+			if(UnderlyingSymbolNo == quoteTickMessage.SymbolNo)
 			{
-				switch(calnenoPushFeedQuoteMessage.QuoteType)
+				switch(quoteTickMessage.QuoteType)
 				{
 					case TPRQuoteTypes.Bezahlt:
 					{
-						this.UnderlyingLastPrice = calnenoPushFeedQuoteMessage.QuoteTick.Quote;
+						this.UnderlyingLastPrice = quoteTickMessage.QuoteTick.Quote;
 						Res = TPRSymbol.QuoteTickUpdateResult.UnderlyingTrade;
 					}
 					break;

@@ -8,7 +8,7 @@ namespace GarteTia
   //************************************************************************
   internal class TPRUnderlyingAssetRequest : TPRRequest
   {
-    private TPRUnderlyingAssetTypes _calnenoUnderlyingAssetType;
+    private TPRUnderlyingAssetTypes _underlyingAssetType;
 
     //************************************************************************
     private enum TPRUnderlyingAssetRequestCommands { LoadOS=1, LoadEurex=2 }
@@ -24,15 +24,15 @@ namespace GarteTia
     }
 
 
-    public bool BeginLoadUnderlyingAssets(TPRUnderlyingAssetTypes calnenoUnderlyingAssetType)
+    public bool BeginLoadUnderlyingAssets(TPRUnderlyingAssetTypes underlyingAssetType)
     {
       if (SessionId == 0)
       {
         return false;
       }
-      _calnenoUnderlyingAssetType = calnenoUnderlyingAssetType;
+      _underlyingAssetType = underlyingAssetType;
 
-      switch (calnenoUnderlyingAssetType)
+      switch (underlyingAssetType)
       {
         case TPRUnderlyingAssetTypes.Derivates:
           return OpenRequest(TPRRequests.OSSearch,
@@ -62,7 +62,7 @@ namespace GarteTia
         try
         {
           underlyingAsset = new TPRUnderlyingAsset();
-          underlyingAsset.UnderlyingAssetType = _calnenoUnderlyingAssetType;
+          underlyingAsset.UnderlyingAssetType = _underlyingAssetType;
           underlyingAsset.BasisWPK = DataIn.ReadString(12); 
           underlyingAsset.BasisUSAWPK = DataIn.ReadString(12);
           underlyingAsset.BasisName = DataIn.ReadString(51);

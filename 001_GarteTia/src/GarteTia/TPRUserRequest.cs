@@ -557,9 +557,9 @@ namespace GarteTia
 
                 #endregion
 
-                #region calneno derivatives alphabet
+                #region TPR derivatives alphabet
 
-                // CalnenoDerivateAlphabet auslesen   
+                // TPRDerivateAlphabet auslesen   
                 while (ReadData())
                 {
                     while (DataIn.DataAvailable())
