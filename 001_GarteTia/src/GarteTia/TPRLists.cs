@@ -5,7 +5,7 @@ namespace GarteTia
 {
     public class TPRSymbolList : List<TPRSymbol>
     {
-        internal List<int> GetSymboNoList()
+        internal List<int> GetSymbolNoList()
         {
             List<int> symbolNoList = new List<int>();
             foreach (TPRSymbol symbol in this)

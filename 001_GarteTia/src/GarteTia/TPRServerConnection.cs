@@ -401,7 +401,7 @@ namespace GarteTia
         /// <returns>liefert die Charts getrennt nach Symbol</returns>
         public TPRBulkResultList GetCandleChart(TPRSymbolList symbolList, DateTime startDate)
         {
-            return GetCandleChart(symbolList.GetSymboNoList(), startDate);
+            return GetCandleChart(symbolList.GetSymbolNoList(), startDate);
         }
 
         /// <summary>
@@ -467,11 +467,11 @@ namespace GarteTia
         }
         public TPRBulkResultList GetCandleChart(TPRSymbolList SymbolList, int timeBaseInMinutes, DateTime startDate)
         {
-            return GetCandleChart(SymbolList.GetSymboNoList(), timeBaseInMinutes, startDate);
+            return GetCandleChart(SymbolList.GetSymbolNoList(), timeBaseInMinutes, startDate);
         }
         public TPRBulkResultList GetCandleChart(TPRSymbolList SymbolList, int timeBaseInMinutes, int amount)
         {
-            return GetCandleChart(SymbolList.GetSymboNoList(), timeBaseInMinutes, amount);
+            return GetCandleChart(SymbolList.GetSymbolNoList(), timeBaseInMinutes, amount);
         }
 
         public TPRBulkResultList GetCandleChart(List<int> symbolNoList, int timeBaseInMinutes, int amount)
