@@ -63,9 +63,9 @@ namespace GarteTia
         {
           underlyingAsset = new TPRUnderlyingAsset();
           underlyingAsset.UnderlyingAssetType = _underlyingAssetType;
-          underlyingAsset.BasisWPK = DataIn.ReadString(12); 
-          underlyingAsset.BasisUSAWPK = DataIn.ReadString(12);
-          underlyingAsset.BasisName = DataIn.ReadString(51);
+          underlyingAsset.BasisWPK = DataIn.ReadString(TPRConstant.WPKSize);
+          underlyingAsset.BasisUSAWPK = DataIn.ReadString(TPRConstant.WPKSize);
+          underlyingAsset.BasisName = DataIn.ReadString(TPRConstant.NameSize);
           underlyingAsset.Land = DataIn.ReadShort();
           underlyingAsset.dwFlagsOSEmittenten = DataIn.ReadUInt64();
           underlyingAsset.dwFlagsZertifikateEmittenten = DataIn.ReadUInt64();
@@ -78,7 +78,7 @@ namespace GarteTia
           DataIn.ReadFloat();
           DataIn.ReadFloat();
           
-          underlyingAsset.WPArt = (int)DataIn.ReadShort(); 
+          underlyingAsset.WPArt = DataIn.ReadShort();
         }
         catch (Exception)
         {
