@@ -194,9 +194,9 @@ namespace TAI_PAN.net_Example
 
             Dictionary dict = new Dictionary();
             dict.Text = "countries";
-            foreach (KeyValuePair<Int64, TPRCountry> branch in userInfo.Countries)
+            foreach (KeyValuePair<Int64, TPRCountry> country in userInfo.Countries)
             {
-                dict.listView_X.Items.Add(new ListViewItem(branch.Value.Id.ToString())).SubItems.Add(branch.Value.Name);
+                dict.listView_X.Items.Add(new ListViewItem(country.Value.Id.ToString())).SubItems.Add(country.Value.Name);
             }
             dict.Show();
         }
@@ -206,9 +206,9 @@ namespace TAI_PAN.net_Example
 
             Dictionary dict = new Dictionary();
             dict.Text = "exchanges";
-            foreach (KeyValuePair<Int64, TPRExchange> branch in userInfo.Exchanges)
+            foreach (KeyValuePair<Int64, TPRExchange> exchange in userInfo.Exchanges)
             {
-                dict.listView_X.Items.Add(new ListViewItem(branch.Value.Id.ToString())).SubItems.Add(branch.Value.Name);
+                dict.listView_X.Items.Add(new ListViewItem(exchange.Value.Id.ToString())).SubItems.Add(exchange.Value.Name);
             }
             dict.Show();
         }
@@ -218,9 +218,9 @@ namespace TAI_PAN.net_Example
 
             Dictionary dict = new Dictionary();
             dict.Text = "SecurityTypes";
-            foreach (KeyValuePair<Int64, TPRSecurityType> branch in userInfo.SecurityTypes)
+            foreach (KeyValuePair<Int64, TPRSecurityType> securityType in userInfo.SecurityTypes)
             {
-                dict.listView_X.Items.Add(new ListViewItem(branch.Value.Id.ToString())).SubItems.Add(branch.Value.Name);
+                dict.listView_X.Items.Add(new ListViewItem(securityType.Value.Id.ToString())).SubItems.Add(securityType.Value.Name);
             }
             dict.Show();
         }
@@ -279,9 +279,9 @@ namespace TAI_PAN.net_Example
 
         private void button_TICK_TODAY_B_A_Click(object sender, EventArgs e)
         {
-            TPRQuoteTickList quotes = new TPRQuoteTickList();
-            TPRQuoteTickList asks = new TPRQuoteTickList();
-            TPRQuoteTickList bids = new TPRQuoteTickList();
+            TPRQuoteTickList quotes;
+            TPRQuoteTickList asks;
+            TPRQuoteTickList bids;
 
             m_TPRCon.GetIntradayChart(169286, DateTime.Now.Date, out quotes, out asks, out bids, 1);
 
@@ -346,15 +346,15 @@ namespace TAI_PAN.net_Example
 
         private void button_PERIOD1_Click(object sender, EventArgs e)
         {
-            TPRCandleList ticks = m_TPRCon.GetCandleChart(169286, 1, DateTime.Now.Date.AddDays(-2));
+            TPRCandleList candles = m_TPRCon.GetCandleChart(169286, 1, DateTime.Now.Date.AddDays(-2));
 
 
             Quotes q = new Quotes();
             q.Text = "1min comprimated Data (3 days)";
-            if (ticks != null)
+            if (candles != null)
             {
                 q.listView_Quotes.BeginUpdate();
-                foreach (TPRCandle px in ticks)
+                foreach (TPRCandle px in candles)
                 {
                     ListViewItem lvi = new ListViewItem(px.Time.ToShortDateString() + " " + px.Time.ToShortTimeString());
                     lvi.SubItems.Add(px.Open.ToString());
@@ -371,15 +371,15 @@ namespace TAI_PAN.net_Example
         }
         private void button_PERIOD7_Click(object sender, EventArgs e)
         {
-            TPRCandleList ticks = m_TPRCon.GetCandleChart(169286, 7, DateTime.Now.Date.AddDays(-2));
+            TPRCandleList candles = m_TPRCon.GetCandleChart(169286, 7, DateTime.Now.Date.AddDays(-2));
 
 
             Quotes q = new Quotes();
             q.Text = "7min comprimated Data (3 days)";
-            if (ticks != null)
+            if (candles != null)
             {
                 q.listView_Quotes.BeginUpdate();
-                foreach (TPRCandle px in ticks)
+                foreach (TPRCandle px in candles)
                 {
                     ListViewItem lvi = new ListViewItem(px.Time.ToShortDateString() + " " + px.Time.ToShortTimeString());
                     lvi.SubItems.Add(px.Open.ToString());
@@ -397,15 +397,15 @@ namespace TAI_PAN.net_Example
 
         private void button_EOD14_Click(object sender, EventArgs e)
         {
-            TPRCandleList ticks = m_TPRCon.GetCandleChart(169286, DateTime.Now.Date.AddDays(-13));
+            TPRCandleList candles = m_TPRCon.GetCandleChart(169286, DateTime.Now.Date.AddDays(-13));
 
 
             Quotes q = new Quotes();
             q.Text = "end-of-day Data (2 Weeks)";
-            if (ticks != null)
+            if (candles != null)
             {
                 q.listView_Quotes.BeginUpdate();
-                foreach (TPRCandle px in ticks)
+                foreach (TPRCandle px in candles)
                 {
                     ListViewItem lvi = new ListViewItem(px.Time.ToShortDateString());
                     lvi.SubItems.Add(px.Open.ToString());
