@@ -899,7 +899,7 @@ namespace GarteTia
 
         internal bool DoOptiemaatRequest()
         {
-            return _request.DoOpiemaatRequest();
+            return _request.DoOptiemaatRequest();
         }
     }
 

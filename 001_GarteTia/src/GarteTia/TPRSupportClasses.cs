@@ -8,7 +8,7 @@ namespace GarteTia
 
 	public class TPRSymbol
 	{
-		public byte[] MiniChartData = new byte[30];
+		public byte[] MiniChartData = new byte[TPRConstant.WatchListByteLen4MiniChart];
 
 		public enum QuoteTrend
 		{

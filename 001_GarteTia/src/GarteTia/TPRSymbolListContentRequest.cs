@@ -297,10 +297,7 @@ namespace GarteTia
                 return false;
             }
 
-            Int64 secType = tprSearchRecord.SecurityType;
-
-
-            switch (secType)
+            switch (tprSearchRecord.SecurityType)
             {
                 case TPRSearchRecord.TPRSecurityTypes.OS:
                     {
@@ -705,7 +702,7 @@ namespace GarteTia
 
             OpenRequest(TPRRequests.WPSuche, (int)TPRSymbolListeContentRequestCommands.SearchSymbols, false);
 
-            DataOut.WriteByte((Byte)0);
+            DataOut.WriteByte(0);
             DataOut.WriteShort((Int16)tprSearchRecord.SecurityType);
             DataOut.WriteShort((Int16)tprSearchRecord.Exchange);
             DataOut.WriteString(tprSearchRecord.Term);
@@ -724,37 +721,37 @@ namespace GarteTia
             return true;
         }
 
-        internal Boolean DoOpiemaatRequest()
+        internal Boolean DoOptiemaatRequest()
         {
-            OpenRequest(TPRRequests.WPSuche, (int)200, false);
+            OpenRequest(TPRRequests.WPSuche, 200, false);
 
             // Datei öffnen und einlesen
             // Eingabe in Requests
             // Ausgabe in resultstream
             // Ausgabe datei schreiben
 
-            using FileStream fs2 = File.Open("input.dat", FileMode.Open, FileAccess.Read);
-            BinaryReader binread = new BinaryReader(fs2);
+            using FileStream inputFile = File.Open("input.dat", FileMode.Open, FileAccess.Read);
+            BinaryReader binread = new BinaryReader(inputFile);
 
-            using FileStream fs4 = File.Open("output.dat", FileMode.Create, FileAccess.Write);
-            BinaryWriter binwrite = new BinaryWriter(fs4);
+            using FileStream outputFile = File.Open("output.dat", FileMode.Create, FileAccess.Write);
+            BinaryWriter binwrite = new BinaryWriter(outputFile);
 
             Byte[] byteBuffer;
 
-            byteBuffer = new Byte[fs2.Length];
-            binread.Read(byteBuffer, 0, (Int32)fs2.Length);
-            DataOut.WriteInt32((Int32)fs2.Length);
+            byteBuffer = new Byte[inputFile.Length];
+            binread.Read(byteBuffer, 0, (Int32)inputFile.Length);
+            DataOut.WriteInt32((Int32)inputFile.Length);
             WriteData();
 
-            if (((Int32)fs2.Length) > 0)
+            if (((Int32)inputFile.Length) > 0)
             {
-                Int32 gewisschutil = 0;
-                while (gewisschutil < ((Int32)fs2.Length))
+                Int32 offset = 0;
+                while (offset < ((Int32)inputFile.Length))
                 {
-                    Int32 Max = 0;
-                    DataOut.WriteBlobData(byteBuffer, gewisschutil, ref Max);
+                    Int32 written = 0;
+                    DataOut.WriteBlobData(byteBuffer, offset, ref written);
                     WriteData();
-                    gewisschutil = gewisschutil + Max;
+                    offset = offset + written;
                 }
             }
             if (ReadData())
@@ -763,14 +760,14 @@ namespace GarteTia
                 if (Data2Send > 0)
                 {
                     byteBuffer = new Byte[Data2Send];
-                    Int32 gewisschutil = 0;
-                    while (gewisschutil < Data2Send)
+                    Int32 offset = 0;
+                    while (offset < Data2Send)
                     {
                         if (ReadData())
                         {
                             Int32 Reced = 0;
-                            DataIn.ReadBlobData(byteBuffer, gewisschutil, ref Reced);
-                            gewisschutil = gewisschutil + Reced;
+                            DataIn.ReadBlobData(byteBuffer, offset, ref Reced);
+                            offset = offset + Reced;
                         }
                         else
                         {
@@ -782,8 +779,8 @@ namespace GarteTia
             }
             binwrite.Close();
             binread.Close();
-            fs2.Close();
-            fs4.Close();
+            inputFile.Close();
+            outputFile.Close();
             return true;
         }
 
@@ -1031,7 +1028,7 @@ namespace GarteTia
                 WriteInt64(listenId);
                 foreach (Int32 symbolno in symbolNoList)
                 {
-                    WriteInt64((Int64)symbolno);
+                    WriteInt64(symbolno);
 
                 }
                 foreach (Int32 symbolno in symbolNoList)

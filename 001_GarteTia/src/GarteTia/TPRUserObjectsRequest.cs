@@ -218,7 +218,7 @@ namespace GarteTia
       DataOut.WriteInt32((Int32)treeEntry.TreeTypeId);    //  TreeId
       DataOut.WriteInt32((Int32)treeEntry.ItemTypeId);    //  ItemTyp
       DataOut.WriteInt64(treeEntry.ParentId);             //  Parent
-      DataOut.WriteInt32((int) treeEntry.Position);       //  Position in folder
+      DataOut.WriteInt32(treeEntry.Position);       //  Position in folder
       DataOut.WriteUInt32((UInt32)treeEntry.Flags);       //  Flags
       DataOut.WriteInt64(treeEntry.Tag);                  //  Tag
 
@@ -291,7 +291,7 @@ namespace GarteTia
         DataOut.WriteInt32((Int32)treeEntry.TreeTypeId);    //  TreeId
         DataOut.WriteInt32((Int32)treeEntry.ItemTypeId);    //  ItemTyp
         DataOut.WriteInt64(treeEntry.ParentId);             //  Parent
-        DataOut.WriteInt32((int) treeEntry.Position);       //  Position in folder
+        DataOut.WriteInt32(treeEntry.Position);       //  Position in folder
         DataOut.WriteUInt32((UInt32)treeEntry.Flags);       //  Flags
         DataOut.WriteInt64(treeEntry.Tag);                  //  Tag
 
