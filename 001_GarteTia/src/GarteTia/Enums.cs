@@ -45,18 +45,14 @@ namespace GarteTia
 		SubscribeSymbol = 0x03,
 		ChangeEMailMobil = 0x04,
 
-		// BEGIN REPLACE
 		SubscribeSymbolList = 0x07,
-		// END REPLACE
 
-		// BEGIN ADD
 		Login = 0x78,
 		PreLogin = 0x2b,
 		Logout = 0x0f,
 
 		LoadUserLists = 0x14,
 		LoadSystemLists = 0x7d,
-		// END ADD
 
 		UnsubscribeSymbols = 0x7a,
 		UnsubscribeAllSymbols = 0x7b,
@@ -97,9 +93,7 @@ namespace GarteTia
 		LoadAll = 0x00,
 		Load4Symbol = 0x08,
 		Add = 0x05,
-        // BEGIN ADD
 		Delete = 0x06,
-        // END ADD
 		Update = 0x0b
 	}
 	internal enum TPRUserObjectsRequestCommands{

@@ -16,7 +16,7 @@ namespace GarteTia
         public bool LoadAll(
             ref TPRAlertList limitList)
 		{
-            OpenRequest(TPRRequests.Limit, 0, false);
+            OpenRequest(TPRRequests.Limit, (int)TPRLimitRequestCommands.LoadAll, false);
             limitList = new TPRAlertList();
             return FillLimitListWithServerResult(limitList);
         }
@@ -25,7 +25,7 @@ namespace GarteTia
             int symbolNo,
             ref TPRAlertList limitList)
         {
-            OpenRequest(TPRRequests.Limit, 8, false);
+            OpenRequest(TPRRequests.Limit, (int)TPRLimitRequestCommands.Load4Symbol, false);
             DataOut.WriteInt32Compress(symbolNo);
             WriteData();
             limitList = new TPRAlertList();
@@ -37,7 +37,7 @@ namespace GarteTia
             ref TPRAlertList limitList)
         {
             bool bResult = false;
-            OpenRequest(TPRRequests.Limit, 8, false);
+            OpenRequest(TPRRequests.Limit, (int)TPRLimitRequestCommands.Load4Symbol, false);
             limitList = new TPRAlertList();
             foreach (int symbolNo in symbolList)
             {
@@ -52,7 +52,7 @@ namespace GarteTia
 		{
             bool bResult = false;
 
-            OpenRequest(TPRRequests.Limit, 5, false);
+            OpenRequest(TPRRequests.Limit, (int)TPRLimitRequestCommands.Add, false);
             if (!SendLimitToDataOut(limit))
                 return bResult;
             WriteData();
@@ -64,7 +64,7 @@ namespace GarteTia
 
 		public bool Update(TPRAlert limit)
 		{
-            OpenRequest(TPRRequests.Limit, 11, false);
+            OpenRequest(TPRRequests.Limit, (int)TPRLimitRequestCommands.Update, false);
             if (!SendLimitToDataOut(limit))
                 return false;
             WriteData();
@@ -74,7 +74,7 @@ namespace GarteTia
 
 		public bool Delete(int limitId)
 		{
-            OpenRequest(TPRRequests.Limit, 6, false);
+            OpenRequest(TPRRequests.Limit, (int)TPRLimitRequestCommands.Delete, false);
             DataOut.WriteInt32Compress(limitId);
             WriteData();
             WriteInt32(0);
@@ -84,7 +84,7 @@ namespace GarteTia
         public bool Delete(
             List<int> limitList)
         {
-            OpenRequest(TPRRequests.Limit, 6, false);
+            OpenRequest(TPRRequests.Limit, (int)TPRLimitRequestCommands.Delete, false);
             foreach (int limitId in limitList)
             {
                 DataOut.WriteInt32Compress(limitId);

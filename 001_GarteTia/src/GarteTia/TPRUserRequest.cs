@@ -21,7 +21,7 @@ namespace GarteTia
         #endregion
 
         #region Perperties
-        public int LanguageId = 7;
+        public int LanguageId = (int)TPRClientLanguages.German;
         #endregion
  
         #region TPRRequestPublic Member
@@ -70,7 +70,7 @@ namespace GarteTia
                 // +250 bytes Appinfo (w.x.y.z; ClientID; Status String)
                 // +4 Language (DWORD)
                 // Header + payload length: 264
-                retVal = this.OpenRequest(TPRRequests.User, 43 /* command */, this.Connected);
+                retVal = this.OpenRequest(TPRRequests.User, (int)TPRUserRequestCommands.PreLogin, this.Connected);
                 if (retVal == false)
                     return false;
 
@@ -149,7 +149,7 @@ namespace GarteTia
                     return -21;
                 }
 
-                if (!OpenRequest(TPRRequests.User, 120 /* command */, this.Connected))
+                if (!OpenRequest(TPRRequests.User, (int)TPRUserRequestCommands.Login, this.Connected))
                 {
                     Status = "Login fehlgeschlagen. Es konnte keine Verbindung zum Server hergestellt werden.";
                     return -20;
@@ -207,7 +207,7 @@ namespace GarteTia
         /// </summary>
         public void Logout()
         {
-            OpenRequest(TPRRequests.User, 15 /* command */, false);
+            OpenRequest(TPRRequests.User, (int)TPRUserRequestCommands.Logout, false);
             ReadData();
             SessionId = DataIn.ReadInt32();
         }
@@ -222,7 +222,7 @@ namespace GarteTia
             // 6 bytes header
 
             // +4 bytes session cookie
-            retVal = OpenRequest(TPRRequests.User, 124 /* command */, false);
+            retVal = OpenRequest(TPRRequests.User, (int)TPRUserRequestCommands.GetUserInfo, false);
 
             if (retVal == false)
                 return null;
@@ -283,8 +283,6 @@ namespace GarteTia
         /// <returns>TRUE - Erfolgreich / FALSE - Error</returns>
         internal bool LoadUserLists(out TPRWatchListDict userlists)
         {
-            bool retVal;
-
             // 6 bytes header
 
             // +4 bytes Session cookie
@@ -293,7 +291,7 @@ namespace GarteTia
             // In Total: 170
 
             // Diesen request darf es nur 1 mal geben bevor ein ReadData() erfolgt ist
-            retVal = OpenRequest(TPRRequests.User, 20 /* command */, false);
+            OpenRequest(TPRRequests.User, (int)TPRUserRequestCommands.LoadUserLists, false);
 
             try
             {
@@ -348,12 +346,10 @@ namespace GarteTia
             out Dictionary<long, TPRFondSegment> fondSegments, out Dictionary<long, TPRAssetManagementCompany> assetManagementCompanies,
             out Dictionary<long, TPRAssetManagementField> anlagegebiete, out Dictionary<long, TPRNewsCategory> newsCatetories)
         {
-            bool retVal;
-
             try
             {
                 // Diesen request darf es nur 1 mal geben bevor ein ReadData() erfolgt ist
-                retVal = OpenRequest(TPRRequests.User, 125 /* command */, false);
+                OpenRequest(TPRRequests.User, (int)TPRUserRequestCommands.LoadSystemLists, false);
 
                 #region Securitytypes
 
@@ -734,7 +730,7 @@ namespace GarteTia
             // +4 bytes Sessioncookie
             // +4 bytes payload SymbolNo
             // In total: 14 Bytes
-            OpenRequest(TPRRequests.User, 3 /* command */, false);
+            OpenRequest(TPRRequests.User, (int)TPRUserRequestCommands.SubscribeSymbol, false);
             DataOut.WriteInt32Compress(symbolNo);
             WriteData();
 
@@ -759,7 +755,7 @@ namespace GarteTia
             if (listSymbolNo == null || listSymbolNo.Count == 0)
                 return true;
             
-            OpenRequest(TPRRequests.User, 7 /* command */, false);
+            OpenRequest(TPRRequests.User, (int)TPRUserRequestCommands.SubscribeSymbolList, false);
             foreach (int symbolNo in listSymbolNo)
             {
                 DataOut.WriteInt32Compress(symbolNo);
@@ -794,7 +790,7 @@ namespace GarteTia
             // +4 bytes Sessioncookie
             // +4 bytes payload SymbolNo
             // In total: 14 bytes
-            OpenRequest(TPRRequests.User, 122 /* command */, false);
+            OpenRequest(TPRRequests.User, (int)TPRUserRequestCommands.UnsubscribeSymbols, false);
             DataOut.WriteInt32Compress(symbolNo);
             WriteData();
             WriteInt32(0);
@@ -819,7 +815,7 @@ namespace GarteTia
             // +Nx4 Payload
             // +4 bytes footer
 
-            OpenRequest(TPRRequests.User, 122 /* command */, false);
+            OpenRequest(TPRRequests.User, (int)TPRUserRequestCommands.UnsubscribeSymbols, false);
             foreach (int symbolNo in listSymbolNo)
             {
                 DataOut.WriteInt32Compress(symbolNo);
@@ -854,7 +850,7 @@ namespace GarteTia
             // +4 bytes Sessioncookie
 
             // In total: 10 bytes
-            OpenRequest(TPRRequests.User, 123 /* command */, false);
+            OpenRequest(TPRRequests.User, (int)TPRUserRequestCommands.UnsubscribeAllSymbols, false);
 
 
             if (ReadInt32() == 0)
@@ -873,7 +869,7 @@ namespace GarteTia
         /// <returns>TRUE - Erfolgreich / FALSE - Error</returns>
         public bool UpdateEMailMobilNo(int UserNr, string EMail, string MobilNo, bool enableEMail, bool enableMobilNo)
         {
-            OpenRequest(TPRRequests.User, 4 /* command */, false);
+            OpenRequest(TPRRequests.User, (int)TPRUserRequestCommands.ChangeEMailMobil, false);
             DataOut.WriteInt32(UserNr);
             DataOut.WriteString(EMail);
             DataOut.WriteString(MobilNo);
