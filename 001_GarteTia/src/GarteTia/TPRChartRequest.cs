@@ -42,7 +42,7 @@ namespace GarteTia
 			{
 
 				// open request header
-				OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadMarketDepth, false);
+				OpenRequest(TPRRequests.Chart, (int)TPRChartRequestCommands.LoadMarketDepth, false);
 
 				// write symbol no
 				this.DataOut.WriteInt32Compress(symbolNo);
@@ -99,7 +99,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadIntradayTickChart, false);
+					this.OpenRequest(TPRRequests.Chart, (int)TPRChartRequestCommands.LoadIntradayTickChart, false);
 
 					// write symbol no
 					this.DataOut.WriteInt32Compress(symbolNo);
@@ -139,7 +139,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadPeriodenChart, false);
+					this.OpenRequest(TPRRequests.Chart, (int)TPRChartRequestCommands.LoadPeriodenChart, false);
 
 					// write symbol no
 					this.DataOut.WriteInt32Compress(symbolNo);
@@ -180,7 +180,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadPeriodenChartDelta, false);
+					this.OpenRequest(TPRRequests.Chart, (int)TPRChartRequestCommands.LoadPeriodenChartDelta, false);
 
 					int datumLP = TPRLPDateTimeConverter.DateTime2LPDate(startDateTime);
 					int zeitLP = TPRLPDateTimeConverter.DateTime2LPTime(startDateTime);
@@ -226,7 +226,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadIntradayChartBulk, false);
+					this.OpenRequest(TPRRequests.Chart, (int)TPRChartRequestCommands.LoadIntradayChartBulk, false);
 
 					this.DataOut.WriteInt32Compress(symbolNo);
 					this.DataOut.WriteByte(1); // Datentyp
@@ -253,11 +253,10 @@ namespace GarteTia
 
 			double lastKurs = 0;
 			long lastVolume = 0;
-			DateTime datum = chartDate;
 
-			int bitSize = 0;
+			int decimals = 0;
 
-			int aktIndex, lastIndex;
+			int aktZeit, lastDecimals;
 			bool bResult = false;
 			try
 			{
@@ -265,26 +264,26 @@ namespace GarteTia
 				lastKurs = 0;
 				lastVolume = 0;
 
-				aktIndex = 0;
-				lastIndex = -1;
+				aktZeit = 0;
+				lastDecimals = -1;
 				aktChartData = lastTradeData = new TPRQuoteTickList();
 
-				while (this.ReadDataNibbleNK(ref bitSize))
+				while (this.ReadDataNibbleNK(ref decimals))
 				{
 					bResult = true;
-					if (lastIndex != bitSize && lastIndex != -1)
+					if (lastDecimals != decimals && lastDecimals != -1)
 					{
 						lastKurs = 0;
 						lastVolume = 0;
 					}
 
-					lastIndex = bitSize;
-					while (DataIn.ReadKursTickCompressed(ref aktIndex, ref lastKurs, ref lastVolume, bitSize))
+					lastDecimals = decimals;
+					while (DataIn.ReadKursTickCompressed(ref aktZeit, ref lastKurs, ref lastVolume, decimals))
 					{
 						TPRQuoteTick newChartEntry = new TPRQuoteTick();
 						
 						newChartEntry.Quote = lastKurs;
-						newChartEntry.Time = datum.AddSeconds(aktIndex);
+						newChartEntry.Time = chartDate.AddSeconds(aktZeit);
 						newChartEntry.Volume = lastVolume;
 
 						if (aktChartData != null)
@@ -312,7 +311,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadEoDChart, false);
+					this.OpenRequest(TPRRequests.Chart, (int)TPRChartRequestCommands.LoadEoDChart, false);
 
 					// write symbol no
 					this.DataOut.WriteInt32Compress(symbolNo);
@@ -358,7 +357,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadPeriodenChart, false);
+					this.OpenRequest(TPRRequests.Chart, (int)TPRChartRequestCommands.LoadPeriodenChart, false);
 
 					// write symbol no and timebase
 					this.DataOut.WriteInt32Compress(symbolNo);
@@ -406,8 +405,8 @@ namespace GarteTia
 			double lastOpenPrice = 0;
 			long lastVolume = 0;
 
-			int aktIndex;
-			int lastIndex;
+			int decimals;
+			int lastDecimals;
 			
 			DateTime aktTagDatum;
 			DateTime lastDatum;
@@ -421,8 +420,8 @@ namespace GarteTia
 			newChartEntry.Open = lastLowPrice;
 			newChartEntry.Volume = 0;
 
-			aktIndex = 0;
-			lastIndex = -1;
+			decimals = 0;
+			lastDecimals = -1;
 			aktTagDatum = new DateTime();
 			lastDatum = new DateTime();
 
@@ -438,16 +437,16 @@ namespace GarteTia
 				}
 
 				// EoD Daten sind tagesweise
-				while (this.ReadDataNK(ref aktIndex))
+				while (this.ReadDataNK(ref decimals))
 				{
 					bResult = true;
 
-					if (lastIndex != aktIndex && lastIndex != -1)
+					if (lastDecimals != decimals && lastDecimals != -1)
 					{
 						newChartEntry.Open = lastClosePrice = newChartEntry.High = lastLowPrice = newChartEntry.Low = newChartEntry.Close = 0;
 					}
 
-					lastIndex = aktIndex;
+					lastDecimals = decimals;
 
 					if (!_eodRequest)
 					{
@@ -480,7 +479,7 @@ namespace GarteTia
 							ref lastClosePrice,
 							// volume
 							ref lastVolume,
-							aktIndex))
+							decimals))
 						{
 							newChartEntry.Open = lastOpenPrice;
 							newChartEntry.High = lastHighPrice;
@@ -543,11 +542,10 @@ namespace GarteTia
 			lastBidData = null;
 			double lastKurs = 0;
 			long lastVolume = 0;
-			DateTime datum = chartDate;
 			
-			int bitSize = 0;
+			int decimals = 0;
 
-			int aktIndex, lastIndex;
+			int aktZeit, lastDecimals;
 			
 			bool bResult = false;
 
@@ -573,8 +571,8 @@ namespace GarteTia
 					lastKurs = 0;
 					lastVolume = 0;
 					
-					aktIndex = 0;
-					lastIndex = -1;
+					aktZeit = 0;
+					lastDecimals = -1;
 					
 					switch (i)
 					{
@@ -589,22 +587,22 @@ namespace GarteTia
 						break;
 					}
 					
-					while (this.ReadDataNibbleNK(ref bitSize))
+					while (this.ReadDataNibbleNK(ref decimals))
 					{
 						bResult = true;
-						if (lastIndex != bitSize && lastIndex != -1)
+						if (lastDecimals != decimals && lastDecimals != -1)
 						{
 							lastKurs = 0;
 							lastVolume = 0;
 						}
 						
-						lastIndex = bitSize;
-						while (DataIn.ReadKursTickCompressed(ref aktIndex, ref lastKurs, ref lastVolume, bitSize))
+						lastDecimals = decimals;
+						while (DataIn.ReadKursTickCompressed(ref aktZeit, ref lastKurs, ref lastVolume, decimals))
 						{
 							TPRQuoteTick newChartEntry = new TPRQuoteTick();
 							
 							newChartEntry.Quote = lastKurs;
-							newChartEntry.Time = datum.AddSeconds(aktIndex);
+							newChartEntry.Time = chartDate.AddSeconds(aktZeit);
 							newChartEntry.Volume = lastVolume;
 							
 							if (aktChartData != null)
@@ -877,7 +875,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadOSBasisChartDatenBulk, false);
+					this.OpenRequest(TPRRequests.Chart, (int)TPRChartRequestCommands.LoadOSBasisChartDatenBulk, false);
 
 					//Anzahl der Basiswerte übergeben
 					this.DataOut.WriteInt32(WPKBasis.Count);
@@ -919,7 +917,7 @@ namespace GarteTia
 								chartDataBasis.CurrencyValue = 1 / _waehrung;
 							}
 
-							int lastIndex = 0;
+							int decimals = 0;
 							int lastTagZeit;
 
 							TPRCandle newChartEntry = new TPRCandle();
@@ -938,7 +936,7 @@ namespace GarteTia
 							lastTagZeit = 0;
 
 							// EoD Daten sind tagesweise
-							while (this.ReadDataNK(ref lastIndex))
+							while (this.ReadDataNK(ref decimals))
 							{
 								while (this.DataIn.DataAvailable())
 								{
@@ -960,7 +958,7 @@ namespace GarteTia
 										ref lastClosePrice,
 										// volume
 										ref lastVolume,
-										lastIndex))
+										decimals))
 									{
 										newChartEntry.Open = lastOpenPrice;
 										newChartEntry.High = lastHighPrice;
@@ -1011,7 +1009,7 @@ namespace GarteTia
 				try
 				{
 					// open request header
-					this.OpenRequest(TPRRequests.Chart, (ushort)TPRChartRequestCommands.LoadOSBasisChartDaten, false);
+					this.OpenRequest(TPRRequests.Chart, (int)TPRChartRequestCommands.LoadOSBasisChartDaten, false);
 
 					//Die WPK析ummern der Basis übergeben
 					this.DataOut.WriteString(WPKBasis);
@@ -1037,7 +1035,7 @@ namespace GarteTia
 
 						chartInfo.UnderlyingWPK = WPKBasis;
 
-						int lastIndex = 0;
+						int decimals = 0;
 						int lastTagZeit;
 
 						TPRCandle newChartEntry = new TPRCandle();
@@ -1056,7 +1054,7 @@ namespace GarteTia
 						lastTagZeit = 0;
 
 						// EoD Daten sind tagesweise
-						while (this.ReadDataNK(ref lastIndex))
+						while (this.ReadDataNK(ref decimals))
 						{
 							while (this.DataIn.DataAvailable())
 							{
@@ -1078,7 +1076,7 @@ namespace GarteTia
 									ref lastClosePrice,
 									// volume
 									ref lastVolume,
-									lastIndex))
+									decimals))
 								{
 									newChartEntry.Open = lastOpenPrice;
 									newChartEntry.High = lastHighPrice;

@@ -29,7 +29,7 @@ namespace GarteTia
 
 
 			// open request header
-			OpenRequest(TPRRequests.ServerCommand, (ushort)ImportRequestCommands.WatchlistsImport, false);
+			OpenRequest(TPRRequests.ServerCommand, (int)ImportRequestCommands.WatchlistsImport, false);
 			WriteData();
 
 			return (ReadInt64() == 1);
