@@ -235,25 +235,25 @@ namespace GarteTia
 
             if (valueToWrite < 0x20)
             {
-                buffer[pBuffer + index++] = (byte)((byte)valueToWriteARY[0] | tempHigh);
+                buffer[pBuffer + index++] = (byte)(valueToWriteARY[0] | tempHigh);
             }
             else if (valueToWrite < 0x2000)
             {
-                buffer[pBuffer + index++] = (byte)((byte)valueToWriteARY[1] | 0x40 | tempHigh);
-                buffer[pBuffer + index++] = (byte)valueToWriteARY[0];
+                buffer[pBuffer + index++] = (byte)(valueToWriteARY[1] | 0x40 | tempHigh);
+                buffer[pBuffer + index++] = valueToWriteARY[0];
             }
             else if (valueToWrite < 0x200000)
             {
-                buffer[pBuffer + index++] = (byte)((byte)valueToWriteARY[2] | 0x80 | tempHigh);
-                buffer[pBuffer + index++] = (byte)valueToWriteARY[1];
-                buffer[pBuffer + index++] = (byte)valueToWriteARY[0];
+                buffer[pBuffer + index++] = (byte)(valueToWriteARY[2] | 0x80 | tempHigh);
+                buffer[pBuffer + index++] = valueToWriteARY[1];
+                buffer[pBuffer + index++] = valueToWriteARY[0];
             }
             else
             {
-                buffer[pBuffer + index++] = (byte)((byte)valueToWriteARY[3] | 0xC0 | tempHigh);
-                buffer[pBuffer + index++] = (byte)valueToWriteARY[2];
-                buffer[pBuffer + index++] = (byte)valueToWriteARY[1];
-                buffer[pBuffer + index++] = (byte)valueToWriteARY[0];
+                buffer[pBuffer + index++] = (byte)(valueToWriteARY[3] | 0xC0 | tempHigh);
+                buffer[pBuffer + index++] = valueToWriteARY[2];
+                buffer[pBuffer + index++] = valueToWriteARY[1];
+                buffer[pBuffer + index++] = valueToWriteARY[0];
             }
 
             return true;
@@ -590,7 +590,7 @@ namespace GarteTia
                 int time = 0;
                 double price = 0;
                 long volume = 0;
-                byte[] chartArray = new byte[(int)TPRConstant.TPRPapertraderChartDataLength];
+                byte[] chartArray = new byte[TPRConstant.TPRPapertraderChartDataLength];
 
                 brokerLst.SymbolNo = DataIn.ReadInt32Compress();
 
@@ -598,18 +598,18 @@ namespace GarteTia
                 {
                     brokerLst.WPArt = DataIn.ReadShort();
                     brokerLst.BoerseNr = DataIn.ReadShort();
-                    brokerLst.Symbol = DataIn.ReadString((int)TPRConstant.TPRPapertraderSymbolSize);
-                    brokerLst.WKN = DataIn.ReadString((int)TPRConstant.WPKSize);
-                    brokerLst.ISIN = DataIn.ReadString((int)TPRConstant.TPRPapertraderISINSize);
-                    brokerLst.FullSymbol = DataIn.ReadString((int)TPRConstant.TPRPapertraderFullSymbolSize);
-                    brokerLst.EDV = DataIn.ReadString((int)TPRConstant.EDVSize);
+                    brokerLst.Symbol = DataIn.ReadString(TPRConstant.TPRPapertraderSymbolSize);
+                    brokerLst.WKN = DataIn.ReadString(TPRConstant.WPKSize);
+                    brokerLst.ISIN = DataIn.ReadString(TPRConstant.TPRPapertraderISINSize);
+                    brokerLst.FullSymbol = DataIn.ReadString(TPRConstant.TPRPapertraderFullSymbolSize);
+                    brokerLst.EDV = DataIn.ReadString(TPRConstant.EDVSize);
                     brokerLst.UPC = DataIn.ReadByte();
-                    brokerLst.Name = DataIn.ReadString((int)TPRConstant.TPRPapertraderNameSize);
-                    brokerLst.Waehrung = DataIn.ReadString((int)TPRConstant.WaehrungSize);
-                    brokerLst.NKServer = (byte)DataIn.ReadByte();
+                    brokerLst.Name = DataIn.ReadString(TPRConstant.TPRPapertraderNameSize);
+                    brokerLst.Waehrung = DataIn.ReadString(TPRConstant.WaehrungSize);
+                    brokerLst.NKServer = DataIn.ReadByte();
                     DataIn.ReadChartData(ref chartArray);
 
-                    for (int i = 0; i < (int)TPRConstant.TPRPapertraderChartDataLength; i++)
+                    for (int i = 0; i < TPRConstant.TPRPapertraderChartDataLength; i++)
                     {
                         brokerLst.Kurse[i] = chartArray[i];
                     }
@@ -648,10 +648,10 @@ namespace GarteTia
                     brokerLst.Marktkapitalisierung = DataIn.ReadDouble();
                     brokerLst.EntryNr = DataIn.ReadInt32Compress();
 
-                    brokerLst.StopStatus = (byte)DataIn.ReadByte();
+                    brokerLst.StopStatus = DataIn.ReadByte();
                     brokerLst.Stop = DataIn.ReadFloat();
 
-                    brokerLst.ZielStatus = (byte)DataIn.ReadByte();
+                    brokerLst.ZielStatus = DataIn.ReadByte();
                     brokerLst.Ziel = DataIn.ReadFloat();
                 }
 

@@ -17,7 +17,7 @@ namespace GarteTia
                 bResult = false;
             else
             {
-                OpenRequest(TPRRequests.News, 101, false);
+                OpenRequest(TPRRequests.News, (int)TPRNewsRequestCommands.LoadHeadlines, false);
                 DataOut.WriteInt32(TPRLPDateTimeConverter.DateTime2LPDate(dateTime));
                 DataOut.WriteInt32(TPRLPDateTimeConverter.DateTime2LPTime(dateTime));
                 WriteData();
@@ -33,7 +33,7 @@ namespace GarteTia
                 bResult = false;
             else
             {
-                OpenRequest(TPRRequests.News, 101, false);
+                OpenRequest(TPRRequests.News, (int)TPRNewsRequestCommands.LoadHeadlines, false);
                 DataOut.WriteInt32(-1);
                 DataOut.WriteInt32((int)lastNewsId);
                 WriteData();
@@ -50,7 +50,7 @@ namespace GarteTia
                 bResult = false;
             else
             {
-                OpenRequest(TPRRequests.News, 100, false);
+                OpenRequest(TPRRequests.News, (int)TPRNewsRequestCommands.LoadHeadlinesByIdList, false);
                 DataOut.WriteInt32(arrNewsNr.Count);
                 WriteData();
                 foreach (long newsNr in arrNewsNr)
@@ -115,7 +115,7 @@ namespace GarteTia
             {
                 try
                 {
-                    OpenRequest(TPRRequests.News, 6, false);
+                    OpenRequest(TPRRequests.News, (int)TPRNewsRequestCommands.GetNewsStory, false);
                     DataOut.WriteInt32((int)newsId);
                     WriteData();
                     while (ReadData())

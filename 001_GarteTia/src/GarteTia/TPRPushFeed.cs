@@ -154,10 +154,10 @@ namespace GarteTia
             TPRUserRequest userRequest = new TPRUserRequest(_sessionId, _servEndPoint);
 
             lock (_SubscribedSymbols)
-            foreach (var iComp in listSymbolNo)
+            foreach (var symbolNo in listSymbolNo)
             {
-                if (!_SubscribedSymbols.ContainsKey(iComp))
-                    _SubscribedSymbols.Add(iComp, 1);
+                if (!_SubscribedSymbols.ContainsKey(symbolNo))
+                    _SubscribedSymbols.Add(symbolNo, 1);
             }
 
             return userRequest.SubscribeSymbol(listSymbolNo);
@@ -179,9 +179,9 @@ namespace GarteTia
             TPRUserRequest userRequest = new TPRUserRequest(_sessionId, _servEndPoint);
 
             lock (_SubscribedSymbols)
-            foreach (var iComp in listSymbolNo)
+            foreach (var symbolNo in listSymbolNo)
             {
-                this._SubscribedSymbols.Remove(iComp);
+                this._SubscribedSymbols.Remove(symbolNo);
             }
 
             return userRequest.UnsubscribeSymbol(listSymbolNo);
@@ -242,7 +242,7 @@ namespace GarteTia
             else
                 onlineStatus = TPRPushFeedOnlineStatusTypes.Online;
 
-            bool bInt;
+            bool firstIntervalIsDefault;
 			while (_run == true)
             {
                 if(NoOnlineStatus)
@@ -299,12 +299,12 @@ namespace GarteTia
                     }
                     else
                     {
-                        bInt = (_ReConnectFirstIntervall == ReConnectFirstIntervallDefault);
+                        firstIntervalIsDefault = (_ReConnectFirstIntervall == ReConnectFirstIntervallDefault);
 
                         if (_serverConnection.IsAlive == true)
                             (_serverConnection.Target as TPRServerConnection).OnlineStatus = TPRPushFeedOnlineStatusTypes.Connecting;
                         _messageQueue.Add(new TPRPushFeedConnectionMessage(MESSAGE_SOURCE_NAME, TPRPushFeedOnlineStatusTypes.Connecting));
-                        if (bInt)
+                        if (firstIntervalIsDefault)
                         {
                             TPRConnectionHelper.ServerEndPointResult epResult = TPRConnectionHelper.TestConnectionAndSetServEndPoint(ref _servEndPoint);
                             if ((epResult == TPRConnectionHelper.ServerEndPointResult.OK) && (_run == true) && (_request != null))

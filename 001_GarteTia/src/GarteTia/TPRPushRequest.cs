@@ -115,7 +115,7 @@ namespace GarteTia
             {
                 if (DataIn.ReadSizeShort(ref blockArt))
                 {
-                    if (blockArt != 10)
+                    if ((TPRPushBlockType)blockArt != TPRPushBlockType.Ping)
                     {
                         cnt = m_Socket.Receive(DataIn.Buffer, 2, DataIn.ReceivedSizeShort, SocketFlags.None);
                         if (cnt > 0)
@@ -175,15 +175,15 @@ namespace GarteTia
                     {
                         TPRQuoteTick tick;
 
-                        tick.Time = serverDate.AddSeconds((double)timestamp);
+                        tick.Time = serverDate.AddSeconds(timestamp);
                         tick.Quote = quote;
                         tick.Volume = volume;
 
-                        TPRCorrectionMessage marketDepth = new TPRCorrectionMessage();
-                        marketDepth.QuoteCorrection = quoteCorrectionType;
-                        marketDepth.CorrectedQuoteTick = tick;
-                        marketDepth.SymbolNo = symbolId;
-                        correctionMessage = marketDepth;
+                        TPRCorrectionMessage correction = new TPRCorrectionMessage();
+                        correction.QuoteCorrection = quoteCorrectionType;
+                        correction.CorrectedQuoteTick = tick;
+                        correction.SymbolNo = symbolId;
+                        correctionMessage = correction;
 
                         return true;
                     }
@@ -223,9 +223,9 @@ namespace GarteTia
                             tickMessage = quoteTickMessage;
                         TPRQuoteTick tick;
                         if (lastDateTime == DateTime.MinValue)
-                            tick.Time = serverDate.AddSeconds((double)timestamp);
+                            tick.Time = serverDate.AddSeconds(timestamp);
                         else
-                            tick.Time = lastDateTime.AddSeconds((double)timestamp);
+                            tick.Time = lastDateTime.AddSeconds(timestamp);
                         tick.Quote = quote;
                         tick.Volume = volume;
 
@@ -271,7 +271,7 @@ namespace GarteTia
 
                         tick.Quote = quote;
                         tick.Volume = volume;
-                        tick.Time = serverDate.AddSeconds((double)timestamp);
+                        tick.Time = serverDate.AddSeconds(timestamp);
 
                         TPRQuoteTickMessage tickMessage = new TPRQuoteTickMessage();
                         tickMessage.SymbolNo = symbolId;
@@ -313,12 +313,12 @@ namespace GarteTia
 
                         tick.Quote = quote;
                         if (lastDateTime == DateTime.MinValue)
-                            tick.Time = serverDate.AddSeconds((double)timestamp);
+                            tick.Time = serverDate.AddSeconds(timestamp);
                         else
-                            tick.Time = lastDateTime.AddSeconds((double)timestamp);
+                            tick.Time = lastDateTime.AddSeconds(timestamp);
                         tick.Volume = volume;
 
-                        TPRMarketDepthMessage marketDepth = new TPRMarketDepthMessage();
+                        TPRMarketDepthMessage marketDepth;
                         if (marketDepthMessage == null)
                             marketDepth = new TPRMarketDepthMessage();
                         else
